@@ -1,0 +1,12 @@
+/*
+ * Slider subclass that adds an empty OnMouseUp handler.
+ */
+using UnityEngine.UI;
+
+public class CustomSlider : Slider
+{
+    public void OnMouseUp()
+    {
+
+    }
+}

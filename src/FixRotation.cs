@@ -1,0 +1,14 @@
+/*
+ * Forces the object's world rotation back to identity after each frame's updates. This keeps it
+ * upright while its parent rotates.
+ */
+using UnityEngine;
+
+public class FixRotation : MonoBehaviour {
+
+    // Update is called once per frame
+    void LateUpdate () {
+        Quaternion q = Quaternion.identity;
+        this.transform.rotation = q;
+    }
+}

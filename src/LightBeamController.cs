@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class LightBeamController : MonoBehaviour {
+
+	[Header("Links")]
+	public SpriteRenderer mainSprite;
+	
+}

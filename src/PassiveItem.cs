@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public abstract class PassiveItem : Item {
+	
+	protected PassiveItem(){
+		
+	}
+	public override void Prepare(){
+	
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class PauseItemContainer : MonoBehaviour
+{
+	public Image itemImage;
+
+	public Text itemName;
+
+	public Text itemDescription;
+}
