@@ -10,6 +10,12 @@ public abstract class ActiveItem : Item
 
     public float LastTrigger { get; set; }
 
+    public new ActiveItemConfig ItemConfig
+    {
+        get { return (ActiveItemConfig)base.ItemConfig; }
+        set { base.ItemConfig = value; }
+    }
+
     public abstract void TriggerUltimate();
 
     public virtual void onAwake()

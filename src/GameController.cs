@@ -1,3 +1,4 @@
+global using GamePhase = GameController.GamePhase;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using UnityEngine.SocialPlatforms.GameCenter;
@@ -126,7 +127,7 @@ public class GameController : MonoBehaviour {
 	private List<string> continueTexts;
 	private int tauntTextCounter;
 
-	private TauntScene tauntScene;
+	private TauntSceneTest tauntScene;
 
 	private bool isPrePausePhase;
 	private bool isPostPausePhase;
@@ -155,6 +156,8 @@ public class GameController : MonoBehaviour {
 	#region PROPERTIES
 
 	public static GameController Instance { get; private set; }
+	public enum GamePhase { Playing, Pause, DeathScene, TauntScene, PreTauntScene, PostTauntScene, FinalBossOutro,
+		FightPhase = Playing, Alive = Playing, Game = Playing, HappyPoolParty = Playing }
 	public GamePhase CurrentGamePhase { get; set; }
 
 	public int EnemiesKilled { get; private set; }
@@ -824,7 +827,7 @@ public class GameController : MonoBehaviour {
 
 		CurrentGamePhase = GamePhase.PreTauntScene;
 		MinionSpawner.Instance.IntroduceBoss(levelConfig.BossConfig);
-		HeroController.Instance.ShowSpeechBubble(levelConfig.BossConfig.EnemyConfigs[0].displayName + "?");
+		HeroController.Instance.ShowSpeechBubble(levelConfig.BossConfig.EnemyConfigs[0].displayName + "?", 0, 3, false);
 		StartCoroutine(LoadNextRoom());
 		StartMoveRooms(true);
 	}

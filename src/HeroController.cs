@@ -270,7 +270,7 @@ public class HeroController : HitIndicatorBase
         if (Application.isEditor)
         {
             //通过鼠标移动
-            if (ApplicationModel.Settings.Controls == PlayerControls.FingerReplicaControl)
+            if (ApplicationModel.Settings.Controls == ApplicationModel.Settings.ControlType.Relative)
             {
                 if (Input.GetMouseButton(0))
                 {
@@ -309,7 +309,7 @@ public class HeroController : HitIndicatorBase
             if (Input.touchCount > 0)
             {
 
-                if (ApplicationModel.Settings.Controls == PlayerControls.FingerReplicaControl)
+                if (ApplicationModel.Settings.Controls == ApplicationModel.Settings.ControlType.Relative)
                 {
                     //move modifier must be refreshed before checking Toch Death phase
                     if (Input.GetTouch(0).phase == TouchPhase.Began)

@@ -48,7 +48,7 @@ public class LoginController : MonoBehaviour {
 									GetRightLoginMode (),
 									((IUserProfile)Social.localUser).userName,
 									delegate(BackendService.ErrorType error) {
-										if (error == BackendService.ErrorType.Success || error == BackendService.ErrorType.UserExists) {
+										if (error == BackendService.ErrorType.OK || error == BackendService.ErrorType.UserExists) {
 											Social.localUser.LoadFriends (delegate(bool friendsSuccess) {
 												friendsLoaded ();
 											});
@@ -90,7 +90,7 @@ public class LoginController : MonoBehaviour {
 										GetRightLoginMode(),
 										((IUserProfile)Social.localUser).userName,
 										delegate(BackendService.ErrorType callbackError) {
-											if (callbackError == BackendService.ErrorType.Success || callbackError == BackendService.ErrorType.UserExists) {
+											if (callbackError == BackendService.ErrorType.OK || callbackError == BackendService.ErrorType.UserExists) {
 												Social.localUser.LoadFriends(delegate(bool friendsSuccess) {
 													friendsLoaded ();
 												});
@@ -169,7 +169,7 @@ public class LoginController : MonoBehaviour {
 					SwitchToSocialUser (((IUserProfile)Social.localUser).id, GetRightLoginMode (), ((IUserProfile)Social.localUser).userName, (callbackError) => {
 						Debug.Log("HandleShowAchievements -> Error: " + callbackError.ToString());
 
-						if (callbackError == BackendService.ErrorType.Success || callbackError == BackendService.ErrorType.UserExists) {
+						if (callbackError == BackendService.ErrorType.OK || callbackError == BackendService.ErrorType.UserExists) {
 							Social.localUser.LoadFriends (delegate(bool friendsSuccess) {
 								friendsLoaded ();
 							});
@@ -198,7 +198,7 @@ public class LoginController : MonoBehaviour {
 	void SwitchToSocialUser(string userName, UserInfo.LoginMode mode, string alias, Action<BackendService.ErrorType> callback) {
 
 		UserService.Instance.SaveUserInfo (userName, mode, alias, delegate(int userID, BackendService.ErrorType error) {
-			if (error == BackendService.ErrorType.Success || error == BackendService.ErrorType.UserExists) {
+			if (error == BackendService.ErrorType.OK || error == BackendService.ErrorType.UserExists) {
 
 				// update offline stats
 				if (File.Exists (Application.persistentDataPath + "/playerStats_" + ApplicationModel.UserInfo.UserID + ".txt")) {
@@ -233,7 +233,7 @@ public class LoginController : MonoBehaviour {
 
 	void SaveSocialUserInfo(string userName, UserInfo.LoginMode mode, string alias, Action<BackendService.ErrorType> callback) {
 		UserService.Instance.SaveUserInfo (userName, mode, alias, delegate(int userID, BackendService.ErrorType error) {
-			if (error == BackendService.ErrorType.Success || error == BackendService.ErrorType.UserExists) {
+			if (error == BackendService.ErrorType.OK || error == BackendService.ErrorType.UserExists) {
 				SaveUserPrefs (userID, userName, mode, alias);
 				SetUserInfo (userID, userName, mode, alias, true);
 				callback (error);

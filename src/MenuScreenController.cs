@@ -677,7 +677,7 @@ public class MenuScreenController : SceneController
         UserService.Instance.SaveUserInfo(name, UserInfo.LoginMode.Manual, name, delegate(int userID, BackendService.ErrorType error) {
             nameChangeActivity.SetActive(false);
             Debug.Log("UserID: " + userID);
-            if (error == BackendService.ErrorType.None)
+            if (error == BackendService.ErrorType.OK)
             {
                 PlayerPrefs.SetInt("UserIDV1", userID);
                 PlayerPrefs.SetString("UserNameV1", name);

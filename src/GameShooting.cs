@@ -1,0 +1,7 @@
+/*
+ * Whether the hero's default shot runs.
+ */
+public enum GameShooting {
+	Start,
+	Stop
+}
