@@ -68,6 +68,7 @@ public class CardsService
 				}
 			}
 
+			_Instance.FoundCards = _Instance.GetLocalVersion();
 			_Instance.InitDone = true;
 		}
 

@@ -45,7 +45,7 @@ public class HighScoreService
 		var scoreList = new List<ScoreData>();
 		HttpService.Instance.Get(BackendService.GetBaseDomain() + "/highscore?mode=" + mode + "&format=json&page=" + page, (success, response) =>
 			{
-				var root = JSON.Parse(response);
+				var root = JSON.Parse(success ? response : "{}");
 				for (int i = 0; i < root["scores"].Count; i++)
 				{
 					scoreList.Add(new ScoreData(root["scores"][i]["userID"].AsInt, root["scores"][i]["alias"].Value, root["scores"][i]["points"].AsInt));
@@ -70,7 +70,7 @@ public class HighScoreService
 		var scoreList = new List<ScoreData>();
 		HttpService.Instance.Post(BackendService.GetBaseDomain() + "/highscore?userName=" + userName + "&loginMode=" + loginMode.ToString() + "&mode=" + mode + "&format=json&page=" + page, rootNode.ToString(), (success, response) =>
 			{
-				var root = JSON.Parse(response);
+				var root = JSON.Parse(success ? response : "{}");
 				for (int i = 0; i < root["scores"].Count; i++)
 				{
 					scoreList.Add(new ScoreData(root["scores"][i]["userID"].AsInt, root["scores"][i]["alias"].Value, root["scores"][i]["points"].AsInt));

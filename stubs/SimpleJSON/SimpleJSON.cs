@@ -36,7 +36,7 @@ namespace SimpleJSON
         }
         public override string ToString()
         {
-            return "{" + string.Join(",", members.Select(m => JsonSerializer.Serialize(m.Key) + ":" + m.Value)) + "}";
+            return "{" + string.Join(",", members.Select(m => JsonSerializer.Serialize(m.Key) + ":" + m.Value.ToString())) + "}";
         }
     }
 
@@ -46,6 +46,7 @@ namespace SimpleJSON
         public override JSONNode this[int index] { get { return index >= 0 && index < items.Count ? items[index] : new JSONNode(); } }
         public override int Count { get { return items.Count; } }
         public override void Add(JSONNode item) { items.Add(item); }
+        public override void Add(string key, JSONNode item) { items.Add(item); }
         public override string ToString() { return "[" + string.Join(",", items) + "]"; }
     }
 
