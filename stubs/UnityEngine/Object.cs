@@ -41,7 +41,7 @@ namespace UnityEngine
         public static T[] FindObjectsOfType<T>() where T : Object
         {
             return Driver.SceneObjects().Where(g => g.activeInHierarchy)
-                .SelectMany(g => g.components).OfType<T>().Where(c => !(c is Behaviour) || ((Behaviour)(object)c).enabled).ToArray();
+                .SelectMany(g => g.components).OfType<T>().ToArray();
         }
     }
 
