@@ -2,9 +2,10 @@
 // callers in src/, with only what they use: Hash, MoveTo, ValueTo, ScaleTo, FadeTo, RotateTo, ShakePosition, Stop
 // and the EaseType values they name. Each tween is an iTween component on the tweened object, advanced by its Update
 // on game time (real time with "ignoretimescale"). "onupdate" and "oncomplete" are sent by name (SendMessage) to
-// "onupdatetarget"/"oncompletetarget" or else the tweened object; keys match without regard to case. ValueTo eases float, int
-// and Vector2 values (sent as the same type); without an "easetype" a tween is linear. A new tween of the same kind on an object replaces the running one (ValueTo tweens
-// run side by side), so one move ends in one "oncomplete".
+// "onupdatetarget"/"oncompletetarget" or else the tweened object; keys match without regard to case. ValueTo eases
+// float, int and Vector2 values (sent as the same type); without an "easetype" a tween is linear. A new tween of the
+// same kind on an object replaces the running one (ValueTo tweens run side by side), so one move ends in one
+// "oncomplete".
 using System;
 using System.Collections;
 using System.Linq;
