@@ -1,0 +1,30 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+
+// A first start of the game for a new player: an empty save folder, the game's statics as a new process has them,
+// and the host's scene 0 loaded.
+static class Player
+{
+    public static string Folder { get { return Application.persistentDataPath; } }
+
+    public static void StartFresh()
+    {
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "player-" + Guid.NewGuid().ToString("N")));
+        Restart();
+    }
+
+    // The same player starting the game again: what lives in memory is gone, the saved files stay.
+    public static void Restart()
+    {
+        HighScoreService.Instance = null;
+        typeof(HighScoreService).GetProperty("LocalScoreList", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        CardsService.Instance = null;
+        AchievementsService.Instance = null;
+        ApplicationModel.UserInfo = null;
+        Driver.Exceptions.Clear();
+        Scenes.Register();
+        Driver.LoadScene(0);
+    }
+}
