@@ -119,62 +119,7 @@ public class AttributeUP : MonoBehaviour
     /// </summary>
     public void OneClick()
     {
-        for (int i = 0; i < 5; i++)
-        {
-            StrengthenData.Instance.SaveAllindex(i, 5);
-            button_1[i].interactable = false;
-            btnText[i].text = "满 级";
-        }
-        for (int i = index; i < 5; i++)
-        {
-            weaponImage[i].SetActive(true);
-        }
-        for (int i = index_1; i < 5; i++)
-        {
-            bloodImage[i].SetActive(true);
-        }
-        for (int i = index_2; i < 5; i++)
-        {
-            skillImage[i].SetActive(true);
-        }
-        for (int i = index_3; i < 5; i++)
-        {
-            tackImage[i].SetActive(true);
-        }
-        for (int i = index_4; i < 5; i++)
-        {
-            scoreImage[i].SetActive(true);
-        }
-        for (int i = 0; i < 5; i++)
-        {
-            coinImage[i].SetActive(false);
-        }
-
-        StaticData.attackDamage = 1.5f;
-        StrengthenData.Instance.SaveAttackData(1.5f);
-
-        StaticData.lifeBoold = 800;
-        StrengthenData.Instance.SaveBloodData(800);
-
-        StaticData.allSkillColdTime = 3;
-        StrengthenData.Instance.SaveAllSkillTimeData(3);
-
-        StaticData.allSkillDamage = 3;
-        StaticData.chainSkill = StaticData.chainSkill * 3;
-        StaticData.movingSDlSkill = StaticData.movingSDlSkill * 3;
-        StrengthenData.Instance.SaveAllDamageData(3);
-
-        StaticData.addScore = 1.5f;
-        StrengthenData.Instance.SaveAddScoreData(1.5f);
-
-        introduce.text = "基础攻击增加到150%";
-
-        level.SetActive(false);
-        oneClick.interactable = false;
-
-        isAllClick = true;
-
-        Umeng.GA.Pay(30, Umeng.GA.PaySource.AppStore, "oneClick", 1, 0);
+        AndroidManager.GetInstance().CallJavaTile();
     }
 
     /// <summary>
@@ -229,7 +174,7 @@ public class AttributeUP : MonoBehaviour
 
         StrengthenData.Instance.SaveAllindex(0, index);
 
-        StaticData.gold += num;
+        StaticData.gold -= num;
         StrengthenData.Instance.SaveGoldData(StaticData.gold + StaticData.otherGold);
 
         GA.Buy("WeaponsUp", 1, num);
@@ -319,7 +264,7 @@ public class AttributeUP : MonoBehaviour
 
         StrengthenData.Instance.SaveBloodData(StaticData.lifeBoold);
 
-        StaticData.otherGold += num;
+        StaticData.otherGold -= num;
         StrengthenData.Instance.SaveGoldData(StaticData.gold + StaticData.otherGold);
 
         GA.Buy("BloodLife", 1, num);
@@ -408,7 +353,7 @@ public class AttributeUP : MonoBehaviour
 
         StrengthenData.Instance.SaveAllindex(2, index_2);
 
-        StaticData.otherGold += num;
+        StaticData.otherGold -= num;
         StrengthenData.Instance.SaveGoldData(StaticData.gold + StaticData.otherGold);
 
         GA.Buy("skillCold", 1, num);
@@ -502,7 +447,7 @@ public class AttributeUP : MonoBehaviour
 
         StrengthenData.Instance.SaveAllindex(3, index_3);
 
-        StaticData.gold += num;
+        StaticData.gold -= num;
         StrengthenData.Instance.SaveGoldData(StaticData.gold + StaticData.otherGold);
 
         GA.Buy("skillTack", 1, num);
@@ -585,7 +530,7 @@ public class AttributeUP : MonoBehaviour
 
         StrengthenData.Instance.SaveAllindex(4, index_4);
 
-        StaticData.gold += num;
+        StaticData.gold -= num;
         StrengthenData.Instance.SaveGoldData(StaticData.gold + StaticData.otherGold);
 
         GA.Buy("scodeAdd", 1, num);

@@ -508,6 +508,7 @@ public class MenuScreenController : SceneController
     {
         if (ApplicationModel.UserInfo.IsOnline)
         {
+            InitServices();
             startDailyGameBtn.SetInteractable(true);
             startDailyGameBtnAnim.enabled = false;
             startDailyGameBtnImage.sprite = startDailyGameBtnDoneSprite;
