@@ -27,5 +27,7 @@ public static class Scenes
     static void Game()
     {
         MainCamera();
+        GameObject game = new GameObject("GameController");
+        game.AddComponent<Fenrirex.BulletML.BulletManagerScript>();
     }
 }
