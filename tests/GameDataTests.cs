@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Linq;
+using Fenrirex.BulletML;
 using UnityEngine;
 using Xunit;
 
@@ -11,11 +13,14 @@ public class GameDataTests
         return ranges.SelectMany(r => Enumerable.Range(r.from, r.to - r.from + 1)).ToArray();
     }
 
+    static readonly HashSet<TextAsset> Patterns = new HashSet<TextAsset>();
+
     static void CheckWave(WaveConfig wave, string[] frames)
     {
         Assert.NotEmpty(wave.EnemyConfigs);
         foreach (EnemyConfig e in wave.EnemyConfigs)
         {
+            if (e.shootPattern != null) Patterns.Add(e.shootPattern);
             Assert.Contains(e.type, EnemyPrefabs);
             Assert.Contains(e.name + "-walk_1", frames);
             Assert.DoesNotContain("KEY_NOT_FOUND", e.displayName);
@@ -43,6 +48,33 @@ public class GameDataTests
             Assert.NotEmpty(TauntSceneUtil.Instance.Texts);
             Assert.DoesNotContain(TauntSceneUtil.Instance.Texts, t => t.Contains("KEY_NOT_FOUND"));
         }
+        Assert.NotEmpty(Patterns);
+        foreach (TextAsset pattern in Patterns) AssertFires(pattern);
+    }
+
+    // An enemy shoots the pattern as MinionSpawner and EnemyController set it up; its bullets' labels
+    // name the bank's entries "red" and "blue", or the manager throws.
+    static void AssertFires(TextAsset pattern)
+    {
+        Driver.Scenes[51] = () =>
+        {
+            new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+            new GameObject("Hero") { tag = "Player" };
+            new GameObject("GameController").AddComponent<BulletManagerScript>().bulletBank = new BulletBank { bullets = new List<BulletBankEntry> {
+                new BulletBankEntry { name = "red", prefab = Driver.Asset(() => new GameObject("Red")) },
+                new BulletBankEntry { name = "blue", prefab = Driver.Asset(() => new GameObject("Blue")) } } };
+            new GameObject("Enemy").AddComponent<BulletSourceScript>().transform.position = new Vector3(0, 1, 0);
+        };
+        Driver.Exceptions.Clear();
+        Driver.LoadScene(51);
+        BulletSourceScript source = Object.FindObjectOfType<BulletSourceScript>();
+        source.xmlFile = pattern;
+        source.ReadConfig();
+        source.Reset();
+        source.StartShooting();
+        Driver.Step(130);
+        Assert.NotEmpty(Object.FindObjectsOfType<BulletScript>());
+        Assert.Empty(Driver.Exceptions);
     }
 
     [Fact]
