@@ -15,10 +15,11 @@ public class PauseSceneController : MonoBehaviour {
 	[Header("Prefabs")]
 	public GameObject passiveItemRowPrefab;
 
-	public List<PassiveItemEntry> PassiveItems { get; private set; }
+	// Filled while the pause screen is hidden, before any Awake of its own could run.
+	private List<PassiveItemEntry> passiveItems = new List<PassiveItemEntry>();
 
-	void Awake() {
-		PassiveItems = new List<PassiveItemEntry>();
+	public List<PassiveItemEntry> PassiveItems {
+		get { return passiveItems; }
 	}
 
 	public void AddActiveItem(ItemConfig config, Sprite sprite) {
