@@ -21,8 +21,10 @@ static class Player
         HighScoreService.Instance = null;
         typeof(HighScoreService).GetProperty("LocalScoreList", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         CardsService.Instance = null;
+        typeof(CardsService).GetProperty("NextSync", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0f);
         AchievementsService.Instance = null;
         ApplicationModel.UserInfo = null;
+        MenuScreenController.isInitialized = false;
         Driver.Exceptions.Clear();
         Scenes.Register();
         Driver.LoadScene(0);

@@ -73,6 +73,7 @@ public class ServerTests
         using (new Server())
         {
             UserInfo bob = new UserInfo(Register("bob").Key, "bob", UserInfo.LoginMode.Manual, "bob", true);
+            Player.Restart();
             CardsService.Init(bob, false);
             CardsService.Instance.CardFound("c01");
             CardsService.Instance.CardFound("c01");
