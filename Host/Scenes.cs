@@ -2,7 +2,7 @@
 // Scene 0 is the menu, scene 1 the game. Fields that a blank placeholder cannot fill are handed over here.
 using UnityEngine;
 
-public static class Scenes
+public static partial class Scenes
 {
     public static void Register()
     {
@@ -24,10 +24,4 @@ public static class Scenes
         new GameObject("HttpService").AddComponent<HttpService>();
     }
 
-    static void Game()
-    {
-        MainCamera();
-        GameObject game = new GameObject("GameController");
-        game.AddComponent<Fenrirex.BulletML.BulletManagerScript>();
-    }
 }

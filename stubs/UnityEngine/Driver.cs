@@ -513,6 +513,7 @@ namespace UnityEngine
             try
             {
                 GameObject go = new GameObject(name);
+                go.AddComponent<RectTransform>();
                 if (t == typeof(GameObject)) return go;
                 return go.GetComponent(t) ?? go.AddComponent(t);
             }
