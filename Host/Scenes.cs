@@ -5,7 +5,7 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
-public static class Scenes
+public static partial class Scenes
 {
     public static void Register()
     {
@@ -108,10 +108,4 @@ public static class Scenes
         }
     }
 
-    static void Game()
-    {
-        MainCamera();
-        GameObject game = new GameObject("GameController");
-        game.AddComponent<Fenrirex.BulletML.BulletManagerScript>();
-    }
 }
