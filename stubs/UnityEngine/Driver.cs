@@ -91,6 +91,7 @@ namespace UnityEngine
             RunCoroutines(false);
             CallAll("LateUpdate");
             RunCoroutines(true);
+            InputFrameDone();
             foreach (KeyValuePair<float, Object> d in toDestroy.ToList())
                 if (d.Key <= Time.time) { toDestroy.Remove(d); DestroyNow(d.Value); }
         }
@@ -127,6 +128,37 @@ namespace UnityEngine
         {
             foreach (GameObject go in SceneObjects()) foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>().ToList()) Send(b, "OnApplicationQuit", new object[0], false);
             QuitRequested = true;
+        }
+
+        // ---- the player's input ------------------------------------------------------------------------------
+
+        // A finger down at a screen position: Began, then Moved or Stationary; the mouse follows it.
+        public static void Touch(Vector2 screenPosition)
+        {
+            TouchPhase phase = Input.touches.Count == 0 ? TouchPhase.Began : Input.touches[0].position == screenPosition ? TouchPhase.Stationary : TouchPhase.Moved;
+            Input.touches.Clear();
+            Input.touches.Add(new Touch { phase = phase, position = screenPosition });
+            Input.mouse = screenPosition;
+            Input.mouseButton = true;
+        }
+
+        // The finger lifted: Ended for the next frame.
+        public static void Release()
+        {
+            if (Input.touches.Count > 0) Input.touches[0] = new Touch { phase = TouchPhase.Ended, position = Input.touches[0].position };
+            Input.mouseButton = false;
+            Input.mouseButtonUp = true;
+        }
+
+        // A key pressed down for the next frame, by its name ("space", "escape").
+        public static void PressKey(string name) { Input.keysDown.Add(name); }
+
+        static void InputFrameDone()
+        {
+            if (Input.touches.Count > 0 && Input.touches[0].phase == TouchPhase.Ended) Input.touches.Clear();
+            else if (Input.touches.Count > 0) Input.touches[0] = new Touch { phase = TouchPhase.Stationary, position = Input.touches[0].position };
+            Input.mouseButtonUp = false;
+            Input.keysDown.Clear();
         }
 
         // ---- messages -----------------------------------------------------------------------------------------
