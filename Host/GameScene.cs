@@ -2,7 +2,9 @@
 // placeholder cannot: prefabs that carry the game's scripts (enemies, bullets, items), and objects with the children
 // and components the scripts look up.
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Fenrirex.BulletML;
 using UnityEngine;
 using UnityEngine.UI;
@@ -63,20 +65,101 @@ public static partial class Scenes
         Hero();
     }
 
-    // The drops: each item script on a prefab of its own name, and the refills and cards.
+    // The drops: each item script on a prefab of its own name, holding what its inspector fields hold (ItemFields),
+    // and the refills and cards; the pause screen's item rows.
     static void Items()
     {
+        Drop("Items/Heart", "Heart", typeof(HeartMove));
+        Drop("Items/HalfHeart", "HalfHeart", typeof(HeartMove));
+        Drop("Items/HeartContainer", "HeartContainer", typeof(HeartContainerMove));
+        Drop("Items/Shield", "Shield", typeof(ShieldMove));
+        Drop("Items/Card", "Card", typeof(CardController));
         foreach (Type script in typeof(Item).Assembly.GetTypes().Where(t => typeof(Item).IsAssignableFrom(t) && !t.IsAbstract))
         {
             bool passive = typeof(PassiveItem).IsAssignableFrom(script);
             Drop((passive ? "Items/Passive/" : "Items/Active/") + script.Name, "Item", passive ? new[] { script, typeof(PassiveItemMove) } : new[] { script });
         }
         for (int level = 1; level <= 6; level++) Drop("Items/ShotModifier/ShotModifier" + level, "Item", typeof(ShotModifier), typeof(PassiveItemMove));
-        Drop("Items/Heart", "Heart", typeof(HeartMove));
-        Drop("Items/HalfHeart", "HalfHeart", typeof(HeartMove));
-        Drop("Items/HeartContainer", "HeartContainer", typeof(HeartContainerMove));
-        Drop("Items/Shield", "Shield", typeof(ShieldMove));
-        Drop("Items/Card", "Card", typeof(CardController));
+
+        PauseSceneController pause = UnityEngine.Object.FindObjectOfType<PauseSceneController>();
+        pause.activeItemRow = (PauseItemContainer)Kids(Make("ActiveItemRow", pause.transform, typeof(PauseItemContainer)).GetComponent<PauseItemContainer>());
+        pause.passiveItemsContainer = Make("PassiveItems", pause.transform).transform;
+        pause.passiveItemRowPrefab = Driver.Asset(() => Kids(Make("PassiveItemRow", null, typeof(PauseItemContainer)).GetComponent<PauseItemContainer>()).gameObject);
+    }
+
+    // What the items' prefabs hold in their inspector fields, by "Script.field" or by field name: a prefab carrying the
+    // script the item looks up there (a Type, or a builder), or the designer's number.
+    static readonly Dictionary<string, object> ItemFields = new Dictionary<string, object>
+    {
+        { "bulletPrefab", typeof(Projectile) }, { "bullet1Prefab", new[] { typeof(Projectile), typeof(AudioSource) } },
+        { "OneShotBouncer.bulletPrefab", new[] { typeof(Projectile), typeof(AudioSource) } }, { "bulletPrefabs", typeof(Projectile) },
+        { "projectilePrefab", typeof(Projectile) }, { "projectilePrefabs", typeof(Projectile) },
+        { "sheepWhitePrefab", typeof(Projectile) }, { "sheepBluePrefab", typeof(Projectile) }, { "sheepRedPrefab", typeof(Projectile) },
+        { "ProjectileShootingProjectiles.bulletPrefab", typeof(ShootingProjectile) },
+        { "bulletPrefab1", typeof(SinusProjectile) }, { "bulletPrefab2", typeof(SinusProjectile) }, { "bulletPrefab3", typeof(SinusProjectile) },
+        { "rocketPrefab", typeof(Rocket) }, { "fbLikePrefab", typeof(FallingProjectile) },
+        { "swordPrefab", typeof(RotatingProjectile) }, { "jointPrefab", typeof(RotatingProjectile) },
+        { "sawbladePrefab", typeof(RotatingChainSeekingProjectile) }, { "rainbowSunPrefab", typeof(RainbowSunController) },
+        { "overlayPrefab", typeof(RainbowLazerOverlay) }, { "laserOverlayPrefab", typeof(RainbowLazerOverlay) },
+        { "sheepPrefabs", typeof(ShootingSheepController) }, { "puppetPrefab", typeof(VoodooPuppetController) },
+        { "dronePrefab", new[] { typeof(SideKickDroneController), typeof(HitIndicatorBase) } },
+        { "passiveLightningColliderPrefab", typeof(PassiveLightningController) }, { "lightBeamPrefab", typeof(LightBeamController) },
+        { "Shield.shieldPrefab", (Func<GameObject>)(() => Body("Shield", "ActiveShield", typeof(ShieldController))) },
+        { "targetLazerPrefab", (Func<GameObject>)(() => Nested("TargetLazer", 1, typeof(TargetLazerController))) },
+        { "teslaPointPrefab", (Func<GameObject>)(() => Nested("TeslaPoint", 2, typeof(TeslaPoint))) },
+        { "laserStartPrefab", typeof(Animator) }, { "lightMiddlePrefab", typeof(SpriteRenderer) }, { "lightStartPrefab", typeof(SpriteRenderer) },
+        { "impactPrefab", typeof(SpriteRenderer) }, { "explosionPrefab", typeof(Animator) },
+        { "lightningPrefab", typeof(LineRenderer) }, { "mainLightningPrefab", typeof(LineRenderer) }, { "mainLightningLightPrefab", typeof(LineRenderer) },
+        { "enemyLightningPrefab", typeof(LineRenderer) }, { "lineRendererPrefab", typeof(LineRenderer) }, { "lightRendererPrefab", typeof(LineRenderer) },
+        { "itemToDrop", "Items/Heart" }, { "itemPrefab", "Items/HalfHeart" },
+        { "TargetLazers.lazerColors", Enumerable.Repeat(Color.white, 6).ToArray() },
+        { "StatBoostItem.modifications", new[] { new StatModification { modificationTarget = StatModificationTarget.Damage, modificationType = StatModificationType.Modifier, amount = 0.5f } } },
+        { "RainbowNova.projectiles", 16 }, { "RainbowNova.projectileSpeed", 4f }, { "RainbowNova.burstDelay", 0.2f },
+        { "RocketLauncher.rockets", 6 }, { "RocketLauncher.missileSpeed", 4f }, { "RocketLauncher.delay", 0.1f },
+        { "RainingLikes.likes", 12 }, { "ProjectileShootingProjectiles.bullets", 5 }, { "MovingSRL.shootRate", 0.1f },
+        { "Catpawn.fireRate", 3f }, { "Catpawn.damage", 1f }, { "Catpawn.missileSpeed", 4f },
+        { "OneShotBouncer.damage", 1f }, { "OnEnemyHitTripleShot.damage", 0.25f }, { "SomethingRed.damage", 0.25f },
+        { "KillCountDrop.afterKills", 50 }, { "RevengeDrop.chance", 0.25f },
+        { "RevengeNova.projectiles", 12 }, { "RevengeNova.projectileSpeed", 4f }, { "RevengeNova.damage", 0.5f },
+        { "RevengeRocket.damage", 2f }, { "RevengeRocket.missileSpeed", 4f },
+        { "SkillControl_1.chainLength", 5 }, { "SkillControl_1.lightnings", 2 }, { "SkillControl_2.shootRate", 0.1f },
+    };
+
+    // Sets the fields of a component that ItemFields names.
+    static T Fill<T>(T c) where T : Component
+    {
+        foreach (FieldInfo f in c.GetType().GetFields())
+        {
+            object v;
+            if (!ItemFields.TryGetValue(c.GetType().Name + "." + f.Name, out v) && !ItemFields.TryGetValue(f.Name, out v)) continue;
+            if (v is Type) v = Carrying((Type)v);
+            if (v is Type[]) v = Carrying((Type[])v);
+            if (v is Func<GameObject>) v = ((Func<GameObject>)v)();
+            if (v is string) v = Driver.Prefabs[(string)v];
+            f.SetValue(c, f.FieldType == typeof(GameObject[]) ? new[] { (GameObject)v } : v);
+        }
+        return c;
+    }
+
+    // A prefab carrying the scripts, drawn by a sprite and hit by physics (a hero bullet if the first is a Damageable),
+    // with its own fields filled.
+    static GameObject Carrying(params Type[] scripts)
+    {
+        GameObject go = Body(scripts[0].Name, typeof(Damageable).IsAssignableFrom(scripts[0]) ? "HeroBullet" : "Untagged", scripts.Skip(1).Prepend(scripts[0]).ToArray());
+        foreach (MonoBehaviour c in go.GetComponentsInChildren<MonoBehaviour>()) Fill(c);
+        return go;
+    }
+
+    // A prefab whose script sits the given number of levels below its root.
+    static GameObject Nested(string name, int depth, Type script)
+    {
+        return Driver.Asset(() =>
+        {
+            GameObject root = Make(name, null), go = root;
+            for (int i = 0; i < depth; i++) go = Make(name + i, go.transform, typeof(SpriteRenderer), typeof(BoxCollider2D));
+            Fill(go.AddComponent(script));
+            return root;
+        });
     }
 
     // A drop is tossed by its Rigidbody2D, animated, and drawn by a child sprite.
@@ -87,6 +170,7 @@ public static partial class Scenes
             GameObject go = Make(path.Substring(path.LastIndexOf('/') + 1), null, new[] { typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(Animator) }.Concat(scripts).ToArray());
             go.tag = tag;
             Child<SpriteRenderer>(go.transform, "Sprite");
+            foreach (MonoBehaviour c in go.GetComponentsInChildren<MonoBehaviour>()) Fill(c);
             return go;
         });
     }
@@ -111,16 +195,23 @@ public static partial class Scenes
     static void Hero()
     {
         GameObject hero = Make("Hero", null, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(AudioSource),
-            typeof(HeroShoot), typeof(HeroLoot), typeof(HeroHealth), typeof(HeroActiveItem), typeof(HeroController));
+            typeof(HeroShoot), typeof(HeroLoot), typeof(HeroHealth), typeof(HeroDie), typeof(HeroController));
         hero.tag = "Player";
         HeroController heroController = hero.GetComponent<HeroController>();
         heroController.spriteRenderer = hero.GetComponent<SpriteRenderer>();
         heroController.passiveItemPrefab = Prefab("PassiveItemSlot", typeof(Image));
-        heroController.heroSpeechBubble = Prefab("SpeechBubble", typeof(RectTransform), typeof(Animator), typeof(ContentSizeFitter));
+        heroController.heroSpeechBubble = Driver.Asset(() =>
+        {
+            GameObject bubble = Make("SpeechBubble", null, typeof(RectTransform), typeof(Animator), typeof(ContentSizeFitter), typeof(HeroSpeechBubbleController));
+            Child<Text>(bubble.transform, "Text");
+            return bubble;
+        });
+        hero.GetComponent<HeroLoot>().itemPickupGoodPrefab = Pickup();
 
         HeroHealth health = hero.GetComponent<HeroHealth>();
         health.heartPrefab = Prefab("Heart", typeof(GrayImage));
         health.shieldPrefab = Driver.Asset(() => { GameObject go = Make("Shield", null, typeof(Image)); Child<Image>(go.transform, "Fill"); return go; });
+        health.graceTime = 1f;
 
         HeroShoot shoot = hero.GetComponent<HeroShoot>();
         GameObject bullet = Body("HeroBullet", "HeroBullet", typeof(Projectile)), rocket = Body("HeroRocket", "HeroBullet", typeof(Rocket));
@@ -129,5 +220,32 @@ public static partial class Scenes
         shoot.defaultBulletLevel4 = shoot.rocketPrefab = rocket;
         shoot.shellPrefab = Body("Shell", "Untagged", typeof(ShellController));
         shoot.lazerSpawn = Make("LazerSpawn", hero.transform).transform;
+
+        HeroDie die = hero.GetComponent<HeroDie>();
+        die.onlyHero = hero;
+        die.chainSkill = SkillButton<SkillControl_1>("Image_1", "Text_1").GetComponent<Button>();
+        die.movingSDLSkill = SkillButton<SkillControl_2>("skiilshady", "textnum").GetComponent<Button>();
+        die.shield = SkillButton<ShieldShadySet>("shady", "number").GetComponent<Button>();
+        die.shield.GetComponent<ShieldShadySet>().hero = hero;
+    }
+
+    // The popup that shows an item's icon, name and text.
+    static GameObject Pickup()
+    {
+        return Driver.Asset(() => Kids(Make("ItemPickup", null, typeof(RectTransform), typeof(Animator), typeof(ItemPickup)).GetComponent<ItemPickup>()).gameObject);
+    }
+
+    // A consumable skill button: its cooldown shade and counter children, its frames, its popup and its item's prefabs.
+    static T SkillButton<T>(string shade, string counter) where T : MonoBehaviour
+    {
+        T skill = Make(typeof(T).Name, null, typeof(RectTransform), typeof(Image), typeof(Button), typeof(T)).GetComponent<T>();
+        Child<Image>(skill.transform, shade);
+        Child<Text>(skill.transform, counter);
+        foreach (FieldInfo f in typeof(T).GetFields())
+        {
+            if (f.Name == "btnSprite") f.SetValue(skill, new[] { new Sprite() });
+            if (f.Name == "windows") f.SetValue(skill, Pickup());
+        }
+        return Fill(skill);
     }
 }

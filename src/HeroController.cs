@@ -500,6 +500,7 @@ public class HeroController : HitIndicatorBase
         if (!heroSpeechBubbleGO.activeSelf)
         {
             heroSpeechBubbleGO.SetActive(true);
+            heroSpeechBubbleGO.GetComponentInChildren<Text>().text = text;
 
             yield return new WaitForEndOfFrame();
 

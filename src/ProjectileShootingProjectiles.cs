@@ -47,6 +47,8 @@ public class ProjectileShootingProjectiles : OneTimeActiveItem {
 			// example, 10 damage gives 2 per bullet.
 			projectile.BulletsDamage = ItemConfig.Damage / 5;
 			projectile.ShootEvery = 0.3f;
+			projectile.ShootCount = 1;
+			projectile.StartShooting();
 
 			yield return new WaitForSeconds(0.2f);
 

@@ -34,7 +34,7 @@ public class SideKickDrones : PassiveItem {
 
 		gameObject = dronePrefab.Spawn ();
 		DroneController2 = gameObject.GetComponent<SideKickDroneController> ();
-		DroneController1.Index = 1;
+		DroneController2.Index = 1;
 		DroneController2.Init (5F);
 
 		StartCoroutine (ResurrectDeadDrones ());
