@@ -52,6 +52,8 @@ public static partial class Scenes
             .Select(label => new BulletBankEntry { name = label, prefab = Body(label, "EnemyBullet", typeof(BulletScript)) }).ToList();
         controller.enemyPrefabs = new[] { "MinionBase", "BigDrone", "MiniDrone", "RoboCube" }.Select(Enemy).ToArray();
         controller.nextLevelOverlay = Make("NextLevelOverlay", null, typeof(BoxCollider2D), typeof(NextLevelOverlay)).GetComponent<NextLevelOverlay>();
+        controller.nextLevelOverlay.gameObject.SetActive(false);
+        controller.lightbeamOverlayPrefab = Prefab("LightbeamOverlay", typeof(Animator));
         controller.pauseSceneController = Make("PauseScene", null, typeof(PauseSceneController)).GetComponent<PauseSceneController>();
         BGMusicHandler music = controller.bgMusicHandler = Make("Music", null, typeof(AudioSource), typeof(BGMusicHandler)).GetComponent<BGMusicHandler>();
         music.bgTracks = new[] { new AudioClip { name = "Room" } };
@@ -61,6 +63,9 @@ public static partial class Scenes
 
         Items();
         Hero();
+        GameObject death = Make("DeathScene", null, typeof(DeathScene));
+        death.SetActive(false);
+        UnityEngine.Object.FindObjectOfType<HeroHealth>().deathSceneGO = death;
     }
 
     // The drops: each item script on a prefab of its own name, and the refills and cards.
@@ -104,6 +109,43 @@ public static partial class Scenes
             sprites.spriteRenderer = enemy.spriteRenderer = sprites.GetComponent<SpriteRenderer>();
             enemy.healthBar = Child<Image>(Make("HealthBar", go.transform).transform, "Fill");
             enemy.audioSource = go.GetComponent<AudioSource>();
+            enemy.impactEffect = Prefab("Impact", typeof(SpriteRenderer));
+            enemy.defaultExplosionEffect = Explosion(false);
+            enemy.lightningExplosion = Explosion(true);
+            enemy.criticalHitText = Driver.Asset(() => { GameObject text = Make("CriticalHitText", null); Child<Text>(text.transform, "Text"); return text; });
+            enemy.enemyRocketPrefab = Driver.Asset(() =>
+            {
+                EnemyRocket rocket = Body("EnemyRocket", "EnemyBullet", typeof(EnemyRocket)).GetComponent<EnemyRocket>();
+                rocket.spriteRenderer = rocket.GetComponent<SpriteRenderer>();
+                rocket.explosionPrefab = enemy.defaultExplosionEffect;
+                rocket.impactPrefab = enemy.impactEffect;
+                return rocket.gameObject;
+            });
+            enemy.lazerSpawn = Make("LazerSpawn", go.transform).transform;
+            enemy.speechBubbleContainer = Make("SpeechBubble", go.transform, typeof(RectTransform), typeof(ContentSizeFitter));
+            enemy.speechBubbleContainer.SetActive(false);
+            enemy.speechBubbleTxt = Child<Text>(enemy.speechBubbleContainer.transform, "Text");
+            // Nuck's parts: the animation's events, the fireball and the laser with its energy bullets.
+            sprites.gameObject.AddComponent<NuckAnimationController>().nuckController = enemy;
+            enemy.fireBallPrefab = Body("FireBall", "EnemyBullet", typeof(Projectile));
+            enemy.fireBallSpawn = Make("FireBallSpawn", go.transform).transform;
+            NuckLazerController lazer = enemy.nuckLazerController = Make("NuckLazer", go.transform, typeof(NuckLazerController)).GetComponent<NuckLazerController>();
+            lazer.gameObject.SetActive(false);
+            lazer.energyBall = Make("EnergyBall", lazer.transform, typeof(SpriteRenderer));
+            lazer.bulletsContainer = Make("Bullets", lazer.transform).transform;
+            lazer.energyBulletPrefab = Body("EnergyBullet", "NuckBullet", typeof(NuckBulletController));
+            return go;
+        });
+    }
+
+    // An explosion plays its frames by its Animator and ends with its particles.
+    static GameObject Explosion(bool lightning)
+    {
+        return Driver.Asset(() =>
+        {
+            GameObject go = Make(lightning ? "LightningExplosion" : "Explosion", null, typeof(SpriteRenderer), typeof(Animator), typeof(ParticleSystem), typeof(EnemyExplosion));
+            go.GetComponent<EnemyExplosion>().lightningExplosion = lightning;
+            go.GetComponent<EnemyExplosion>().spriteRenderer = go.GetComponent<SpriteRenderer>();
             return go;
         });
     }

@@ -711,7 +711,7 @@ public class GameController : MonoBehaviour {
 		//携程
 		StartCoroutine(ClearDeadEnemies());
 
-		if(CurrentGamePhase == GamePhase.PostTauntScene) {
+		if(CurrentGamePhase == GamePhase.Playing) {
 			StartCoroutine(StartWave());
 		}
 	}
@@ -905,7 +905,7 @@ public class GameController : MonoBehaviour {
 
 	IEnumerator delayedWaveSpawner() {
 		yield return new WaitForSeconds(1f);
-		enemiesToKill4NextWave = MinionSpawner.Instance.SpawnMinions(levelConfig.WaveConfigs[currentRoomNumber - 1], currentSubwave, difficulty);
+		enemiesToKill4NextWave = MinionSpawner.Instance.SpawnMinions(isBossFight ? levelConfig.BossConfig : levelConfig.WaveConfigs[currentRoomNumber - 1], currentSubwave, difficulty);
 	}
 
 	public void EnemyGotKilled(EnemyController enemy, bool addToList) {
