@@ -49,7 +49,8 @@ public static partial class Scenes
         BulletManagerScript bullets = game.GetComponent<BulletManagerScript>();
         bullets.bulletBank = new BulletBank();
         bullets.bulletBank.bullets = new[] { "red", "blue" }
-            .Select(label => new BulletBankEntry { name = label, prefab = Body(label, "EnemyBullet", typeof(BulletScript)) }).ToList();
+            .Select(label => new BulletBankEntry { name = label, prefab = Body(label, "EnemyBullet", typeof(BulletScript), typeof(AudioSource), typeof(SFXPlayHandler)) }).ToList();
+        foreach (BulletBankEntry entry in bullets.bulletBank.bullets) entry.prefab.GetComponent<AudioSource>().clip = new AudioClip { name = "Enemy Normal" };
         controller.enemyPrefabs = new[] { "MinionBase", "BigDrone", "MiniDrone", "RoboCube" }.Select(Enemy).ToArray();
         controller.nextLevelOverlay = Make("NextLevelOverlay", null, typeof(BoxCollider2D), typeof(NextLevelOverlay)).GetComponent<NextLevelOverlay>();
         controller.nextLevelOverlay.gameObject.SetActive(false);
@@ -104,6 +105,8 @@ public static partial class Scenes
             go.tag = "Enemy";
             EnemyController enemy = go.GetComponent<EnemyController>();
             enemy.isBigDrone = type == "BigDrone";
+            enemy.instantExplosion = type != "MinionBase";
+            enemy.defaultDeathAnimation = true;
             MinionSpriteChanger sprites = Make("Sprite", go.transform, typeof(SpriteRenderer), typeof(Animator), typeof(MinionSpriteChanger)).GetComponent<MinionSpriteChanger>();
             sprites.enemyController = enemy;
             sprites.spriteRenderer = enemy.spriteRenderer = sprites.GetComponent<SpriteRenderer>();
@@ -122,6 +125,12 @@ public static partial class Scenes
                 return rocket.gameObject;
             });
             enemy.lazerSpawn = Make("LazerSpawn", go.transform).transform;
+            enemy.lazerStartAnimator = Make("LazerStart", enemy.lazerSpawn, typeof(Animator)).GetComponent<Animator>();
+            enemy.lazerStartAnimator.gameObject.SetActive(false);
+            enemy.lazerRenderer = Child<LineRenderer>(enemy.lazerSpawn, "Lazer");
+            enemy.lazerGlowRenderer = Child<LineRenderer>(enemy.lazerSpawn, "LazerGlow");
+            enemy.lazerLightRenderer = Child<LineRenderer>(enemy.lazerSpawn, "LazerLight");
+            enemy.lazerRenderer.enabled = enemy.lazerGlowRenderer.enabled = enemy.lazerLightRenderer.enabled = false;
             enemy.speechBubbleContainer = Make("SpeechBubble", go.transform, typeof(RectTransform), typeof(ContentSizeFitter));
             enemy.speechBubbleContainer.SetActive(false);
             enemy.speechBubbleTxt = Child<Text>(enemy.speechBubbleContainer.transform, "Text");
@@ -131,6 +140,7 @@ public static partial class Scenes
             enemy.fireBallSpawn = Make("FireBallSpawn", go.transform).transform;
             NuckLazerController lazer = enemy.nuckLazerController = Make("NuckLazer", go.transform, typeof(NuckLazerController)).GetComponent<NuckLazerController>();
             lazer.gameObject.SetActive(false);
+            lazer.gameObject.AddComponent<NuckLazerAnimController>().nuckController = enemy;
             lazer.energyBall = Make("EnergyBall", lazer.transform, typeof(SpriteRenderer));
             lazer.bulletsContainer = Make("Bullets", lazer.transform).transform;
             lazer.energyBulletPrefab = Body("EnergyBullet", "NuckBullet", typeof(NuckBulletController));
