@@ -42,7 +42,8 @@ public static partial class Scenes
     {
         MainCamera();
         Make("TileGenerator", null, typeof(TileGenerator));
-        Make("SoundEffects", null, typeof(AudioSource), typeof(SoundEffectsHandler));
+        GameObject sounds = Make("SoundEffects", null, typeof(AudioSource), typeof(SoundEffectsHandler));
+        sounds.GetComponent<SoundEffectsHandler>().audioSource = sounds.GetComponent<AudioSource>();
 
         GameObject game = Make("GameController", null, typeof(BulletManagerScript), typeof(EnemyBulletPool), typeof(GameController));
         GameController controller = game.GetComponent<GameController>();

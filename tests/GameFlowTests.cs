@@ -14,21 +14,42 @@ public class GameFlowTests
 {
     static GameController Game { get { return GameController.Instance; } }
 
-    // A new player starts a normal run from the menu (with the dev fields' room file, boss test and difficulty, if
-    // given); the game plays until the first room's enemies are out.
-    static void StartNormalRun(string room = "", bool testBoss = false, string difficulty = "")
+    // A new player starts a run from the menu; the game plays until the first room's enemies are out.
+    static void StartRun(Action<MenuScreenController> start)
     {
         Player.StartFresh();
         Driver.Step(60);
-        MenuScreenController menu = UnityEngine.Object.FindObjectOfType<MenuScreenController>();
-        menu.room.text = room;
-        menu.isTestBoss.isOn = testBoss;
-        menu.difficulty.text = difficulty;
         UnityEngine.Random.seed = 14;
-        Program.Click("MenuScreenController.StartGameNormal", null);
-        PlayUntil(() => Game && Game.CurrentGamePhase == GamePhase.Playing && Game.AliveEnemies.Count > 0);
+        start(UnityEngine.Object.FindObjectOfType<MenuScreenController>());
+        PlayUntil(() => Driver.LoadedScene == 1 && Game && Game.CurrentGamePhase == GamePhase.Playing && Game.AliveEnemies.Count > 0);
         ApplicationModel.DevInput.Room = ApplicationModel.DevInput.Difficulty = null;
-        ApplicationModel.DevInput.IsTestBoss = false;
+    }
+
+    // A normal run, with the room file and difficulty of the menu's dev fields, if given.
+    static void StartNormalRun(string room = "", string difficulty = "")
+    {
+        StartRun(menu =>
+        {
+            menu.room.text = room;
+            menu.difficulty.text = difficulty;
+            Program.Click("MenuScreenController.StartGameNormal", null);
+        });
+    }
+
+    // The daily run of a new player, who gives a name first.
+    static void StartDailyRun(string name)
+    {
+        StartRun(menu =>
+        {
+            Program.Click("MenuScreenController.StartGameDaily", null);
+            menu.nameInput.text = name;
+            Program.Click("MenuScreenController.OnCreateManualUserBtnClicked", null);
+        });
+    }
+
+    static void KillAll()
+    {
+        foreach (EnemyController enemy in Game.AliveEnemies.ToList()) Shoot(enemy, 1000);
     }
 
     // A level file of the test's own among the game's data, for the length of the test.
@@ -114,7 +135,7 @@ public class GameFlowTests
     [Fact]
     public void AnEnemyLosesEachHitsDamageMoreOnACriticalHitABossTwiceFromOtherShotsAndDiesOnce()
     {
-        StartNormalRun("2", false, "2");
+        StartNormalRun("2", "2");
         EnemyController girl = Game.AliveEnemies[0];
         Assert.Equal(2 + 2 * 2, girl.TotalHealth);
         Shoot(girl, 1);
@@ -181,6 +202,128 @@ public class GameFlowTests
             PlayUntil(() => Game.AliveEnemies.Count == 1, false, 70);
             Assert.Equal("Biker", Game.AliveEnemies[0].enemyConfig.name);
         }
+        Assert.Empty(Driver.Exceptions);
+    }
+
+    [Fact]
+    public void G10_KillsCountIntoTheComboAndTheScoreShownOnTheHud()
+    {
+        StartNormalRun("1");
+        KillAll();
+        Assert.Equal(3, Game.MinionsKilled);
+        Assert.Equal("3X", Game.comboTxt.text);
+        Assert.Equal(3 * 100 + 3 * 50, Game.GetTotalScore());
+        Assert.Equal(((int)(StaticData.addScore * 450 * 1.3f)).ToString("D8"), Game.highScoreTxt.text);
+        Assert.Empty(Driver.Exceptions);
+    }
+
+    [Fact]
+    public void TheScoreWeighsEachKillAndItemAndTheLongestComboAndTheBoughtScorePropAddsAThirdOfItAndTheHundredthKillIsARampage()
+    {
+        StartNormalRun("1");
+        Game.MinionsKilled = 2;
+        Game.BossesKilled = 1;
+        Game.PassiveCollected = 3;
+        Game.ActiveCollected = 1;
+        Game.LongestCombo = 4;
+        Assert.Equal(200 + 10000 + 1500 + 1000 + 200, Game.GetTotalScore());
+        StaticData.addScore = 1.5f;
+        Game.RefreshHighScoreTxt();
+        Assert.Equal("00025155", Game.highScoreTxt.text);
+        Assert.Equal(10, GameController.gold);
+        StartGameBuyProps.isScore = false;
+        Game.RefreshHighScoreTxt();
+        Assert.Equal("00019350", Game.highScoreTxt.text);
+        Game.TotalEnemiesKilled = 99;
+        Shoot(Game.AliveEnemies[0], 1000);
+        Assert.True(Game.rampageContainer.activeSelf);
+        Assert.Equal("RAMPAGE" + Environment.NewLine + " 100 KILLS", Game.rampageContainer.GetComponentInChildren<UnityEngine.UI.Text>().text);
+    }
+
+    [Fact]
+    public void G11_PauseStopsTimeResumeRestartsItAndExitKeepsANormalRunsScoreLocallyAndPostsADailyRunsScore()
+    {
+        StartNormalRun("1");
+        KillAll();
+        Program.Click("GameController.OnPauseBtnClicked", null);
+        Driver.Step(10);
+        Assert.Equal(new object[] { 0f, GamePhase.Pause, true }, new object[] { Time.timeScale, Game.CurrentGamePhase, Game.pauseOverlay.activeSelf });
+        Program.Click("GameController.ResumeBtnClicked", null);
+        Driver.Step(70);
+        Assert.Equal(new object[] { 1f, GamePhase.Playing, false }, new object[] { Time.timeScale, Game.CurrentGamePhase, Game.pauseOverlay.activeSelf });
+        Program.Click("GameController.ExitBtnClicked", null);
+        Driver.Step(2);
+        Assert.Equal(0, Driver.LoadedScene);
+        Assert.Equal(new[] { 450 }, HighScoreService.Instance.GetLocalHighScores());
+
+        using (new Server())
+        {
+            StartDailyRun("bob");
+            Shoot(Game.AliveEnemies[0], 1000);
+            int score = Game.GetTotalScore();
+            Program.Click("GameController.ExitBtnClicked", null);
+            Driver.Step(60);
+            Assert.Equal(0, Driver.LoadedScene);
+            Assert.Empty(HighScoreService.Instance.GetLocalHighScores());
+            HighScoreService.Instance.GetHighScore("daily", 1, (ok, list) => Assert.Equal(new[] { "bob:" + score }, list.Select(r => r.Alias + ":" + r.Points)));
+            Driver.Step(60);
+        }
+        Assert.Empty(Driver.Exceptions);
+    }
+
+    [Fact]
+    public void ADailyRunsExitWithoutTheServerShowsTheConnectionErrorInTheMenu()
+    {
+        using (new Server()) StartDailyRun("bob");
+        Program.Click("GameController.ExitBtnClicked", null);
+        Driver.Step(300);
+        Assert.Equal(0, Driver.LoadedScene);
+        Assert.True(DialogManager.Instance.submitDialog.activeSelf);
+        Assert.Equal(I18N.Instance.Get("error.no_inet_connection"), DialogManager.Instance.messageTxt.text);
+        Assert.Empty(Driver.Exceptions);
+    }
+
+    [Fact]
+    public void G12_TheDeathSceneBreaksTheScoreDownKeepsItShowsAMemeAndGoesToTheShopAndBackOrHome()
+    {
+        StartNormalRun("1");
+        KillAll();
+        HeroHealth health = HeroController.Instance.HeroHealth;
+        health.StartCoroutine(health.StartGameOverLayOver());
+        DeathScene death = UnityEngine.Object.FindObjectOfType<DeathScene>();
+        Assert.Equal(GamePhase.DeathScene, Game.CurrentGamePhase);
+        Assert.Equal(new[] { "3 x 130", "0 x 13000", "3 x 65" }, new[] { death.minionsScore.text, death.bossesScore.text, death.bonusScore.text });
+        Assert.Equal(death.text.text.ToUpper(), death.text.text);
+        Assert.StartsWith("meme_", death.image.sprite.name);
+        Driver.Step(120);
+        Assert.Equal(new[] { "585", "0" }, new[] { death.totalScore.text, death.scoreText.text });
+        Assert.Equal(new[] { 450 }, HighScoreService.Instance.GetLocalHighScores());
+        Program.Click("DeathScene.ChangeLayer", null);
+        Assert.True(death.infoSreen.activeSelf && !death.gameObject.activeSelf);
+        death.TryAgain();
+        Assert.True(!death.infoSreen.activeSelf && death.gameObject.activeSelf);
+        Program.Click("DeathScene.GoHome", null);
+        Driver.Step(2);
+        Assert.Equal(0, Driver.LoadedScene);
+        Assert.Empty(Driver.Exceptions);
+    }
+
+    [Fact]
+    public void G14_TheMusicTurnsToTheBossTracksForTheBossFightAndBackAfterItAndToGameOverAndTheShotsSound()
+    {
+        StartNormalRun();
+        AudioSource music = Game.bgMusicHandler.GetComponent<AudioSource>();
+        Assert.True(music.isPlaying && music.clip.name == "Room");
+        PlayUntil(() => All<SFXPlayHandler>().Any(s => s.GetComponent<AudioSource>().isPlaying), false, 300);
+        PlayUntil(() => Game.AliveEnemies.Any(e => e.IsBoss));
+        PlayUntil(() => music.clip.name == "Boss", false);
+        Assert.Equal(1f, music.volume);
+        PlayUntil(() => music.clip.name == "Room");
+        Game.HeroGotKilled();
+        Assert.Equal("gameOverTrack", music.clip.name);
+        SoundEffectsHandler.Instance.audioSource.clip = music.clip;
+        SoundEffectsHandler.Instance.PlaySoundEffect();
+        Assert.True(SoundEffectsHandler.Instance.audioSource.isPlaying);
         Assert.Empty(Driver.Exceptions);
     }
 }
