@@ -55,6 +55,9 @@ public class LevelEditorObject : MonoBehaviour
                 if (childList[i].index > 1)
                 {
                     enemy.Attributes.Append(CreateAttribute(doc, "subwave", childList[i].index.ToString()));
+                }
+                if (childList[i].index < childList.Length)
+                {
                     enemy.Attributes.Append(CreateAttribute(doc, "count4Subwave", (childList[i].index + 1).ToString()));
                 }
 

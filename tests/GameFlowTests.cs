@@ -326,4 +326,76 @@ public class GameFlowTests
         Assert.True(SoundEffectsHandler.Instance.audioSource.isPlaying);
         Assert.Empty(Driver.Exceptions);
     }
+
+    static string Plan() { return string.Join(";", LevelGenerator.Instance.levels.Select(l => l.fileNumber + ":" + string.Join(",", l.waves.Select(w => w.fileNumber)))); }
+
+    static string[] Names(WaveConfig wave) { return wave.EnemyConfigs.Select(e => e.name).ToArray(); }
+
+    [Fact]
+    public void G1_EveryDailyRunPlaysTheSameSeededPlanOfEighteenLevelsEachBuiltFromItsLevelFiles()
+    {
+        string plan;
+        using (new Server())
+        {
+            StartDailyRun("bob");
+            plan = Plan();
+            Level level = LevelGenerator.Instance.levels[0];
+            Assert.Equal(18, LevelGenerator.Instance.levels.Count);
+            Assert.Equal(level.waves.Select(w => Names(new MinionConfigMaker().GenerateWave(w.fileNumber, 1, false))), Game.levelConfig.WaveConfigs.Select(Names));
+            Assert.Equal(Names(new BossConfigMaker().GenerateWave(level.fileNumber, 1, false)), Names(Game.levelConfig.BossConfig));
+            Assert.True(Game.levelConfig.BossConfig.IsBoss);
+            Assert.Equal(TileGenerator.Instance.tileDesigns[0], Game.levelConfig.TileDesign);
+            StartDailyRun("amy");
+            Assert.Equal(plan, Plan());
+        }
+        StartNormalRun();
+        Assert.NotEqual(plan, Plan());
+        Assert.Empty(Driver.Exceptions);
+    }
+
+    [Fact]
+    public void G3_NuckFiresItsLaserAndFireballOnItsAnimationsEventsAndPeelsToItsAlienFormBeforeItDies()
+    {
+        StartNormalRun();
+        LevelGenerator.Instance.levels[1].fileNumber = 1000;
+        PlayUntil(() => Game.currentLevelNumber == 2 && Game.AliveEnemies.Any(e => e.IsBoss));
+        EnemyController nuck = Game.AliveEnemies.Single();
+        NuckAnimationController animation = nuck.GetComponentInChildren<NuckAnimationController>();
+        NuckLazerController lazer = nuck.nuckLazerController;
+        animation.StartNuckLazer();
+        Assert.True(lazer.gameObject.activeSelf && lazer.IsActive);
+        lazer.GetComponent<NuckLazerAnimController>().SpawnLazer();
+        NuckBulletController[] bullets = lazer.bulletsContainer.GetComponentsInChildren<NuckBulletController>();
+        Assert.Equal(Mathf.FloorToInt((lazer.bulletsContainer.position.y + GameController.MaximumScreen.y) / 0.4f) + 1, bullets.Length);
+        animation.ShootFireBall();
+        Assert.Contains(All<Projectile>(), p => p.name == "FireBall(Clone)" && p.Damage == 0.5f && p.CompareTag("EnemyBullet"));
+        animation.StopNuckLazer();
+        Assert.True(!lazer.gameObject.activeSelf && bullets.All(b => !b.gameObject.activeSelf));
+        Shoot(nuck, 1000);
+        Assert.False(nuck.IsDead || nuck.GetComponent<Collider2D>().enabled);
+        PlayUntil(() => nuck.GetComponent<Collider2D>().enabled, false, 130);
+        Assert.Equal(nuck.enemyConfig.health, nuck.CurrentHealth);
+        Shoot(nuck, 1000);
+        Assert.True(nuck.IsDead);
+        Assert.Equal(2, Game.BossesKilled);
+        Assert.Empty(Driver.Exceptions);
+    }
+
+    [Fact]
+    public void AWaveFilesOptionalAttributesDropRepeatOffsetArmAndDelayItsEnemiesAndTheRestKeepTheirDefaults()
+    {
+        using (LevelFile("MinionRooms/easy/level9002", "<enemies><enemy id=\"0\" name=\"Biker\" health=\"1\" spawnPercentChance=\"1\"><moveTo x=\"0\" y=\"0\"/></enemy>"
+            + "<enemy id=\"1\" name=\"Girl\" health=\"2\" repeatTimes=\"2\" xModifier=\"1\" secondRepeatTimes=\"2\" secondYModifier=\"0.5\" shootPattern=\"aim\" shootEvery=\"2\" "
+            + "delayStart=\"1\" restartAtIndex=\"1\" missileEverySeconds=\"3\" missileHealth=\"2\"><moveTo x=\"0\" y=\"1\"/><moveTo standTime=\"1\" lazerToX=\"0\" lazerToY=\"-2\"/>"
+            + "<moveTo x=\"1\" y=\"1\" seconds=\"2\" shoot=\"true\"/></enemy></enemies>"))
+        {
+            WaveConfig wave = new MinionConfigMaker().GenerateWave(9002, 1, false);
+            Assert.Equal(new[] { new Vector2(0, 1), new Vector2(0, 1.5f), new Vector2(1, 1), new Vector2(1, 1.5f) }, wave.EnemyConfigs.Select(e => new Vector2(e.movementDestinations[0].x, e.movementDestinations[0].y)));
+            Assert.Equal(new[] { false, false, true, true }, wave.EnemyConfigs.Select(e => e.shootPattern != null));
+            EnemyConfig girl = wave.EnemyConfigs[3];
+            Assert.Equal(new object[] { "MinionBase", 1, 0, 0f, 1f, 1, 3f, 2f, "red", false }, new object[] { girl.type, girl.subwave, girl.count4Subwave, girl.shootDelay, girl.delayStart, girl.restartAtIndex, girl.missileEverySecond, girl.missileHealth, girl.missileColour, girl.IsBoss });
+            MovementDestination stand = girl.movementDestinations[1], move = girl.movementDestinations[2];
+            Assert.Equal(new object[] { true, 1f, 1f, -2f, 2f, 2f, true }, new object[] { girl.hasLazer, stand.standTime, stand.lazerToX, stand.lazerToY, move.x, move.speed, move.shoot });
+        }
+    }
 }
