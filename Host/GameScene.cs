@@ -117,14 +117,11 @@ public static partial class Scenes
             enemy.defaultExplosionEffect = Explosion(false);
             enemy.lightningExplosion = Explosion(true);
             enemy.criticalHitText = Driver.Asset(() => { GameObject text = Make("CriticalHitText", null); Child<Text>(text.transform, "Text"); return text; });
-            enemy.enemyRocketPrefab = Driver.Asset(() =>
-            {
-                EnemyRocket rocket = Body("EnemyRocket", "EnemyBullet", typeof(EnemyRocket)).GetComponent<EnemyRocket>();
-                rocket.spriteRenderer = rocket.GetComponent<SpriteRenderer>();
-                rocket.explosionPrefab = enemy.defaultExplosionEffect;
-                rocket.impactPrefab = enemy.impactEffect;
-                return rocket.gameObject;
-            });
+            EnemyRocket rocket = Body("EnemyRocket", "EnemyBullet", typeof(EnemyRocket)).GetComponent<EnemyRocket>();
+            rocket.spriteRenderer = rocket.GetComponent<SpriteRenderer>();
+            rocket.explosionPrefab = enemy.defaultExplosionEffect;
+            rocket.impactPrefab = enemy.impactEffect;
+            enemy.enemyRocketPrefab = rocket.gameObject;
             enemy.lazerSpawn = Make("LazerSpawn", go.transform).transform;
             enemy.lazerStartAnimator = Make("LazerStart", enemy.lazerSpawn, typeof(Animator)).GetComponent<Animator>();
             enemy.lazerStartAnimator.gameObject.SetActive(false);
