@@ -238,6 +238,7 @@ public class GameFlowTests
         Shoot(Game.AliveEnemies[0], 1000);
         Assert.True(Game.rampageContainer.activeSelf);
         Assert.Equal("RAMPAGE" + Environment.NewLine + " 100 KILLS", Game.rampageContainer.GetComponentInChildren<UnityEngine.UI.Text>().text);
+        Assert.Empty(Driver.Exceptions);
     }
 
     [Fact]
