@@ -19,7 +19,7 @@ public class GameFlowTests
     {
         Player.StartFresh();
         Driver.Step(60);
-        UnityEngine.Random.seed = 14;
+        UnityEngine.Random.seed = 14; // the same run plan each time
         start(UnityEngine.Object.FindObjectOfType<MenuScreenController>());
         PlayUntil(() => Driver.LoadedScene == 1 && Game && Game.CurrentGamePhase == GamePhase.Playing && Game.AliveEnemies.Count > 0);
         ApplicationModel.DevInput.Room = ApplicationModel.DevInput.Difficulty = null;
