@@ -78,6 +78,8 @@ public static partial class Scenes
     {
         Drop("Items/Heart", "Heart", typeof(HeartMove));
         Drop("Items/HalfHeart", "HalfHeart", typeof(HeartMove));
+        Driver.Prefabs["Items/Heart"].GetComponent<HeartMove>().healAmount = 1;
+        Driver.Prefabs["Items/HalfHeart"].GetComponent<HeartMove>().healAmount = 0.5f;
         Drop("Items/HeartContainer", "HeartContainer", typeof(HeartContainerMove));
         Drop("Items/Shield", "Shield", typeof(ShieldMove));
         Drop("Items/Card", "Card", typeof(CardController));
@@ -265,7 +267,7 @@ public static partial class Scenes
 
         HeroShoot shoot = hero.GetComponent<HeroShoot>();
         GameObject bullet = Body("HeroBullet", "HeroBullet", typeof(Projectile)), rocket = Body("HeroRocket", "HeroBullet", typeof(Rocket));
-        shoot.defaultBulletLevel0 = shoot.defaultBulletLevel1 = shoot.defaultBulletLevel2 = shoot.defaultBulletLevel3 = bullet;
+        shoot.lazerPrefab = shoot.defaultBulletLevel0 = shoot.defaultBulletLevel1 = shoot.defaultBulletLevel2 = shoot.defaultBulletLevel3 = bullet;
         shoot.defaultBulletLevel5 = shoot.defaultBulletLevel6 = shoot.beamGreenPrefab = bullet;
         shoot.defaultBulletLevel4 = shoot.rocketPrefab = rocket;
         shoot.shellPrefab = Body("Shell", "Untagged", typeof(ShellController));
@@ -273,9 +275,11 @@ public static partial class Scenes
 
         HeroDie die = hero.GetComponent<HeroDie>();
         die.onlyHero = hero;
-        die.chainSkill = SkillButton<SkillControl_1>("Image_1", "Text_1").GetComponent<Button>();
-        die.movingSDLSkill = SkillButton<SkillControl_2>("skiilshady", "textnum").GetComponent<Button>();
-        die.shield = SkillButton<ShieldShadySet>("shady", "number").GetComponent<Button>();
+        GameObject shop = Make("SkillShop", null, typeof(RectTransform));
+        shop.SetActive(false);
+        die.chainSkill = SkillButton<SkillControl_1>("Image_1", "Text_1", shop).GetComponent<Button>();
+        die.movingSDLSkill = SkillButton<SkillControl_2>("skiilshady", "textnum", shop).GetComponent<Button>();
+        die.shield = SkillButton<ShieldShadySet>("shady", "number", shop).GetComponent<Button>();
         die.shield.GetComponent<ShieldShadySet>().hero = hero;
     }
 
@@ -285,8 +289,9 @@ public static partial class Scenes
         return Driver.Asset(() => Kids(Make("ItemPickup", null, typeof(RectTransform), typeof(Animator), typeof(ItemPickup)).GetComponent<ItemPickup>()).gameObject);
     }
 
-    // A consumable skill button: its cooldown shade and counter children, its frames, its popup and its item's prefabs.
-    static T SkillButton<T>(string shade, string counter) where T : MonoBehaviour
+    // A consumable skill button: its cooldown shade and counter children, its frames, the hidden shop it opens when out,
+    // its popup and its item's prefabs.
+    static T SkillButton<T>(string shade, string counter, GameObject shop) where T : MonoBehaviour
     {
         T skill = Make(typeof(T).Name, null, typeof(RectTransform), typeof(Image), typeof(Button), typeof(T)).GetComponent<T>();
         Child<Image>(skill.transform, shade);
@@ -295,6 +300,7 @@ public static partial class Scenes
         {
             if (f.Name == "btnSprite") f.SetValue(skill, new[] { new Sprite() });
             if (f.Name == "windows") f.SetValue(skill, Pickup());
+            if (f.Name == "shop") f.SetValue(skill, shop);
         }
         return Fill(skill);
     }

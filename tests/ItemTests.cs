@@ -1,0 +1,143 @@
+extern alias backend;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Server = backend::Server;
+
+// The items' jobs on scene 1 (G6, G7, G8, G13, G15 of shared/JOBS.md) and the drop rolls under them.
+public class ItemTests
+{
+    static string[] Ids(string prefix, int count) { return Enumerable.Range(1, count).Select(i => prefix + i).ToArray(); }
+
+    [Fact]
+    public void G6_APassiveIsTakenAtOnceAnActiveAfterHoveringAShotModifierRaisesTheShotAndThePauseScreenListsThem()
+    {
+        HeroController hero = Run.Start();
+        GameObject passive = ItemFactory.Instance.GetPassiveItem("p1"), active = ItemFactory.Instance.GetActiveItem("a1");
+        Run.Touches(passive);
+        Driver.Step(120);
+        Run.Touches(active);
+        Assert.True(passive.GetComponent<Item>().IsLooted);
+        Assert.False(active.GetComponent<Item>().IsLooted);
+        Run.Loot(active);
+        Assert.Same(active.GetComponent<ActiveItem>(), hero.LootedActiveItem);
+        int level = hero.HeroShoot.ShootLevel;
+        Run.Loot(ItemFactory.Instance.BuildShotModifier(level));
+        Assert.Equal(level + 1, hero.HeroShoot.ShootLevel);
+        PauseSceneController pause = GameController.Instance.pauseSceneController;
+        Assert.Equal(new[] { I18N.Instance.Get("item_p1_name") }, pause.PassiveItems.Select(e => e.Config.Name));
+        Assert.Equal(I18N.Instance.Get("item_a1_name"), pause.activeItemRow.itemName.text);
+        Assert.Empty(Driver.Exceptions);
+    }
+
+    [Fact]
+    public void TheDropRollsNeverRepeatAnItemUntilResetAndASureChanceAlwaysDrops()
+    {
+        Run.Start();
+        ItemFactory.Init(true);
+        var rolled = Enumerable.Range(0, 200).SelectMany(i => ItemFactory.Instance.GetActiveItemsForLevel()).Select(o => o.GetComponent<Item>().ItemConfig.ID).ToList();
+        Assert.Equal(Ids("a", 16).OrderBy(id => id), rolled.OrderBy(id => id));
+        ItemFactory.Instance.Reset();
+        Assert.NotEmpty(ItemFactory.Instance.GetPassiveItemsForBoss());
+        Assert.Empty(Driver.Exceptions);
+    }
+
+    [Fact]
+    public void G7_EveryActiveItemTriggersOnceThenWaitsOutItsDurationAndCooldown()
+    {
+        HeroController hero = Run.Start();
+        PlayerPrefs.SetInt("one", 2);
+        foreach (string id in Ids("a", 16))
+        {
+            ActiveItem item = Run.Loot(ItemFactory.Instance.GetActiveItem(id)).GetComponent<ActiveItem>();
+            // The replaced item's cooldown runs on with the new item's numbers.
+            for (int frame = 0; frame < 1500 && !item.IsTriggerable(); frame++) Driver.Step(1);
+            Assert.True(item.Trigger(), id);
+            Driver.Step(60);
+            Assert.False(item.Trigger(), id);
+            if (id == "a15")
+            {
+                int shields = hero.HeroHealth.ShieldList.Count;
+                Run.Touches("EnemyBullet");
+                Assert.Equal(shields, hero.HeroHealth.ShieldList.Count);
+            }
+            Driver.Step((int)((item.ItemConfig.Duration + hero.CoolDown.Amount) * 60));
+            Assert.True(item.IsTriggerable(), id);
+        }
+        Assert.Empty(Driver.Exceptions);
+    }
+
+    [Fact]
+    public void G8_EveryPassiveItemTakesItsPartInTheHerosShotsHitsAndKillsAndTheStatBoostsAddUp()
+    {
+        HeroController hero = Run.Start();
+        float damage = hero.Damage.Amount;
+        foreach (string id in Ids("p", 28)) Run.Loot(ItemFactory.Instance.GetPassiveItem(id));
+        Assert.Equal(damage + 1.5f, hero.Damage.Amount);
+        Assert.Equal(2, Run.All<SideKickDroneController>().Length);
+        for (int i = 0; i < 3 && GameController.Instance.AliveEnemies.Count > 0; i++)
+        {
+            EnemyController enemy = GameController.Instance.AliveEnemies[0];
+            Run.Shoot(enemy, 0.1f);
+            Run.Shoot(enemy, 10000);
+            Run.Touches("EnemyBullet");
+            Driver.Step(120);
+        }
+        Assert.Equal(GameController.GamePhase.Playing, GameController.Instance.CurrentGamePhase);
+        Assert.Empty(Driver.Exceptions);
+    }
+
+    [Fact]
+    public void G13_ACardTheBossDropsIsSavedAndSentToTheServer()
+    {
+        using (new Server())
+        {
+            Player.StartFresh();
+            Driver.Step(60);
+            Program.Click("MenuScreenController.StartGameDaily", null);
+            Driver.Step(60);
+            Object.FindObjectOfType<MenuScreenController>().nameInput.text = "carol";
+            Program.Click("MenuScreenController.OnCreateManualUserBtnClicked", null);
+            Driver.Step(60);
+            Random.seed = 5;
+            Run.Start("6", true, false);
+            EnemyController boss = GameController.Instance.AliveEnemies.Single(e => e.IsBoss);
+            Assert.NotEmpty(boss.enemyConfig.CardsToDrop);
+            Run.Shoot(boss, 10000);
+            Driver.Step(120);
+            string card = GameController.Instance.DroppedCards[0].GetComponent<CardController>().Card.ID;
+            Run.Touches(GameController.Instance.DroppedCards[0]);
+            Driver.Step(200);
+            UserInfo carol = ApplicationModel.UserInfo;
+            string file = Path.Combine(Player.Folder, "playerCards_" + carol.UserID + ".txt");
+            Assert.Contains("\"cardId\":\"" + card + "\",\"foundCount\":1", EncryptionUtil.Decrypt(File.ReadAllText(file)));
+            File.Delete(file);
+            Player.Restart();
+            CardsService.Init(carol, false);
+            bool synced = false;
+            CardsService.Instance.Sync(ok => synced = ok);
+            Driver.Step(2);
+            Assert.True(synced);
+            Assert.Equal(1, CardsService.Instance.GetMyCards().Single(c => c.ID == card).FoundCount);
+        }
+        Assert.Empty(Driver.Exceptions);
+    }
+
+    [Fact]
+    public void G15_TheDevFieldSpawnsTheItemItNamesAtTheCentre()
+    {
+        Run.Start();
+        foreach (string id in new[] { "shotModifier", "h", "hh", "hc", "s", "a3", "cc01", "p2" })
+        {
+            GameController.Instance.itemIdInput.text = id;
+            Program.Click("GameController.SpawnItem", null);
+        }
+        Component[] spawned = Run.All<Component>().Where(c => c.transform.position == Vector3.zero).ToArray();
+        foreach (string id in new[] { "a3", "p2" }) Assert.Contains(spawned, c => c is Item && ((Item)c).ItemConfig != null && ((Item)c).ItemConfig.ID == id);
+        Assert.Contains(spawned, c => c is CardController && ((CardController)c).Card.ID == "c01");
+        foreach (System.Type type in new[] { typeof(ShotModifier), typeof(HeartContainerMove), typeof(ShieldMove) }) Assert.Contains(spawned, c => c.GetType() == type);
+        Assert.Equal(2, spawned.Count(c => c is HeartMove));
+        Assert.Empty(Driver.Exceptions);
+    }
+}
