@@ -7,6 +7,7 @@ using Fenrirex.BulletML;
 using Xunit;
 using GamePhase = GameController.GamePhase;
 using Server = backend::Server;
+using static Run;
 
 // The game scene's flow (G1, G2, G3, G10, G11, G12, G14 of shared/JOBS.md), from the menu's start through the
 // handlers Unity, the buttons and the physics call.
@@ -14,15 +15,14 @@ public class GameFlowTests
 {
     static GameController Game { get { return GameController.Instance; } }
 
-    // A new player starts a run from the menu; the game plays until the first room's enemies are out.
+    // A new player starts a run from the menu, on the same run plan each time.
     static void StartRun(Action<MenuScreenController> start)
     {
-        Player.StartFresh();
-        Driver.Step(60);
-        UnityEngine.Random.seed = 14; // the same run plan each time
-        start(UnityEngine.Object.FindObjectOfType<MenuScreenController>());
-        PlayUntil(() => Driver.LoadedScene == 1 && Game && Game.CurrentGamePhase == GamePhase.Playing && Game.AliveEnemies.Count > 0);
-        ApplicationModel.DevInput.Room = ApplicationModel.DevInput.Difficulty = null;
+        Run.Start(menu =>
+        {
+            UnityEngine.Random.seed = 14;
+            start(menu);
+        });
     }
 
     // A normal run, with the room file and difficulty of the menu's dev fields, if given.
@@ -67,15 +67,6 @@ public class GameFlowTests
         public void Dispose() { File.Delete(file); }
     }
 
-    // A hero bullet hits the enemy, as the physics reports it.
-    static void Shoot(Healthable target, float damage, ProjectileType type = ProjectileType.Default)
-    {
-        GameObject bullet = HeroController.Instance.HeroShoot.defaultBulletLevel0.Spawn();
-        bullet.GetComponent<Projectile>().Damage = damage;
-        bullet.GetComponent<Projectile>().Type = type;
-        target.SendMessage("OnTriggerEnter2D", bullet.GetComponent<Collider2D>());
-    }
-
     // One frame of a player who shoots every enemy that can be hit and walks onto the next-room overlay.
     static void Play()
     {
@@ -93,7 +84,6 @@ public class GameFlowTests
         Assert.True(done());
     }
 
-    static T[] All<T>() where T : Component { return UnityEngine.Object.FindObjectsOfType<T>(); }
 
     [Fact]
     public void G2_AClearedRoomMovesOnToTheNextRoomsWaveThenTheBossAndItsTauntLeadToTheNextLevelsAndTheDifficultyStep()

@@ -1,69 +1,9 @@
-using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
 using UnityEngine;
 using Xunit;
 using GamePhase = GameController.GamePhase;
-
-// A new player's normal run on scene 1, and what the physics and the animations report as a test makes them report.
-static class Run
-{
-    public static HeroController Hero { get { return HeroController.Instance; } }
-
-    // Started from the menu (with its dev fields' room and test boss, if given), at the first fight.
-    public static HeroController Start(string room = "", bool boss = false, bool fresh = true)
-    {
-        if (fresh) Player.StartFresh();
-        else Player.Restart();
-        Driver.Step(60);
-        MenuScreenController menu = UnityEngine.Object.FindObjectOfType<MenuScreenController>();
-        menu.room.text = room;
-        menu.isTestBoss.isOn = boss;
-        Program.Click("MenuScreenController.StartGameNormal", null);
-        for (int i = 0; i < 300 && !(Driver.LoadedScene == 1 && GameController.Instance && GameController.Instance.CurrentGamePhase == GamePhase.Playing && GameController.Instance.AliveEnemies.Count > 0); i++) Driver.Step(5);
-        ApplicationModel.DevInput.Room = null;
-        return Hero;
-    }
-
-    // Something of the given tag touches the hero.
-    public static GameObject Touches(string tag)
-    {
-        GameObject other = new GameObject(tag) { tag = tag };
-        other.AddComponent<BoxCollider2D>();
-        Touches(other);
-        return other;
-    }
-
-    public static void Touches(GameObject other)
-    {
-        other.transform.position = Hero.transform.position;
-        Hero.SendMessage("OnTriggerEnter2D", other.GetComponent<Collider2D>());
-    }
-
-    // The hero stands on a dropped item until it is taken, or for a second.
-    public static GameObject Loot(GameObject item)
-    {
-        Driver.Step(1);
-        Touches(item);
-        for (int i = 0; i < 60 && !item.GetComponent<Item>().IsLooted; i++)
-        {
-            Hero.SendMessage("OnTriggerStay2D", item.GetComponent<Collider2D>());
-            Driver.Step(1);
-        }
-        return item;
-    }
-
-    // A hero bullet of the given damage hits the enemy.
-    public static void Shoot(EnemyController enemy, float damage)
-    {
-        GameObject bullet = Hero.HeroShoot.defaultBulletLevel0.Spawn();
-        bullet.GetComponent<Projectile>().Damage = damage;
-        enemy.SendMessage("OnTriggerEnter2D", bullet.GetComponent<Collider2D>());
-    }
-
-    public static T[] All<T>() where T : Component { return UnityEngine.Object.FindObjectsOfType<T>(); }
-}
 
 // The hero's jobs on scene 1 (G4, G5, G9, G16 of shared/JOBS.md) and the health rules under them.
 public class HeroTests

@@ -93,13 +93,7 @@ public class ItemTests
     {
         using (new Server())
         {
-            Player.StartFresh();
-            Driver.Step(60);
-            Program.Click("MenuScreenController.StartGameDaily", null);
-            Driver.Step(60);
-            Object.FindObjectOfType<MenuScreenController>().nameInput.text = "carol";
-            Program.Click("MenuScreenController.OnCreateManualUserBtnClicked", null);
-            Driver.Step(60);
+            Player.SignUp("carol");
             Random.seed = 5;
             Run.Start("6", true, false);
             EnemyController boss = GameController.Instance.AliveEnemies.Single(e => e.IsBoss);

@@ -19,20 +19,10 @@ public class MenuTests
         Driver.Step(frames);
     }
 
-    // A new player starts the daily run and gives a name in the name field.
-    static void SignUp(string name)
-    {
-        Player.StartFresh();
-        Driver.Step(60);
-        Click("MenuScreenController.StartGameDaily");
-        Menu.nameInput.text = name;
-        Click("MenuScreenController.OnCreateManualUserBtnClicked");
-    }
-
     // ... who is signed up, has played the daily run, and starts the game again.
     static void SignedUp(string name)
     {
-        SignUp(name);
+        Player.SignUp(name);
         Assert.Equal(1, Driver.LoadedScene);
         Assert.Equal(GameMode.DailyRun, ApplicationModel.CurrentGameMode);
         Player.Restart();
@@ -75,7 +65,7 @@ public class MenuTests
             Assert.Equal(UserInfo.LoginMode.Manual, ApplicationModel.UserInfo.Mode);
             Assert.True(ApplicationModel.UserInfo.IsOnline && ApplicationModel.UserInfo.UserID > 0 && Menu.highScoreBtn.interactable);
 
-            SignUp("bob");
+            Player.SignUp("bob");
             Assert.Equal(I18N.Instance.Get("error.user_name_exists"), Dialog);
             Assert.True(UserService.Instance.IsNewUser());
             Menu.nameInput.text = "!?";

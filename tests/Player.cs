@@ -29,4 +29,16 @@ static class Player
         Scenes.Register();
         Driver.LoadScene(0);
     }
+
+    // A new player starts the daily run and gives a name in the name field.
+    public static void SignUp(string name)
+    {
+        StartFresh();
+        Driver.Step(60);
+        Program.Click("MenuScreenController.StartGameDaily", null);
+        Driver.Step(60);
+        UnityEngine.Object.FindObjectOfType<MenuScreenController>().nameInput.text = name;
+        Program.Click("MenuScreenController.OnCreateManualUserBtnClicked", null);
+        Driver.Step(60);
+    }
 }
