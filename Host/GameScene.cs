@@ -65,7 +65,7 @@ public static partial class Scenes
         controller.rampageContainer = Make("Rampage", null);
         Child<Text>(controller.rampageContainer.transform, "RampageText");
 
-        Items();
+        Items(controller.pauseSceneController);
         Hero();
         GameObject death = Make("DeathScene", null, typeof(DeathScene));
         death.SetActive(false);
@@ -74,7 +74,7 @@ public static partial class Scenes
 
     // The drops: each item script on a prefab of its own name, holding what its inspector fields hold (ItemFields),
     // and the refills and cards; the pause screen's item rows.
-    static void Items()
+    static void Items(PauseSceneController pause)
     {
         Drop("Items/Heart", "Heart", typeof(HeartMove));
         Drop("Items/HalfHeart", "HalfHeart", typeof(HeartMove));
@@ -90,7 +90,6 @@ public static partial class Scenes
         }
         for (int level = 1; level <= 6; level++) Drop("Items/ShotModifier/ShotModifier" + level, "Item", typeof(ShotModifier), typeof(PassiveItemMove));
 
-        PauseSceneController pause = UnityEngine.Object.FindObjectOfType<PauseSceneController>();
         pause.activeItemRow = (PauseItemContainer)Kids(Make("ActiveItemRow", pause.transform, typeof(PauseItemContainer)).GetComponent<PauseItemContainer>());
         pause.passiveItemsContainer = Make("PassiveItems", pause.transform).transform;
         pause.passiveItemRowPrefab = Driver.Asset(() => Kids(Make("PassiveItemRow", null, typeof(PauseItemContainer)).GetComponent<PauseItemContainer>()).gameObject);

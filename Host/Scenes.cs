@@ -71,9 +71,7 @@ public static partial class Scenes
     // A UI object (with a RectTransform) carrying a component of the given type.
     static Component Ui(Type type, string name, Transform parent)
     {
-        GameObject go = new GameObject(name);
-        go.AddComponent<RectTransform>();
-        if (parent != null) go.transform.SetParent(parent);
+        GameObject go = Make(name, parent, typeof(RectTransform));
         return type == typeof(RectTransform) ? go.transform : go.AddComponent(type);
     }
 
