@@ -274,8 +274,7 @@ public static partial class Scenes
 
         HeroDie die = hero.GetComponent<HeroDie>();
         die.onlyHero = hero;
-        GameObject shop = Make("SkillShop", null, typeof(RectTransform));
-        shop.SetActive(false);
+        GameObject shop = Shop("SkillShop");
         die.chainSkill = SkillButton<SkillControl_1>("Image_1", "Text_1", shop).GetComponent<Button>();
         die.movingSDLSkill = SkillButton<SkillControl_2>("skiilshady", "textnum", shop).GetComponent<Button>();
         die.shield = SkillButton<ShieldShadySet>("shady", "number", shop).GetComponent<Button>();

@@ -1,7 +1,8 @@
 // The start: plays Unity's part on the engine stand-in's driver. It loads scene 0 (the menu), then reads the player's
 // input from standard input, one command a line:
 //   frames N                      runs N frames
-//   click Type.Method [argument]  calls that handler on the scene's object of that type, as a button would
+//   click Type.Method [argument]  calls that handler on the scene's object of that type, as a button would; the billing
+//                                 service's callback and what runs on a completed payment are not buttons and are refused
 //   quit                          quits the application
 using System;
 using System.Globalization;
@@ -27,8 +28,11 @@ public static class Program
         }
     }
 
+    static readonly string[] PaymentOnly = { "AndroidManager.GetJavaResulte_jinli", "AndroidManager.DaoJu", "MenuScreenController.StartGameBuyGiftBag" };
+
     public static void Click(string handler, string argument)
     {
+        if (PaymentOnly.Contains(handler)) { Console.WriteLine(handler + " runs only on the billing service's completed payment, not on a click."); return; }
         string typeName = handler.Substring(0, handler.LastIndexOf('.')), methodName = handler.Substring(handler.LastIndexOf('.') + 1);
         MonoBehaviour target = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(b => b.GetType().Name == typeName);
         if (target == null) { Console.WriteLine("No active " + typeName + " in the scene."); return; }

@@ -23,7 +23,7 @@ public static partial class Scenes
 
     // The menu: MenuScreenController with its AudioSource, LoginController, HttpService and DialogManager. The panel
     // containers are UI objects, hidden but for the home panel; the upgrade shop (AttributeUP) sits in the info panel
-    // and the pre-game props (StartGameBuyProps) in the action panel. Each TextI18N label starts with its key
+    // and the pre-game props (StartGameBuyProps) in the action panel; both open the gold shop. Each TextI18N label starts with its key
     // "menu.<field>". The rows and cards the menu instantiates are built as assets.
     static void Menu()
     {
@@ -56,7 +56,9 @@ public static partial class Scenes
         Arrays(shop, 5);
         shop.info = (Image)Ui(typeof(Image), "info", shop.transform);
         Ui(typeof(Text), "introduce", shop.info.transform);
-        Ui(typeof(StartGameBuyProps), "StartGameBuyProps", menu.actionContainer.transform);
+        StartGameBuyProps props = (StartGameBuyProps)Ui(typeof(StartGameBuyProps), "StartGameBuyProps", menu.actionContainer.transform);
+        props.shop = shop.shop = Shop("Shop");
+        props.shopPanel = shop.shopPanel = (RectTransform)shop.shop.transform;
         menu.highScoreRowPrefab = Driver.Asset(() => Kids(Ui(typeof(HighScoreRow), "HighScoreRow", null)).gameObject);
         menu.unknownCardPrefab = Driver.Asset(() => new GameObject("UnknownCard"));
         menu.cardPrefab = Driver.Asset(() =>
@@ -66,6 +68,14 @@ public static partial class Scenes
             card.cardDetailsPrefab = Kids(Ui(typeof(CardDetailsController), "CardDetails", null)).gameObject;
             return Kids(card).gameObject;
         });
+    }
+
+    // The gold shop with its offers (BuyGoldButton), hidden until a script opens it when gold or charges run short.
+    static GameObject Shop(string name)
+    {
+        GameObject shop = Make(name, null, typeof(RectTransform), typeof(BuyGoldButton));
+        shop.SetActive(false);
+        return shop;
     }
 
     // A UI object (with a RectTransform) carrying a component of the given type.

@@ -1173,6 +1173,7 @@ public class EnemyController : Healthable
         if (!speechBubbleContainer.activeSelf)
         {
             speechBubbleContainer.SetActive(true);
+            speechBubbleTxt.text = text;
 
             yield return new WaitForEndOfFrame();
 

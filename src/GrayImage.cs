@@ -12,6 +12,6 @@ public class GrayImage : Image {
 
 	public float fill {
 		get { return _fill; }
-		set { _fill = Mathf.Clamp01(value); }
+		set { _fill = value; }
 	}
 }

@@ -56,10 +56,7 @@ public class LevelEditorObject : MonoBehaviour
                 {
                     enemy.Attributes.Append(CreateAttribute(doc, "subwave", childList[i].index.ToString()));
                 }
-                if (childList[i].index < childList.Length)
-                {
-                    enemy.Attributes.Append(CreateAttribute(doc, "count4Subwave", (childList[i].index + 1).ToString()));
-                }
+                enemy.Attributes.Append(CreateAttribute(doc, "count4Subwave", (childList[i].index + 1).ToString()));
 
                 string type;
                 if (enemyList[j].Enemy == EnemyType.BigDrone)

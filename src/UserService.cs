@@ -44,9 +44,10 @@ public class UserService
 			{
 				Debug.Log(response);
 			
+				var root = JSON.Parse(response);
+				
 				if (success)
 				{
-					var root = JSON.Parse(response);
 					int userId;
 					BackendService.ErrorType ErrorType;
 					if (mode == UserInfo.LoginMode.Manual)

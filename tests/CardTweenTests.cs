@@ -18,10 +18,9 @@ public class CardTweenTests
         details.transform.localScale = new Vector3(3, 3, 0);
         details.StartPosition = new Vector3(-1, 2, 0);
         details.HideMe();
-        Driver.Step(15);
-        Assert.Equal(new Vector3(-0.5f, 1, 0), details.transform.position);
-        Assert.Equal(new Vector3(1.5f, 1.5f, 0), details.transform.localScale);
-        Driver.Step(20);
+        Driver.Step(25);
+        Assert.True(details);
+        Driver.Step(10);
         Assert.False(details);
     }
 

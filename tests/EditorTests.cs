@@ -69,7 +69,7 @@ public class EditorTests
         {
             editor.Save();
             WaveConfig wave = new MinionConfigMaker().GenerateWave(9003, 1, false);
-            Assert.Equal(new[] { "Popgirl 1 2", "RoboCube 2 0" }, wave.EnemyConfigs.Select(e => e.name + " " + e.subwave + " " + e.count4Subwave));
+            Assert.Equal(new[] { "Popgirl 1 2", "RoboCube 2 3" }, wave.EnemyConfigs.Select(e => e.name + " " + e.subwave + " " + e.count4Subwave));
             MovementDestination[] path = wave.EnemyConfigs[1].movementDestinations.ToArray();
             Assert.Equal(new[] { 0, 1, 0.5f, 2, -2 }, new[] { path[0].y, path[1].y, path[1].speed, path[2].standTime, path[2].lazerToY });
 

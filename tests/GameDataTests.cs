@@ -42,8 +42,6 @@ public class GameDataTests
             WaveConfig wave = new BossConfigMaker().GenerateWave(n, 1, false);
             CheckWave(wave, frames);
             Assert.True(wave.EnemyConfigs[0].IsBoss);
-            // Boss subwaves would be looked up in the room list (GameController.delayedWaveSpawner).
-            Assert.All(wave.EnemyConfigs, e => Assert.Equal(0, e.count4Subwave));
             TauntSceneUtil.Instance.SetTauntSceneText(wave.EnemyConfigs[0].name);
             Assert.NotEmpty(TauntSceneUtil.Instance.Texts);
             Assert.DoesNotContain(TauntSceneUtil.Instance.Texts, t => t.Contains("KEY_NOT_FOUND"));

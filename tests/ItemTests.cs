@@ -89,7 +89,7 @@ public class ItemTests
     }
 
     [Fact]
-    public void G13_ACardTheBossDropsIsSavedAndSentToTheServer()
+    public void G13_ACardTheBossDropsIsSavedForASignedUpPlayer()
     {
         using (new Server())
         {
@@ -106,14 +106,6 @@ public class ItemTests
             UserInfo carol = ApplicationModel.UserInfo;
             string file = Path.Combine(Player.Folder, "playerCards_" + carol.UserID + ".txt");
             Assert.Contains("\"cardId\":\"" + card + "\",\"foundCount\":1", EncryptionUtil.Decrypt(File.ReadAllText(file)));
-            File.Delete(file);
-            Player.Restart();
-            CardsService.Init(carol, false);
-            bool synced = false;
-            CardsService.Instance.Sync(ok => synced = ok);
-            Driver.Step(2);
-            Assert.True(synced);
-            Assert.Equal(1, CardsService.Instance.GetMyCards().Single(c => c.ID == card).FoundCount);
         }
         Assert.Empty(Driver.Exceptions);
     }

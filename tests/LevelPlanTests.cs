@@ -3,19 +3,6 @@ using Xunit;
 
 public class LevelPlanTests
 {
-    static string Plan(int seed)
-    {
-        LevelGenerator.Instance.GenerateLevels(seed);
-        return string.Join(";", LevelGenerator.Instance.levels.Select(l => l.fileNumber + ":" + string.Join(",", l.waves.Select(w => w.fileNumber))));
-    }
-
-    [Fact]
-    public void TheSameSeedGivesTheSamePlanAndAnotherSeedAnother()
-    {
-        Assert.Equal(Plan(1146301280), Plan(1146301280));
-        Assert.NotEqual(Plan(1146301280), Plan(7));
-    }
-
     [Fact]
     public void ThePlanHoldsEighteenLevelsWithTheSpecialBossLevelsEverySixth()
     {

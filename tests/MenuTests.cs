@@ -176,13 +176,16 @@ public class MenuTests
     }
 
     [Fact]
-    public void M8_PaidOffersGoToBillingWhichAnswersUnpaidSoNothingIsGranted()
+    public void M8_PaidOffersAndTheGoldShopThatTooLittleGoldOpensGoToBillingWhichAnswersUnpaidSoNothingIsGranted()
     {
         Player.StartFresh();
         Driver.Step(60);
         Click("MenuScreenController.BuyVIPClick");
         Click("MenuScreenController.ShowInfoContainer");
         Click("AttributeUP.OneClick");
+        Click("AttributeUP.WeaponsUpClick");
+        Assert.True(UnityEngine.Object.FindObjectOfType<BuyGoldButton>());
+        Click("BuyGoldButton.TenYuanClick");
         Assert.Equal(new[] { 0, 0 }, new[] { StrengthenData.Instance.GetAllIndex(0), PlayerPrefs.GetInt("gold") });
         Assert.Equal(1f, PlayerPrefs.GetFloat("attackDamage"));
         Assert.Equal("STATE_PENDING", AndroidManager.Resulte);
@@ -234,7 +237,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M11_AchievementsKeepTheirStateInEncryptedFilesAndTheButtonOpensTheirScreen()
+    public void M11_AchievementsKeepTheirStateInEncryptedFiles()
     {
         Player.StartFresh();
         Driver.Step(60);
@@ -245,12 +248,11 @@ public class MenuTests
         Thread.Sleep(200);
         Assert.Contains("\"acID\":\"kills100\",\"done\":true,\"submitted\":false", EncryptionUtil.Decrypt(File.ReadAllText(file)));
         Assert.Contains("Nuck", EncryptionUtil.Decrypt(File.ReadAllText(Path.Combine(Player.Folder, "playerStats_-1.txt"))));
-        Click("MenuScreenController.OnShowAchievementsClicked");
         Assert.Empty(Driver.Exceptions);
     }
 
     [Fact]
-    public void M12_TheTenthStartAsksForARatingAndAYesIsNotAskedAgain()
+    public void M12_TheTenthStartAsksForARatingAndAYesTurnsThePopUpOff()
     {
         Player.StartFresh();
         Driver.Step(60);

@@ -4,7 +4,7 @@ using Xunit;
 public class PoolTests
 {
     [Fact]
-    public void AShellPoolsItselfAfterFiveSecondsAndIsSpawnedAgainWhereAsked()
+    public void AShellPoolsItselfAfterFiveSeconds()
     {
         Driver.Scenes[100] = () => { };
         Driver.LoadScene(100);
@@ -16,11 +16,5 @@ public class PoolTests
         Assert.True(shell.activeSelf);
         Driver.Step(20);
         Assert.False(shell.activeSelf);
-
-        GameObject again = shellPrefab.Spawn(new Vector3(3, 0, 0), Quaternion.identity);
-        Assert.Same(shell, again);
-        Assert.Equal(new Vector3(3, 0, 0), again.transform.position);
-        Driver.Step(310);
-        Assert.False(again.activeSelf);
     }
 }

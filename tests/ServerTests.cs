@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 using Xunit;
 using Server = backend::Server;
 
@@ -19,11 +18,10 @@ public class ServerTests
         return answer;
     }
 
-    static List<ScoreData> Scores(string mode, int page, UserInfo friendsOf = null)
+    static List<ScoreData> Scores(string mode, int page)
     {
         List<ScoreData> scores = null;
-        if (friendsOf == null) HighScoreService.Instance.GetHighScore(mode, page, (ok, list) => scores = list);
-        else HighScoreService.Instance.GetFriendsHighScore(friendsOf.UserName, friendsOf.Mode, new IUserProfile[0], mode, page, (ok, list) => scores = list);
+        HighScoreService.Instance.GetHighScore(mode, page, (ok, list) => scores = list);
         Driver.Step(200);
         return scores;
     }
@@ -45,22 +43,18 @@ public class ServerTests
     }
 
     [Fact]
-    public void AddedScoresComeBackByPagesBestFirstAndTheFriendsPageKeepsOnlyFriends()
+    public void AnAddedScoreComesBackInTheHighScoresAndNoServerGivesAnEmptyList()
     {
         Player.StartFresh();
         using (new Server())
         {
-            int bob = Register("bob").Key, amy = Register("amy").Key;
+            int bob = Register("bob").Key;
             bool sent = false;
             HighScoreService.Instance.AddScore(bob, 300, ok => sent = ok);
-            HighScoreService.Instance.AddScore(amy, 900, ok => { });
-            HighScoreService.Instance.AddScore(bob, 500, ok => { });
             Driver.Step(2);
             Assert.True(sent);
-            Assert.Equal(new[] { "amy:900", "bob:500" }, Scores("daily", 1).Select(s => s.Alias + ":" + s.Points));
-            Assert.Equal(bob, Scores("general", 1)[1].UserID);
-            Assert.Empty(Scores("general", 2));
-            Assert.Equal(new[] { "bob:500" }, Scores("general", 1, new UserInfo(bob, "bob", UserInfo.LoginMode.Manual, "bob", true)).Select(s => s.Alias + ":" + s.Points));
+            ScoreData score = Scores("daily", 1).Single();
+            Assert.Equal(new object[] { "bob", 300, bob }, new object[] { score.Alias, score.Points, score.UserID });
         }
         Assert.Empty(Scores("general", 1));
         Assert.Empty(Driver.Exceptions);

@@ -82,9 +82,10 @@ namespace SimpleJSON
 
     public static class JSON
     {
-        // Throws on text that is not JSON, as a parser does.
+        // Empty text (a failed call's answer) parses to null.
         public static JSONNode Parse(string aJSON)
         {
+            if (string.IsNullOrEmpty(aJSON)) return null;
             using (JsonDocument doc = JsonDocument.Parse(aJSON))
                 return JSONData.From(doc.RootElement);
         }

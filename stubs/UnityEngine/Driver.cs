@@ -35,8 +35,10 @@ namespace UnityEngine
 
         // ---- scenes and frames -------------------------------------------------------------------------------
 
+        // The host's start of a scene, as a new start of the application.
         public static void LoadScene(int index)
         {
+            QuitRequested = false;
             pendingScene = index;
             LoadPendingScene();
         }
