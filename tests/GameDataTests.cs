@@ -53,14 +53,16 @@ public class GameDataTests
     }
 
     // An enemy shoots the pattern as MinionSpawner and EnemyController set it up; its bullets' labels
-    // name the bank's entries "red" and "blue", or the manager throws.
+    // name the bank's entries "red" and "blue", or the game's EnemyBulletPool throws.
     static void AssertFires(TextAsset pattern)
     {
         Driver.Scenes[51] = () =>
         {
             new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
             new GameObject("Hero") { tag = "Player" };
-            new GameObject("GameController").AddComponent<BulletManagerScript>().bulletBank = new BulletBank { bullets = new List<BulletBankEntry> {
+            GameObject game = new GameObject("GameController");
+            game.AddComponent<EnemyBulletPool>();
+            game.AddComponent<BulletManagerScript>().bulletBank = new BulletBank { bullets = new List<BulletBankEntry> {
                 new BulletBankEntry { name = "red", prefab = Driver.Asset(() => new GameObject("Red")) },
                 new BulletBankEntry { name = "blue", prefab = Driver.Asset(() => new GameObject("Blue")) } } };
             new GameObject("Enemy").AddComponent<BulletSourceScript>().transform.position = new Vector3(0, 1, 0);

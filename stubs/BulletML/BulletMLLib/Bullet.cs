@@ -23,27 +23,6 @@ namespace BulletMLLib {
     }
 
     public abstract class Bullet {
-        // A change that a changeSpeed, changeDirection or accel spreads over its term, one step a frame.
-        public struct Ramp {
-            public float Step;
-            public int Frames;
-
-            public Ramp(float step, int frames)
-            {
-                Step = step;
-                Frames = frames;
-            }
-
-            public float Apply(float value)
-            {
-                if (Frames <= 0) {
-                    return value;
-                }
-                Frames--;
-                return value + Step;
-            }
-        }
-
         protected Bullet(IBulletManager bulletManager)
         {
             MyBulletManager = bulletManager;
@@ -60,15 +39,10 @@ namespace BulletMLLib {
         // Radians, clockwise from up; speed in pattern units a frame, Scale turning them into world units.
         public float Direction { get; set; }
         public float Speed { get; set; }
-        // The accel velocity, right and down, in pattern units a frame.
-        public float AccelX { get; set; }
-        public float AccelY { get; set; }
         public float TimeSpeed { get; set; }
         public float Scale { get; set; }
-        // What the last fire of this bullet gave, for the "sequence" types.
+        // The direction the last fire of this bullet gave, for the "sequence" direction.
         public float LastFireDirection { get; set; }
-        public float LastFireSpeed { get; set; }
-        public Ramp SpeedRamp, DirectionRamp, AccelXRamp, AccelYRamp;
 
         public abstract void InitBullet();
 
@@ -90,11 +64,10 @@ namespace BulletMLLib {
         }
 
         // Gives a fired bullet its <bullet>'s label and actions, then lets it show itself.
-        public void InitNode(BulletMLNode bulletNode, float[] bulletParams)
+        public void InitNode(BulletMLNode bulletNode)
         {
             Label = bulletNode.Label;
             BulletMLTask task = new BulletMLTask(bulletNode, null);
-            task.Params = bulletParams;
             task.ParseTasks();
             AddTask(task);
             InitBullet();
@@ -114,12 +87,8 @@ namespace BulletMLLib {
                     task.Run(this);
                 }
             }
-            Speed = SpeedRamp.Apply(Speed);
-            Direction = DirectionRamp.Apply(Direction);
-            AccelX = AccelXRamp.Apply(AccelX);
-            AccelY = AccelYRamp.Apply(AccelY);
-            X += ((float)Math.Sin(Direction) * Speed + AccelX) * Scale * TimeSpeed;
-            Y += ((float)Math.Cos(Direction) * Speed - AccelY) * Scale * TimeSpeed;
+            X += (float)Math.Sin(Direction) * Speed * Scale * TimeSpeed;
+            Y += (float)Math.Cos(Direction) * Speed * Scale * TimeSpeed;
         }
     }
 }

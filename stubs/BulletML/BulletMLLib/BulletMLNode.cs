@@ -1,7 +1,7 @@
 /*
  * Replaces the missing part of BulletMLLib (the C# BulletML library): the pattern file's nodes, the
- * System.Xml parser that reads a pattern into them, and the values of their expressions ($1..$n
- * params, $rand, $rank; the arithmetic is handed on to CodingSeb.ExpressionEvaluator).
+ * System.Xml parser that reads a pattern into them, and the values of their expressions ($rank;
+ * the arithmetic is handed on to CodingSeb.ExpressionEvaluator).
  * Written from the callers in src/ (the six task files, BulletSourceScript's users).
  */
 using System.Collections.Generic;
@@ -19,20 +19,17 @@ namespace BulletMLLib {
         public string Label { get; private set; }
         public string Type { get; private set; }
         public string Text { get; private set; }
-        public BulletMLNode Parent { get; private set; }
         public List<BulletMLNode> Children { get; private set; }
 
-        public BulletMLNode Root { get { return Parent == null ? this : Parent.Root; } }
-
-        // Reads a pattern file (root element <bulletml type="vertical|horizontal|none">) into its root node.
+        // Reads a pattern file (root element <bulletml>) into its root node.
         public static BulletMLNode Parse(string xml)
         {
             XmlDocument doc = new XmlDocument();
             doc.LoadXml(xml);
-            return Read(doc.DocumentElement, null);
+            return Read(doc.DocumentElement);
         }
 
-        static BulletMLNode Read(XmlElement element, BulletMLNode parent)
+        static BulletMLNode Read(XmlElement element)
         {
             BulletMLNode node;
             switch (element.Name) {
@@ -48,11 +45,10 @@ namespace BulletMLLib {
             node.Label = element.GetAttribute("label");
             node.Type = element.GetAttribute("type");
             node.Text = element.InnerText.Trim();
-            node.Parent = parent;
             node.Children = new List<BulletMLNode>();
             foreach (XmlNode child in element.ChildNodes) {
                 if (child is XmlElement) {
-                    node.Children.Add(Read((XmlElement)child, node));
+                    node.Children.Add(Read((XmlElement)child));
                 }
             }
             return node;
@@ -63,35 +59,9 @@ namespace BulletMLLib {
             return Children.Find(c => c.Name == name);
         }
 
-        // The labelled <action>, <fire> or <bullet> that a reference names, anywhere in the pattern.
-        public BulletMLNode FindLabelled(string name, string label)
-        {
-            if (Name == name && Label == label) {
-                return this;
-            }
-            foreach (BulletMLNode child in Children) {
-                BulletMLNode found = child.FindLabelled(name, label);
-                if (found != null) {
-                    return found;
-                }
-            }
-            return null;
-        }
-
-        // The values of this reference's <param> children, worked out where the reference stands.
-        public float[] ParamValues(BulletMLTask context)
-        {
-            return Children.FindAll(c => c.Name == "param").ConvertAll(p => p.GetValue(context)).ToArray();
-        }
-
         public float GetValue(BulletMLTask task)
         {
-            string text = Regex.Replace(Text, @"\$(rand|rank|\d+)", m => {
-                float v = m.Value == "$rand" ? Random.value
-                    : m.Value == "$rank" ? task.Bullet.MyBulletManager.Rank
-                    : task.GetParam(int.Parse(m.Groups[1].Value));
-                return "(" + v.ToString("0.0#######", CultureInfo.InvariantCulture) + ")";
-            });
+            string text = Regex.Replace(Text, @"\$rank", m => "(" + task.Bullet.MyBulletManager.Rank.ToString("0.0#######", CultureInfo.InvariantCulture) + ")");
             float value;
             if (float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value)) {
                 return value;
@@ -110,10 +80,7 @@ namespace BulletMLLib {
             float value = GetValue(task) * Mathf.Deg2Rad;
             switch (Type) {
                 case "absolute":
-                    // A horizontal pattern's 0 points right, where a vertical one's points up.
-                    return Root.Type == "horizontal" ? value + Mathf.PI / 2 : value;
-                case "relative":
-                    return bullet.Direction + value;
+                    return value;
                 case "sequence":
                     return bullet.LastFireDirection + value;
                 default:

@@ -1,8 +1,8 @@
 /*
  * Replaces the missing BulletManagerScript of the Fenrirex.BulletML Unity wrapper: the scene's one
  * bullet manager, which makes the bullets that patterns fire, hands them to whoever shows them
- * (OnBulletSpawned; else it shows the bank's prefab itself), removes them (OnBulletDestroyed; else
- * it destroys their GameObject), gives $rank and where the hero is. Written from its callers in
+ * (OnBulletSpawned) and removes them (OnBulletDestroyed), both answered by the game's
+ * EnemyBulletPool, and gives $rank and where the hero is. Written from its callers in
  * src/ (GameController, EnemySpawner, EnemyBulletPool, BulletObject, the task files).
  */
 using System;
@@ -49,23 +49,12 @@ namespace Fenrirex.BulletML {
 
         private void Spawned(BulletObject bullet, string bulletName)
         {
-            BulletScript script;
-            if (OnBulletSpawned != null) {
-                script = OnBulletSpawned(bullet, bulletName);
-            } else {
-                GameObject go = (GameObject)Instantiate(GetBulletPrefabFromBank(bulletName).prefab, bullet.position, Quaternion.identity);
-                script = go.GetComponent<BulletScript>() ?? go.AddComponent<BulletScript>();
-            }
-            script.Bullet = bullet;
+            OnBulletSpawned(bullet, bulletName).Bullet = bullet;
         }
 
         public void RemoveBullet(Bullet bullet)
         {
-            if (OnBulletDestroyed != null) {
-                OnBulletDestroyed(bullet);
-            } else if (bullet is BulletObject) {
-                Destroy(((BulletObject)bullet).Parent);
-            }
+            OnBulletDestroyed(bullet);
         }
 
         public Vector2 PlayerPosition(Bullet bullet)
