@@ -31,7 +31,7 @@ namespace UnityEngine
         static AsyncOperation pendingLoad;
         static float fixedTime;
 
-        class Invocation { public MonoBehaviour target; public string method; public float at, repeat; }
+        class Invocation { public MonoBehaviour target; public string method; public float at; }
 
         // ---- scenes and frames -------------------------------------------------------------------------------
 
@@ -372,7 +372,6 @@ namespace UnityEngine
                 co.waitingFor = y;
                 co.yieldFrame = Time.frameCount;
                 if (y is WaitForSeconds) co.resumeAt = Time.time + ((WaitForSeconds)y).seconds;
-                if (y is WaitForSecondsRealtime) co.resumeAt = Time.realtimeSinceStartup + ((WaitForSecondsRealtime)y).seconds;
                 return;
             }
         }
@@ -383,7 +382,6 @@ namespace UnityEngine
             if (y is WaitForEndOfFrame) return endOfFrame;
             if (endOfFrame) return false;
             if (y is WaitForSeconds) return Time.time >= co.resumeAt;
-            if (y is WaitForSecondsRealtime) return Time.realtimeSinceStartup >= co.resumeAt;
             if (y is Coroutine) return ((Coroutine)y).done;
             if (y is AsyncOperation) return ((AsyncOperation)y).isDone;
             if (y is WWW) return ((WWW)y).isDone;
@@ -398,9 +396,9 @@ namespace UnityEngine
                         if (!co.done && go.activeInHierarchy && Ready(co, endOfFrame)) Advance(co);
         }
 
-        internal static void Invoke(MonoBehaviour target, string method, float time, float repeat)
+        internal static void Invoke(MonoBehaviour target, string method, float time)
         {
-            invokes.Add(new Invocation { target = target, method = method, at = Time.time + time, repeat = repeat });
+            invokes.Add(new Invocation { target = target, method = method, at = Time.time + time });
         }
 
         internal static void CancelInvoke(MonoBehaviour target, string method)
@@ -413,7 +411,7 @@ namespace UnityEngine
             foreach (Invocation i in invokes.ToList())
             {
                 if (i.at > Time.time || !invokes.Contains(i)) continue;
-                if (i.repeat < 0) invokes.Remove(i); else i.at += Math.Max(i.repeat, Time.deltaTime);
+                invokes.Remove(i);
                 if (!i.target.destroyed) Send(i.target, i.method, new object[0], false);
             }
         }

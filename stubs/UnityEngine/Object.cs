@@ -82,15 +82,6 @@ namespace UnityEngine
             return transform.Walk().Where(t => includeInactive || t.gameObject.activeInHierarchy)
                 .SelectMany(t => t.gameObject.components.OfType<T>()).ToArray();
         }
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                T c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default(T);
-        }
         public void SendMessage(string methodName, object value = null)
         {
             foreach (Component c in components.ToArray())
@@ -113,7 +104,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return owner.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
         public void SendMessage(string methodName, object value = null) { owner.SendMessage(methodName, value); }
     }
 
@@ -141,12 +131,9 @@ namespace UnityEngine
             return r is IEnumerator ? Driver.StartCoroutine(this, (IEnumerator)r, methodName) : null;
         }
         public void StopCoroutine(string methodName) { foreach (Coroutine c in coroutines.Where(c => c.methodName == methodName).ToList()) c.Stop(); }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
-        public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in coroutines.Where(c => c.Runs(routine)).ToList()) c.Stop(); }
         public void StopAllCoroutines() { foreach (Coroutine c in coroutines.ToList()) c.Stop(); }
 
-        public void Invoke(string methodName, float time) { Driver.Invoke(this, methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Driver.Invoke(this, methodName, time, repeatRate); }
+        public void Invoke(string methodName, float time) { Driver.Invoke(this, methodName, time); }
         public void CancelInvoke() { Driver.CancelInvoke(this, null); }
         public void CancelInvoke(string methodName) { Driver.CancelInvoke(this, methodName); }
 
@@ -171,7 +158,6 @@ namespace UnityEngine
         internal int yieldFrame;
         internal bool done;
 
-        internal bool Runs(IEnumerator routine) { return stack.Contains(routine); }
         internal void Stop() { done = true; stack.Clear(); owner.coroutines.Remove(this); }
     }
 
@@ -179,12 +165,6 @@ namespace UnityEngine
     {
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
-    }
-
-    public sealed class WaitForSecondsRealtime : YieldInstruction
-    {
-        internal float seconds;
-        public WaitForSecondsRealtime(float time) { seconds = time; }
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction
