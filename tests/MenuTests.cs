@@ -112,7 +112,7 @@ public class MenuTests
         Menu.startGameBtnTxt.text = "?";
         Click("MenuScreenController.OnNextLanguageClicked");
         Assert.Equal("DEUTSCH", Menu.languageTxt.text);
-        Assert.Equal("PLAY", Menu.startGameBtnTxt.text);
+        Assert.Equal("SPIELEN", Menu.startGameBtnTxt.text);
         Assert.False(Menu.generalActivityIndicator.activeSelf);
         Click("MenuScreenController.HideSettingsContainer");
         Assert.Equal("de", PlayerPrefs.GetString("Language"));

@@ -23,6 +23,7 @@ static class Player
         CardsService.Instance = null;
         typeof(CardsService).GetProperty("NextSync", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0f);
         AchievementsService.Instance = null;
+        typeof(ItemFactory).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         ApplicationModel.UserInfo = null;
         MenuScreenController.isInitialized = false;
         Driver.Exceptions.Clear();
