@@ -58,7 +58,8 @@ public static partial class Scenes
         controller.nextLevelOverlay = Make("NextLevelOverlay", null, typeof(BoxCollider2D), typeof(NextLevelOverlay)).GetComponent<NextLevelOverlay>();
         controller.nextLevelOverlay.gameObject.SetActive(false);
         controller.lightbeamOverlayPrefab = Prefab("LightbeamOverlay", typeof(Animator));
-        controller.pauseSceneController = Make("PauseScene", null, typeof(PauseSceneController)).GetComponent<PauseSceneController>();
+        controller.pauseOverlay = (GameObject)Child(typeof(GameObject), "PauseOverlay", null);
+        controller.pauseSceneController = Make("PauseScene", controller.pauseOverlay.transform, typeof(PauseSceneController)).GetComponent<PauseSceneController>();
         BGMusicHandler music = controller.bgMusicHandler = Make("Music", null, typeof(AudioSource), typeof(BGMusicHandler)).GetComponent<BGMusicHandler>();
         music.bgTracks = new[] { new AudioClip { name = "Room" } };
         music.bossFightTracks = new[] { new AudioClip { name = "Boss" } };
@@ -73,7 +74,7 @@ public static partial class Scenes
     }
 
     // The drops: each item script on a prefab of its own name, holding what its inspector fields hold (ItemFields),
-    // and the refills and cards; the pause screen's item rows.
+    // the foods, and the refills and cards; the pause screen's item rows, the active one hidden until an item is taken.
     static void Items(PauseSceneController pause)
     {
         Drop("Items/Heart", "Heart", typeof(HeartMove));
@@ -89,10 +90,21 @@ public static partial class Scenes
             Drop((passive ? "Items/Passive/" : "Items/Active/") + script.Name, "Item", passive ? new[] { script, typeof(PassiveItemMove) } : new[] { script });
         }
         for (int level = 1; level <= 6; level++) Drop("Items/ShotModifier/ShotModifier" + level, "Item", typeof(ShotModifier), typeof(PassiveItemMove));
+        Food("PowerFood", StatModificationTarget.Damage, StatModificationType.Modifier, 0.5f);
+        Food("QuickFood", StatModificationTarget.FireRate, StatModificationType.Multiplier, 0.8f);
+        Food("LightFood", StatModificationTarget.MovementSpeed, StatModificationType.Multiplier, 1.2f);
 
         pause.activeItemRow = (PauseItemContainer)Kids(Make("ActiveItemRow", pause.transform, typeof(PauseItemContainer)).GetComponent<PauseItemContainer>());
+        pause.activeItemRow.gameObject.SetActive(false);
         pause.passiveItemsContainer = Make("PassiveItems", pause.transform).transform;
         pause.passiveItemRowPrefab = Driver.Asset(() => Kids(Make("PassiveItemRow", null, typeof(PauseItemContainer)).GetComponent<PauseItemContainer>()).gameObject);
+    }
+
+    // A food: a StatBoostItem of its own that changes one of the hero's stats (the fire rate is the wait between shots).
+    static void Food(string name, StatModificationTarget target, StatModificationType type, float amount)
+    {
+        Drop("Items/Passive/" + name, "Item", typeof(StatBoostItem), typeof(PassiveItemMove));
+        Driver.Prefabs["Items/Passive/" + name].GetComponent<StatBoostItem>().modifications = new[] { new StatModification { modificationTarget = target, modificationType = type, amount = amount } };
     }
 
     // What the items' prefabs hold in their inspector fields, by "Script.field" or by field name: a prefab carrying the
@@ -114,14 +126,14 @@ public static partial class Scenes
         { "passiveLightningColliderPrefab", typeof(PassiveLightningController) }, { "lightBeamPrefab", typeof(LightBeamController) },
         { "Shield.shieldPrefab", (Func<GameObject>)(() => Body("Shield", "ActiveShield", typeof(ShieldController))) },
         { "targetLazerPrefab", (Func<GameObject>)(() => Nested("TargetLazer", 1, typeof(TargetLazerController))) },
-        { "teslaPointPrefab", (Func<GameObject>)(() => Nested("TeslaPoint", 2, typeof(TeslaPoint))) },
+        { "teslaPointPrefab", (Func<GameObject>)Tesla },
         { "laserStartPrefab", typeof(Animator) }, { "lightMiddlePrefab", typeof(SpriteRenderer) }, { "lightStartPrefab", typeof(SpriteRenderer) },
-        { "impactPrefab", typeof(SpriteRenderer) }, { "explosionPrefab", typeof(Animator) },
+        { "impactPrefab", typeof(SpriteRenderer) }, { "FallingProjectile.impactPrefab", typeof(Animator) }, { "explosionPrefab", typeof(Animator) },
+        { "MovingSRL.startPrefab", new[] { typeof(MovingSRLStart), typeof(Animator) } },
         { "lightningPrefab", typeof(LineRenderer) }, { "mainLightningPrefab", typeof(LineRenderer) }, { "mainLightningLightPrefab", typeof(LineRenderer) },
         { "enemyLightningPrefab", typeof(LineRenderer) }, { "lineRendererPrefab", typeof(LineRenderer) }, { "lightRendererPrefab", typeof(LineRenderer) },
         { "itemToDrop", "Items/Heart" }, { "itemPrefab", "Items/HalfHeart" },
         { "TargetLazers.lazerColors", Enumerable.Repeat(Color.white, 6).ToArray() },
-        { "StatBoostItem.modifications", new[] { new StatModification { modificationTarget = StatModificationTarget.Damage, modificationType = StatModificationType.Modifier, amount = 0.5f } } },
         { "RainbowNova.projectiles", 16 }, { "RainbowNova.projectileSpeed", 4f }, { "RainbowNova.burstDelay", 0.2f },
         { "RocketLauncher.rockets", 6 }, { "RocketLauncher.missileSpeed", 4f }, { "RocketLauncher.delay", 0.1f },
         { "RainingLikes.likes", 12 }, { "ProjectileShootingProjectiles.bullets", 5 }, { "MovingSRL.shootRate", 0.1f },
@@ -168,6 +180,15 @@ public static partial class Scenes
             Fill(go.AddComponent(script));
             return root;
         });
+    }
+
+    // A tesla point: its script two levels below the root, whose Animator's antenna event the handler passes on to it.
+    static GameObject Tesla()
+    {
+        GameObject root = Nested("TeslaPoint", 2, typeof(TeslaPoint));
+        root.AddComponent<Animator>();
+        root.AddComponent<TeslaPointAnimHandler>().teslaPoint = root.GetComponentInChildren<TeslaPoint>();
+        return root;
     }
 
     // A drop is tossed by its Rigidbody2D, animated, and drawn by a child sprite.
@@ -245,11 +266,11 @@ public static partial class Scenes
 
     static void Hero()
     {
-        GameObject hero = Make("Hero", null, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(AudioSource),
+        GameObject hero = Make("Hero", null, typeof(BoxCollider2D), typeof(AudioSource),
             typeof(HeroShoot), typeof(HeroLoot), typeof(HeroHealth), typeof(HeroDie), typeof(HeroController));
         hero.tag = "Player";
         HeroController heroController = hero.GetComponent<HeroController>();
-        heroController.spriteRenderer = hero.GetComponent<SpriteRenderer>();
+        heroController.spriteRenderer = Child<SpriteRenderer>(hero.transform, "Sprite");
         heroController.passiveItemPrefab = Prefab("PassiveItemSlot", typeof(Image));
         heroController.heroSpeechBubble = Driver.Asset(() =>
         {

@@ -114,10 +114,11 @@ public class AchievementsService
 
 	public void ReportBossKill(string bossID)
 	{
-		if (PlayerStatistics.BossKills.ContainsKey(bossID))
-			PlayerStatistics.BossKills[bossID] = (PlayerStatistics.BossKills[bossID] + 1);
-		else
-			PlayerStatistics.BossKills.Add(bossID, 1);
+		lock (writePlayerStatsLock)
+			if (PlayerStatistics.BossKills.ContainsKey(bossID))
+				PlayerStatistics.BossKills[bossID] = (PlayerStatistics.BossKills[bossID] + 1);
+			else
+				PlayerStatistics.BossKills.Add(bossID, 1);
 
 		new Thread(()=>
 		{
@@ -163,10 +164,11 @@ public class AchievementsService
 	{
 		if (itemID.StartsWith("a"))
 		{
-			if (PlayerStatistics.ActiveItemPickUps.ContainsKey(itemID))
-				PlayerStatistics.ActiveItemPickUps[itemID] = (PlayerStatistics.ActiveItemPickUps[itemID] + 1);
-			else
-				PlayerStatistics.ActiveItemPickUps.Add(itemID, 1);
+			lock (writePlayerStatsLock)
+				if (PlayerStatistics.ActiveItemPickUps.ContainsKey(itemID))
+					PlayerStatistics.ActiveItemPickUps[itemID] = (PlayerStatistics.ActiveItemPickUps[itemID] + 1);
+				else
+					PlayerStatistics.ActiveItemPickUps.Add(itemID, 1);
 
 			new Thread(()=>
 			{
@@ -188,10 +190,11 @@ public class AchievementsService
 		}
 		else
 		{
-			if (PlayerStatistics.PassiveItemPickUps.ContainsKey(itemID))
-				PlayerStatistics.PassiveItemPickUps[itemID] = (PlayerStatistics.PassiveItemPickUps[itemID] + 1);
-			else
-				PlayerStatistics.PassiveItemPickUps.Add(itemID, 1);
+			lock (writePlayerStatsLock)
+				if (PlayerStatistics.PassiveItemPickUps.ContainsKey(itemID))
+					PlayerStatistics.PassiveItemPickUps[itemID] = (PlayerStatistics.PassiveItemPickUps[itemID] + 1);
+				else
+					PlayerStatistics.PassiveItemPickUps.Add(itemID, 1);
 
 			new Thread(()=>
 			{
@@ -374,7 +377,7 @@ public class AchievementsService
 
 	private void WritePlayerStats()
 	{
-		WritePlayerStats(this.PlayerStatistics);
+		lock (writePlayerStatsLock) WritePlayerStats(this.PlayerStatistics);
 	}
 
 	private void WritePlayerStats(PlayerStats _playerStats)

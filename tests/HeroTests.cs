@@ -53,6 +53,27 @@ public class HeroTests
     }
 
     [Fact]
+    public void ANewRelativeTouchLeavesTheHeroWhereItStands()
+    {
+        HeroController hero = Run.Start();
+        Vector2 finger = new Vector2(Screen.width / 2, Screen.height / 3);
+        Driver.Touch(finger);
+        Driver.Step(5);
+        Driver.Touch(finger + new Vector2(Screen.width / 10, Screen.height / 10));
+        Driver.Step(30);
+        Driver.Release();
+        Driver.Step(2);
+        Vector3 stand = hero.transform.position;
+        Driver.Touch(finger);
+        for (int frame = 0; frame < 3; frame++)
+        {
+            Driver.Step(1);
+            Assert.Equal(stand, hero.transform.position);
+        }
+        Assert.Empty(Driver.Exceptions);
+    }
+
+    [Fact]
     public void G5_EnemyBulletsTakeTheShieldsThenTheHeartsWithAGraceTimeAndTheDeathOffersAnUnpaidReviveThenSavesTheGold()
     {
         HeroController hero = Run.Start();
@@ -181,5 +202,22 @@ public class HeroTests
         Assert.Contains("\"acID\":\"cards3\",\"done\":true", achievements);
         Assert.Contains("\"acID\":\"finalBoss\",\"done\":true", achievements);
         Assert.Empty(Driver.Exceptions);
+    }
+
+    [Fact]
+    public void G16_ManyPassivesTakenInOneFrameAreReportedWhileTheStatsAreSavedOnOtherThreads()
+    {
+        // The saves' threads and the next pickups meet by chance: a few runs.
+        for (int run = 0; run < 6; run++)
+        {
+            Run.Start();
+            GameObject[] items = Enumerable.Range(1, 28).Select(i => ItemFactory.Instance.GetPassiveItem("p" + i)).ToArray();
+            Driver.Step(1);
+            foreach (GameObject item in items) Run.Touches(item);
+            Driver.Step(2);
+            Thread.Sleep(100);
+            Assert.Contains("\"p1\"", EncryptionUtil.Decrypt(File.ReadAllText(Path.Combine(Player.Folder, "playerStats_-1.txt"))));
+            Assert.Empty(Driver.Exceptions);
+        }
     }
 }

@@ -32,6 +32,19 @@ public class ItemTests
     }
 
     [Fact]
+    public void G6_ThePauseOverlayIsHiddenUntilThePauseAndThenListsTheItems()
+    {
+        Run.Start();
+        Run.Loot(ItemFactory.Instance.GetPassiveItem("p4"));
+        Driver.Step(120);
+        Assert.Empty(Run.All<PauseItemContainer>());
+        Program.Click("GameController.OnPauseBtnClicked", null);
+        Driver.Step(10);
+        Assert.Equal(new[] { I18N.Instance.Get("item_p4_name") }, Run.All<PauseItemContainer>().Select(row => row.itemName.text));
+        Assert.Empty(Driver.Exceptions);
+    }
+
+    [Fact]
     public void TheDropRollsNeverRepeatAnItemUntilResetAndASureChanceAlwaysDrops()
     {
         Run.Start();
@@ -69,12 +82,44 @@ public class ItemTests
     }
 
     [Fact]
+    public void G7_ALikeLandsAndThePentagramsPointsAndTheMovingLasersStartOnTheirAnimationEvents()
+    {
+        Run.Start();
+        PlayerPrefs.SetInt("one", 2);
+        Trigger("a7");
+        FallingProjectile[] likes = Run.All<FallingProjectile>();
+        Assert.NotEmpty(likes);
+        // The likes fall to their heights, as the physics would move them.
+        foreach (FallingProjectile like in likes) like.transform.position = new Vector3(0, like.StopAtY);
+        Driver.Step(2);
+        Assert.Empty(Run.All<FallingProjectile>());
+        Trigger("a12");
+        foreach (TeslaPointAnimHandler antenna in Run.All<TeslaPointAnimHandler>()) antenna.TeslaAntennaSpawned();
+        Driver.Step(1);
+        Assert.Equal(5, Run.All<TeslaPoint>().Count(point => point.IsActive));
+        Trigger("a14");
+        foreach (MovingSRLStart start in Run.All<MovingSRLStart>()) start.Spawn();
+        Driver.Step(1);
+        Assert.NotEmpty(Run.All<RainbowLazerOverlay>());
+        Assert.Empty(Driver.Exceptions);
+    }
+
+    // The hero takes the active item and triggers it once its cooldown allows.
+    static void Trigger(string id)
+    {
+        ActiveItem item = Run.Loot(ItemFactory.Instance.GetActiveItem(id)).GetComponent<ActiveItem>();
+        for (int frame = 0; frame < 1500 && !item.IsTriggerable(); frame++) Driver.Step(1);
+        Assert.True(item.Trigger(), id);
+        Driver.Step(30);
+    }
+
+    [Fact]
     public void G8_EveryPassiveItemTakesItsPartInTheHerosShotsHitsAndKillsAndTheStatBoostsAddUp()
     {
         HeroController hero = Run.Start();
-        float damage = hero.Damage.Amount;
+        float damage = hero.Damage.Amount, rate = hero.HeroShoot.ShootRate.Amount, speed = hero.MoveSpeed.Amount;
         foreach (string id in Ids("p", 28)) Run.Loot(ItemFactory.Instance.GetPassiveItem(id));
-        Assert.Equal(damage + 1.5f, hero.Damage.Amount);
+        Assert.Equal(new[] { damage + 0.5f, rate * 0.8f, speed * 1.2f }, new[] { hero.Damage.Amount, hero.HeroShoot.ShootRate.Amount, hero.MoveSpeed.Amount });
         Assert.Equal(2, Run.All<SideKickDroneController>().Length);
         for (int i = 0; i < 3 && GameController.Instance.AliveEnemies.Count > 0; i++)
         {
