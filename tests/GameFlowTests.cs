@@ -67,20 +67,21 @@ public class GameFlowTests
         public void Dispose() { File.Delete(file); }
     }
 
-    // One frame of a player who shoots every enemy that can be hit and walks onto the next-room overlay.
-    static void Play()
+    // One frame of a player who shoots every enemy that can be hit and walks onto the next-room overlay (and stays on it
+    // while the room moves, if told).
+    static void Play(bool stay)
     {
         if (Game.CurrentGamePhase == GamePhase.Playing)
             foreach (EnemyController enemy in Game.AliveEnemies.Where(e => e.GetComponent<Collider2D>().enabled && !e.IsDead).ToList()) Shoot(enemy, 1000);
         if (Game.nextLevelOverlay.gameObject.activeInHierarchy)
-            Game.nextLevelOverlay.SendMessage(Game.IsRoomMoving ? "OnTriggerExit2D" : "OnTriggerStay2D", HeroController.Instance.GetComponent<Collider2D>());
+            Game.nextLevelOverlay.SendMessage(Game.IsRoomMoving && !stay ? "OnTriggerExit2D" : "OnTriggerStay2D", HeroController.Instance.GetComponent<Collider2D>());
         Driver.Step(1);
     }
 
-    static void PlayUntil(Func<bool> done, bool play = true, int frames = 20000)
+    static void PlayUntil(Func<bool> done, bool play = true, int frames = 20000, bool stay = false)
     {
         for (int i = 0; i < frames && !done(); i++)
-            if (play && Driver.LoadedScene == 1 && Game) Play(); else Driver.Step(1);
+            if (play && Driver.LoadedScene == 1 && Game) Play(stay); else Driver.Step(1);
         Assert.True(done());
     }
 
@@ -100,6 +101,25 @@ public class GameFlowTests
         Assert.Equal(6, Game.BossesKilled);
         Assert.Equal(2, Game.difficulty);
         Assert.Equal(bulletDifficulty + 0.15f, BulletManagerScript.Instance.gameDifficulty, 4);
+        Assert.Empty(Driver.Exceptions);
+    }
+
+    [Fact]
+    public void G2_AHeroStayingOnTheOverlayThroughEachRoomMoveGetsOneBossIntroALevelAndEachRoomsOwnEnemies()
+    {
+        StartNormalRun();
+        int intros = 0;
+        GamePhase phase = Game.CurrentGamePhase;
+        PlayUntil(() =>
+        {
+            if (Game.CurrentGamePhase == GamePhase.TauntScene && phase != GamePhase.TauntScene) intros++;
+            phase = Game.CurrentGamePhase;
+            Assert.InRange(intros, 0, Game.currentLevelNumber - 1);
+            WaveConfig room = Game.isBossFight ? Game.levelConfig.BossConfig : Game.levelConfig.WaveConfigs[Game.currentRoomNumber - 1];
+            Assert.InRange(Game.EnemiesKilled + Game.AliveEnemies.Count, 0, room.EnemyConfigs.Count);
+            return Game.currentLevelNumber == 3 && Game.CurrentGamePhase == GamePhase.Playing && Game.AliveEnemies.Count > 0;
+        }, stay: true);
+        Assert.Equal(2, intros);
         Assert.Empty(Driver.Exceptions);
     }
 

@@ -5,7 +5,7 @@
 // "onupdatetarget"/"oncompletetarget" or else the tweened object; keys match without regard to case. ValueTo eases
 // float, int and Vector2 values (sent as the same type); without an "easetype" a tween is linear. A new tween of the
 // same kind on an object replaces the running one (ValueTo tweens run side by side), so one move ends in one
-// "oncomplete".
+// "oncomplete"; a new one with the same arguments as the running one is dropped and the running one goes on.
 using System;
 using System.Collections;
 using System.Linq;
@@ -59,6 +59,7 @@ public class iTween : MonoBehaviour
         if (kind != Kind.Value)
             foreach (iTween old in Running(target).Where(t => t.kind == kind))
             {
+                if (old.args.Count == args.Count && args.Keys.Cast<object>().All(k => Equals(old.args[k], args[k]))) return;
                 if (kind == Kind.Shake && old.begun) old.transform.position = old.shakeStart;
                 old.End();
             }
