@@ -1,5 +1,6 @@
-// The start: plays Unity's part on the engine stand-in's driver. It loads scene 0 (the menu), then reads the player's
-// input from standard input, one command a line:
+// The start: plays Unity's part on the engine stand-in's driver. It loads scene 0 (the menu), or the tool's scene its
+// command line names, in the folder that holds Assets/ as the editor does; then it reads the player's input from
+// standard input, one command a line:
 //   frames N                      runs N frames
 //   click Type.Method [argument]  calls that handler on the scene's object of that type, as a button would
 //   quit                          quits the application
@@ -11,10 +12,11 @@ using UnityEngine;
 
 public static class Program
 {
-    public static void Main()
+    public static void Main(string[] args)
     {
         Scenes.Register();
-        Driver.LoadScene(0);
+        if (args.Length > 0) Environment.CurrentDirectory = AppContext.BaseDirectory;
+        Driver.LoadScene(args.Length > 0 ? Scenes.Named[args[0]] : 0);
         string line;
         while (!Driver.QuitRequested && (line = Console.ReadLine()) != null)
         {

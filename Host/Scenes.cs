@@ -1,5 +1,6 @@
 // The host's scenes: what Unity would load from the project's scene files, built from the game's real scripts.
-// Scene 0 is the menu, scene 1 the game. Fields that a blank placeholder cannot fill are handed over here.
+// Scene 0 is the menu, scene 1 the game, scenes 2 and 3 the tools' (ToolScenes.cs). Fields that a blank placeholder
+// cannot fill are handed over here.
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -12,6 +13,8 @@ public static partial class Scenes
         BackendService.useLocalServer = true;
         Driver.Scenes[0] = Menu;
         Driver.Scenes[1] = Game;
+        Driver.Scenes[2] = TauntTest;
+        Driver.Scenes[3] = LevelEditor;
     }
 
     static GameObject MainCamera()

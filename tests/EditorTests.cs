@@ -4,28 +4,14 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The tools' scenes (T1, T2 of shared/JOBS.md): the taunt test scene and the level editor, built from their scripts
-// and the prefabs they load.
+// The tools' scenes (T1, T2 of shared/JOBS.md): the host's taunt test scene and level editor.
 public class EditorTests
 {
-    static GameObject Prefab(string name, params Type[] scripts)
-    {
-        return Driver.Asset(() =>
-        {
-            GameObject go = new GameObject(name);
-            foreach (Type script in scripts) go.AddComponent(script);
-            return go;
-        });
-    }
-
     [Fact]
     public void T1_TheTauntTestSceneShowsTheEnemysPictureNameAndFirstLineAndItsButtonShowsTheLineAgain()
     {
         Player.StartFresh();
-        TauntSceneTestController controller = new GameObject("TauntSceneTestController").AddComponent<TauntSceneTestController>();
-        controller.enemy = "Bodyguard";
-        controller.language = "en";
-        controller.tauntScenePrefab = Prefab("TauntScene", typeof(TauntSceneTest));
+        Driver.LoadScene(Scenes.Named["TauntSceneTest"]);
         Program.Click("TauntSceneTestController.StartTauntScene", null);
         TauntSceneTest scene = UnityEngine.Object.FindObjectOfType<TauntSceneTest>();
         Assert.Equal("Bodyguard", scene.bossName.text);
@@ -45,9 +31,8 @@ public class EditorTests
     public void T2_TheLevelEditorSavesItsWavesEnemiesAndWaypointsToALevelFileTheGameReadsAndLoadsItBack()
     {
         Player.StartFresh();
-        Driver.Prefabs["LevelEditor/Enemy"] = Prefab("Enemy", typeof(EnemyEditorObject));
-        Driver.Prefabs["LevelEditor/WayPoint"] = Prefab("WayPoint", typeof(SpriteRenderer), typeof(RouteEntry));
-        LevelEditorObject editor = new GameObject("Level").AddComponent<LevelEditorObject>();
+        Driver.LoadScene(Scenes.Named["LevelEditor"]);
+        LevelEditorObject editor = UnityEngine.Object.FindObjectOfType<LevelEditorObject>();
         editor.AddWave();
         editor.AddWave();
         WaveEditorObject[] waves = editor.GetComponentsInChildren<WaveEditorObject>();
