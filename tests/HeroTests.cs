@@ -62,7 +62,7 @@ public class HeroTests
         Driver.Touch(finger + new Vector2(Screen.width / 10, Screen.height / 10));
         Driver.Step(30);
         Driver.Release();
-        Driver.Step(2);
+        Driver.Step(5);
         Vector3 stand = hero.transform.position;
         Driver.Touch(finger);
         for (int frame = 0; frame < 3; frame++)

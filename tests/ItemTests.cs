@@ -32,15 +32,19 @@ public class ItemTests
     }
 
     [Fact]
-    public void G6_ThePauseOverlayIsHiddenUntilThePauseAndThenListsTheItems()
+    public void G6_ThePauseOverlayIsHiddenUntilThePauseAndThenListsTheItemsAndTheShotByTheirNames()
     {
         Run.Start();
         Run.Loot(ItemFactory.Instance.GetPassiveItem("p4"));
-        Driver.Step(120);
+        Run.Loot(ItemFactory.Instance.BuildShotModifier(Run.Hero.HeroShoot.ShootLevel));
+        Driver.Step(300);
         Assert.Empty(Run.All<PauseItemContainer>());
         Program.Click("GameController.OnPauseBtnClicked", null);
         Driver.Step(10);
-        Assert.Equal(new[] { I18N.Instance.Get("item_p4_name") }, Run.All<PauseItemContainer>().Select(row => row.itemName.text));
+        string[] rows = Run.All<PauseItemContainer>().Select(row => row.itemName.text + " " + row.itemDescription.text).ToArray();
+        Assert.Equal(2, rows.Length);
+        Assert.Contains(rows, row => row.StartsWith(I18N.Instance.Get("item_p4_name") + " "));
+        Assert.DoesNotContain(rows, row => row.Contains("KEY_NOT_FOUND"));
         Assert.Empty(Driver.Exceptions);
     }
 
