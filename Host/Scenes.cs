@@ -26,8 +26,8 @@ public static partial class Scenes
 
     // The menu: MenuScreenController with its AudioSource, LoginController, HttpService and DialogManager. The panel
     // containers are UI objects, hidden but for the home panel; the upgrade shop (AttributeUP) sits in the info panel
-    // and the pre-game props (StartGameBuyProps) in the action panel; both open the gold shop. Each TextI18N label starts with its key
-    // "menu.<field>". The rows and cards the menu instantiates are built as assets.
+    // and the pre-game props (StartGameBuyProps) in the action panel; both open the gold shop. Each TextI18N label
+    // starts with its key "menu.<field>". The rows and cards the menu instantiates are built as assets.
     static void Menu()
     {
         MainCamera();

@@ -67,10 +67,8 @@ public class ItemTests
         PlayerPrefs.SetInt("one", 2);
         foreach (string id in Ids("a", 16))
         {
-            ActiveItem item = Run.Loot(ItemFactory.Instance.GetActiveItem(id)).GetComponent<ActiveItem>();
             // The replaced item's cooldown runs on with the new item's numbers.
-            for (int frame = 0; frame < 1500 && !item.IsTriggerable(); frame++) Driver.Step(1);
-            Assert.True(item.Trigger(), id);
+            ActiveItem item = Trigger(id);
             Driver.Step(60);
             Assert.False(item.Trigger(), id);
             if (id == "a15")
@@ -91,6 +89,7 @@ public class ItemTests
         Run.Start();
         PlayerPrefs.SetInt("one", 2);
         Trigger("a7");
+        Driver.Step(30);
         FallingProjectile[] likes = Run.All<FallingProjectile>();
         Assert.NotEmpty(likes);
         // The likes fall to their heights, as the physics would move them.
@@ -98,10 +97,12 @@ public class ItemTests
         Driver.Step(2);
         Assert.Empty(Run.All<FallingProjectile>());
         Trigger("a12");
+        Driver.Step(30);
         foreach (TeslaPointAnimHandler antenna in Run.All<TeslaPointAnimHandler>()) antenna.TeslaAntennaSpawned();
         Driver.Step(1);
         Assert.Equal(5, Run.All<TeslaPoint>().Count(point => point.IsActive));
         Trigger("a14");
+        Driver.Step(30);
         foreach (MovingSRLStart start in Run.All<MovingSRLStart>()) start.Spawn();
         Driver.Step(1);
         Assert.NotEmpty(Run.All<RainbowLazerOverlay>());
@@ -109,12 +110,12 @@ public class ItemTests
     }
 
     // The hero takes the active item and triggers it once its cooldown allows.
-    static void Trigger(string id)
+    static ActiveItem Trigger(string id)
     {
         ActiveItem item = Run.Loot(ItemFactory.Instance.GetActiveItem(id)).GetComponent<ActiveItem>();
         for (int frame = 0; frame < 1500 && !item.IsTriggerable(); frame++) Driver.Step(1);
         Assert.True(item.Trigger(), id);
-        Driver.Step(30);
+        return item;
     }
 
     [Fact]
