@@ -300,7 +300,8 @@ public class AchievementsService
         if (this.UserInfo != null && this.UserInfo.IsOnline && this.UserInfo.UserID != -1) 
         {
             Social.ReportProgress(externalID, 100, (bool success) => {
-
+                PlayerAchievements[internalID] = new PlayerAchievement(internalID, true, success);
+                WritePlayerAchievements();
             });
         }
         // lets try so save that they were offline so we can attempt to log it itme when they are back online
@@ -490,6 +491,12 @@ public class AchievementsService
 			playerAchievement.Done = json["achievements"][i]["done"].AsBool;
 			playerAchievement.Submitted = json["achievements"][i]["submitted"].AsBool;
 			_playerAchievements.Add(playerAchievement.ID, playerAchievement);
+		}
+
+		foreach (KeyValuePair<string, AchievementConfig> singleConfig in AchievementConfigs) 
+		{
+			if (!_playerAchievements.ContainsKey(singleConfig.Key))
+				_playerAchievements.Add(singleConfig.Key, new PlayerAchievement(singleConfig.Key, false, false));
 		}
 
 		return _playerAchievements;

@@ -29,7 +29,6 @@ public class ApplicationModel {
 		public static bool AppOpenend() {
 			int currentStarts = PlayerPrefs.GetInt("AppStarts", 0) + 1;
 			bool openAgain = PlayerPrefs.GetInt("PopUpAgain", 1) == 1;
-			openAgain = true;
 			Debug.Log("ApplicationModel.AppOpenend -> currentStarts: " + currentStarts + ", openAgain: " + openAgain);
 
 			try {

@@ -68,7 +68,7 @@ public class HighScoreService
 		}
 		
 		var scoreList = new List<ScoreData>();
-		HttpService.Instance.Post(BackendService.GetBaseDomain() + "/highscore?userName=" + userName + "&loginMode=" + loginMode.ToString() + "&mode=" + mode + "&format=json&page=" + page, rootNode.ToString(), (success, response) =>
+		HttpService.Instance.Post(BackendService.GetBaseDomain() + "/highscore?userName=" + Uri.EscapeDataString(userName) + "&loginMode=" + loginMode.ToString() + "&mode=" + mode + "&format=json&page=" + page, rootNode.ToString(), (success, response) =>
 			{
 				var root = JSON.Parse(success ? response : "{}");
 				for (int i = 0; i < root["scores"].Count; i++)

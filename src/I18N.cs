@@ -158,7 +158,7 @@ public class I18N
             }
             catch (KeyNotFoundException e2)
             {
-                return "KEY_NOT_FOUND (" + key + ")";
+                return returnKey ? key : "KEY_NOT_FOUND (" + key + ")";
             }
         }
     }

@@ -111,6 +111,9 @@ public class LoginController : MonoBehaviour {
 									});
 									socialLoginSuccess ();
 								}
+							} else {
+								ApplicationModel.UserInfo = userInfo;
+								socialLoginFailed ();
 							}
 						});
 					} else {

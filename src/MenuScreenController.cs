@@ -655,7 +655,7 @@ public class MenuScreenController : SceneController
 
     public void OnCreateManualUserBtnClicked()
     {
-        if (Regex.IsMatch(nameInput.text, @"[a-zA-Z0-9]+", RegexOptions.IgnoreCase))
+        if (Regex.IsMatch(nameInput.text, @"^[a-zA-Z0-9]+$", RegexOptions.IgnoreCase))
         {
             CreateManualUser();
         }

@@ -108,7 +108,7 @@ public class UserService
 
 	public bool CheckUserAvailability(string userName, string loginMode)
 	{
-		var readRequest = (HttpWebRequest) WebRequest.Create(BackendService.GetBaseDomain() + "/user?userName=" + userName + "&loginMode=" + loginMode);
+		var readRequest = (HttpWebRequest) WebRequest.Create(BackendService.GetBaseDomain() + "/user?userName=" + Uri.EscapeDataString(userName) + "&loginMode=" + loginMode);
 		readRequest.Timeout = 3000;
 		readRequest.Method = "GET";
 		var response = (HttpWebResponse) readRequest.GetResponse();
@@ -125,7 +125,7 @@ public class UserService
 	{
 		try
 		{
-			var readRequest = (HttpWebRequest)WebRequest.Create(BackendService.GetBaseDomain() + "/seed?userName=" + userName + "&loginMode=" + loginMode);
+			var readRequest = (HttpWebRequest)WebRequest.Create(BackendService.GetBaseDomain() + "/seed?userName=" + Uri.EscapeDataString(userName) + "&loginMode=" + loginMode);
 			readRequest.Timeout = 6000;
 			readRequest.Method = "GET";
 			var response = (HttpWebResponse)readRequest.GetResponse();

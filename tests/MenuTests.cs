@@ -64,6 +64,11 @@ public class MenuTests
             Assert.Equal("bob", PlayerPrefs.GetString("UserNameV1"));
             Assert.Equal(UserInfo.LoginMode.Manual, ApplicationModel.UserInfo.Mode);
             Assert.True(ApplicationModel.UserInfo.IsOnline && ApplicationModel.UserInfo.UserID > 0 && Menu.highScoreBtn.interactable);
+            // a returning social user whose platform sign-in fails still ends the login
+            PlayerPrefs.SetString("LoginMode", "GameCenter");
+            Player.Restart();
+            Driver.Step(60);
+            Assert.True(AchievementsService.Instance != null && Menu.highScoreBtn.interactable);
 
             Player.SignUp("bob");
             Assert.Equal(I18N.Instance.Get("error.user_name_exists"), Dialog);
@@ -248,6 +253,12 @@ public class MenuTests
         Thread.Sleep(200);
         Assert.Contains("\"acID\":\"kills100\",\"done\":true,\"submitted\":false", EncryptionUtil.Decrypt(File.ReadAllText(file)));
         Assert.Contains("Nuck", EncryptionUtil.Decrypt(File.ReadAllText(Path.Combine(Player.Folder, "playerStats_-1.txt"))));
+        // a file from before streak20 was added; an online player's report that the sign-in service does not confirm
+        File.WriteAllText(file, EncryptionUtil.Encrypt("{\"achievements\":[]}"));
+        AchievementsService.Instance = null;
+        AchievementsService.Init(new UserInfo(5, "bob", UserInfo.LoginMode.Manual, "bob", true));
+        AchievementsService.Instance.ReportKillStreak(20);
+        Assert.Contains("\"acID\":\"streak20\",\"done\":true,\"submitted\":false", EncryptionUtil.Decrypt(File.ReadAllText(Path.Combine(Player.Folder, "playerAchievements_5.txt"))));
         Assert.Empty(Driver.Exceptions);
     }
 
@@ -263,5 +274,9 @@ public class MenuTests
         Assert.Equal(0, PlayerPrefs.GetInt("AppStarts"));
         Program.Click("MenuScreenController.RateAppReaction", "0");
         Assert.Equal(0, PlayerPrefs.GetInt("PopUpAgain"));
+        PlayerPrefs.SetInt("AppStarts", 9);
+        Player.Restart();
+        Driver.Step(60);
+        Assert.Equal(9, PlayerPrefs.GetInt("AppStarts"));
     }
 }

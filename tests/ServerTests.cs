@@ -57,6 +57,10 @@ public class ServerTests
             Assert.Equal(new object[] { "bob", 300, bob }, new object[] { score.Alias, score.Points, score.UserID });
         }
         Assert.Empty(Scores("general", 1));
+        List<ScoreData> friends = null;
+        HighScoreService.Instance.GetFriendsHighScore("bob", UserInfo.LoginMode.Manual, new UnityEngine.SocialPlatforms.IUserProfile[0], "general", 1, (ok, list) => friends = list);
+        Driver.Step(200);
+        Assert.Empty(friends);
         Assert.Empty(Driver.Exceptions);
     }
 
