@@ -127,7 +127,7 @@ public class AttributeUP : MonoBehaviour
     /// </summary>
     public void WeaponsUpClick()
     {
-        int num = LevelUpData.Instance.GetBloodUpNeedGold(index);
+        int num = LevelUpData.Instance.GetWeaponsUpNeedGold(index);
 
         if (StaticData.gold + StaticData.otherGold < num)
         {
@@ -423,8 +423,8 @@ public class AttributeUP : MonoBehaviour
 
         StaticData.allSkillDamage = LevelUpData.Instance.GetSkillUp(index_3);
 
-        StaticData.chainSkill = StaticData.chainSkill * LevelUpData.Instance.GetSkillUp(index_3);
-        StaticData.movingSDlSkill = StaticData.movingSDlSkill * LevelUpData.Instance.GetSkillUp(index_3);
+        StaticData.chainSkill = LevelUpData.Instance.GetSkillUp(index_3);
+        StaticData.movingSDlSkill = LevelUpData.Instance.GetSkillUp(index_3);
 
         StrengthenData.Instance.SaveChainSkillData(StaticData.chainSkill);
         StrengthenData.Instance.SaveSkillData(StaticData.movingSDlSkill);

@@ -83,7 +83,7 @@ public class DeathScene : SceneController
 		minionsScoreBorder.color = new Color(minionsScoreBorder.color.r, minionsScoreBorder.color.g, minionsScoreBorder.color.b, 0f);
 		bossesScore.color = new Color(bossesScore.color.r, bossesScore.color.g, bossesScore.color.b, 0f);
 		bossesScoreDesc.color = new Color(bossesScoreDesc.color.r, bossesScoreDesc.color.g, bossesScoreDesc.color.b, 0f);
-		bossesScoreBorder.color = new Color(minionsScoreBorder.color.r, minionsScoreBorder.color.g, minionsScoreBorder.color.b, 0f);
+		bossesScoreBorder.color = new Color(bossesScoreBorder.color.r, bossesScoreBorder.color.g, bossesScoreBorder.color.b, 0f);
 		passiveScore.color = new Color(passiveScore.color.r, passiveScore.color.g, passiveScore.color.b, 0f);
 		passiveScoreDesc.color = new Color(passiveScoreDesc.color.r, passiveScoreDesc.color.g, passiveScoreDesc.color.b, 0f);
 		passiveScoreBorder.color = new Color(passiveScoreBorder.color.r, passiveScoreBorder.color.g, passiveScoreBorder.color.b, 0f);
@@ -215,7 +215,7 @@ public class DeathScene : SceneController
 
 	public void FadeInBossesScoreBorder(float value)
 	{
-		bossesScoreBorder.color = new Color(minionsScoreBorder.color.r, minionsScoreBorder.color.g, minionsScoreBorder.color.b, value);
+		bossesScoreBorder.color = new Color(bossesScoreBorder.color.r, bossesScoreBorder.color.g, bossesScoreBorder.color.b, value);
 	}
 
 	public void FadeInPassiveScore(float value)

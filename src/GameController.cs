@@ -488,8 +488,8 @@ public class GameController : MonoBehaviour {
 		}
 
 		if(ApplicationModel.CurrentGameMode == GameMode.DailyRun) {
-			//actual seed: 44532B60
-			seed = int.Parse("44532B60", System.Globalization.NumberStyles.HexNumber);
+			// The day's seed from the server, or else the UTC date, so every player plays the same run on one day.
+			seed = int.Parse(ApplicationModel.Seed ?? DateTime.UtcNow.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture), System.Globalization.NumberStyles.HexNumber);
 			Debug.Log("REGEN LEVELS !");
 		} else {
 			seed = UnityEngine.Random.Range(1, int.MaxValue);
@@ -628,7 +628,7 @@ public class GameController : MonoBehaviour {
 			Umeng.GA.FinishLevel(level);
 
 			level_2++;
-			if(level_2 % 6 == 0) {
+			if(level_2 > 6) {
 				level_1++;
 				level_2 = 1;
 			}

@@ -8,6 +8,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 using Equations;
 
@@ -221,9 +222,9 @@ public class ItemDropChanceConfig {
 
 	/// <summary>
 	/// Only direct children named "drop" are read. Each one adds its number attribute as the key
-	/// and its chance attribute, parsed with Convert.ToSingle, as the value. For example, a drop
-	/// with number "1" and chance "0.5" becomes the entry "1" to 0.5. A repeated number makes
-	/// Dictionary.Add throw, and a missing attribute throws as well.
+	/// and its chance attribute, parsed with Convert.ToSingle in the invariant culture, as the value.
+	/// For example, a drop with number "1" and chance "0.5" becomes the entry "1" to 0.5. A repeated
+	/// number makes Dictionary.Add throw, and a missing attribute throws as well.
 	/// </summary>
 	private Dictionary<string,float> ReadDrops (XmlNode node) {
 		Dictionary<string,float> dic = new Dictionary<string,float> ();
@@ -231,7 +232,7 @@ public class ItemDropChanceConfig {
 
 		foreach (XmlNode dropChance in dropChances) {
 			if (dropChance.Name == "drop") {
-				dic.Add (dropChance.Attributes.GetNamedItem ("number").Value, Convert.ToSingle(dropChance.Attributes.GetNamedItem ("chance").Value));
+				dic.Add (dropChance.Attributes.GetNamedItem ("number").Value, Convert.ToSingle(dropChance.Attributes.GetNamedItem ("chance").Value, CultureInfo.InvariantCulture));
 			}
 		}
 

@@ -77,9 +77,9 @@ public class ItemFactory {
 			activeItemConfig.ID = attributes.GetNamedItem ("id").Value;
 			activeItemConfig.Prefab = attributes.GetNamedItem ("prefab").Value;
 			activeItemConfig.Text = I18N.Instance.Get ("item_" + attributes.GetNamedItem ("id").Value + "_text");
-			activeItemConfig.Damage = System.Convert.ToSingle(attributes.GetNamedItem ("dmg").Value) * StaticData.allSkillDamage;
-			activeItemConfig.Cooldown = System.Convert.ToSingle(attributes.GetNamedItem ("cooldown").Value) - StaticData.allSkillColdTime;
-			activeItemConfig.Duration = System.Convert.ToSingle(attributes.GetNamedItem ("duration").Value);
+			activeItemConfig.Damage = System.Convert.ToSingle(attributes.GetNamedItem ("dmg").Value, System.Globalization.CultureInfo.InvariantCulture) * StaticData.allSkillDamage;
+			activeItemConfig.Cooldown = System.Convert.ToSingle(attributes.GetNamedItem ("cooldown").Value, System.Globalization.CultureInfo.InvariantCulture) - StaticData.allSkillColdTime;
+			activeItemConfig.Duration = System.Convert.ToSingle(attributes.GetNamedItem ("duration").Value, System.Globalization.CultureInfo.InvariantCulture);
 			activeItemConfig.Ranking = System.Convert.ToInt32(attributes.GetNamedItem ("ranking").Value);
 
 			activeItems.Add (activeItemConfig);

@@ -176,15 +176,15 @@ public class LevelConfig
 
         for (int i = 0; i < items.Count; i++)
         {
-            wave = WaveConfigs[UnityEngine.Random.Range(0, WaveConfigs.Count - 1)];
-            enemy = wave.EnemyConfigs[UnityEngine.Random.Range(0, wave.EnemyConfigs.Count - 1)];
+            wave = WaveConfigs[UnityEngine.Random.Range(0, WaveConfigs.Count)];
+            enemy = wave.EnemyConfigs[UnityEngine.Random.Range(0, wave.EnemyConfigs.Count)];
             enemy.ItemsToDrop.Add(items[i]);
         }
         
         for (int i = 0; i < refills.Count; i++)
         {
-            wave = WaveConfigs[UnityEngine.Random.Range(0, WaveConfigs.Count - 1)];
-            enemy = wave.EnemyConfigs[UnityEngine.Random.Range(0, wave.EnemyConfigs.Count - 1)];
+            wave = WaveConfigs[UnityEngine.Random.Range(0, WaveConfigs.Count)];
+            enemy = wave.EnemyConfigs[UnityEngine.Random.Range(0, wave.EnemyConfigs.Count)];
             enemy.RefillsToDrop.Add(refills[i]);
         }
     }

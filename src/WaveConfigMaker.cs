@@ -8,6 +8,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 using UnityEngine;
 
@@ -73,11 +74,11 @@ public class WaveConfigMaker {
 					firstRepeatTimes = Convert.ToInt16(enemyAttributes.GetNamedItem("repeatTimes").Value);
 
 					if(null != enemyAttributes.GetNamedItem("xModifier")) {
-						firstXModifier = Convert.ToSingle(enemyAttributes.GetNamedItem("xModifier").Value);
+						firstXModifier = Convert.ToSingle(enemyAttributes.GetNamedItem("xModifier").Value, CultureInfo.InvariantCulture);
 					}
 
 					if(null != enemyAttributes.GetNamedItem("yModifier")) {
-						firstYModifier = Convert.ToSingle(enemyAttributes.GetNamedItem("yModifier").Value);
+						firstYModifier = Convert.ToSingle(enemyAttributes.GetNamedItem("yModifier").Value, CultureInfo.InvariantCulture);
 					}
 				}
 
@@ -89,11 +90,11 @@ public class WaveConfigMaker {
 					secondRepeatTimes = Convert.ToInt16(enemyAttributes.GetNamedItem("secondRepeatTimes").Value);
 
 					if(null != enemyAttributes.GetNamedItem("secondXModifier")) {
-						secondXModifier = Convert.ToSingle(enemyAttributes.GetNamedItem("secondXModifier").Value);
+						secondXModifier = Convert.ToSingle(enemyAttributes.GetNamedItem("secondXModifier").Value, CultureInfo.InvariantCulture);
 					}
 
 					if(null != enemyAttributes.GetNamedItem("secondYModifier")) {
-						secondYModifier = Convert.ToSingle(enemyAttributes.GetNamedItem("secondYModifier").Value);
+						secondYModifier = Convert.ToSingle(enemyAttributes.GetNamedItem("secondYModifier").Value, CultureInfo.InvariantCulture);
 					}
 				}
 
@@ -133,11 +134,11 @@ public class WaveConfigMaker {
 		}
 
 		if (enemyAttributes.GetNamedItem("missileEverySeconds") != null) {
-			enemyConfig.missileEverySecond = Convert.ToSingle(enemyAttributes.GetNamedItem("missileEverySeconds").Value);
+			enemyConfig.missileEverySecond = Convert.ToSingle(enemyAttributes.GetNamedItem("missileEverySeconds").Value, CultureInfo.InvariantCulture);
 		}
 
 		if (enemyAttributes.GetNamedItem("missileHealth") != null) {
-			enemyConfig.missileHealth = Convert.ToSingle(enemyAttributes.GetNamedItem("missileHealth").Value);
+			enemyConfig.missileHealth = Convert.ToSingle(enemyAttributes.GetNamedItem("missileHealth").Value, CultureInfo.InvariantCulture);
 
 			// God mode overrides missileHealth only when the attribute is present; otherwise the
 			// -1 default stays.
@@ -175,7 +176,7 @@ public class WaveConfigMaker {
 		enemyConfig.type = type;
 		enemyConfig.name = enemyAttributes.GetNamedItem("name").Value;
 		enemyConfig.displayName = I18N.Instance.Get("stars." + enemyConfig.name);
-		enemyConfig.health = Convert.ToSingle(enemyAttributes.GetNamedItem("health").Value);
+		enemyConfig.health = Convert.ToSingle(enemyAttributes.GetNamedItem("health").Value, CultureInfo.InvariantCulture);
 
 		// God mode replaces the parsed health: bosses get 10, everything else 0.1.
 		if(godMode) {
@@ -193,15 +194,15 @@ public class WaveConfigMaker {
 		}
 
 		if(null != enemyAttributes.GetNamedItem("shootDelay")) {
-			enemyConfig.shootDelay = Convert.ToSingle(enemyAttributes.GetNamedItem("shootDelay").Value);
+			enemyConfig.shootDelay = Convert.ToSingle(enemyAttributes.GetNamedItem("shootDelay").Value, CultureInfo.InvariantCulture);
 		}
 
 		if(null != enemyAttributes.GetNamedItem("delayStart")) {
-			enemyConfig.delayStart = Convert.ToSingle(enemyAttributes.GetNamedItem("delayStart").Value);
+			enemyConfig.delayStart = Convert.ToSingle(enemyAttributes.GetNamedItem("delayStart").Value, CultureInfo.InvariantCulture);
 		}
 
 		if(null != enemyAttributes.GetNamedItem("delayRestart")) {
-			enemyConfig.delayRestart = Convert.ToSingle(enemyAttributes.GetNamedItem("delayRestart").Value);
+			enemyConfig.delayRestart = Convert.ToSingle(enemyAttributes.GetNamedItem("delayRestart").Value, CultureInfo.InvariantCulture);
 		}
 
 		if(null != enemyAttributes.GetNamedItem("useColour")) {
@@ -245,20 +246,20 @@ public class WaveConfigMaker {
 				// first-repeat offset, y and the second offset never apply, and lazerTime is not
 				// read.
 				if(null != destinationAttributes.GetNamedItem("standTime")) {
-					MovementDestination md = new MovementDestination(Convert.ToSingle(destinationAttributes.GetNamedItem("standTime").Value));
+					MovementDestination md = new MovementDestination(Convert.ToSingle(destinationAttributes.GetNamedItem("standTime").Value, CultureInfo.InvariantCulture));
 
 					if (destinationAttributes.GetNamedItem("lazerToX") != null) {
 						enemyConfig.hasLazer = true;
 
 						md.hasLazerCoordinates = true;
-						float lazerToX = Convert.ToSingle(destinationAttributes.GetNamedItem("lazerToX").Value);
+						float lazerToX = Convert.ToSingle(destinationAttributes.GetNamedItem("lazerToX").Value, CultureInfo.InvariantCulture);
 
 						// For example, xModifier 1.5 on the third copy (firstCounter 2) with move
 						// 1 shifts 10 to 13.
 						lazerToX = lazerToX + (xModifier * firstCounter * move);
 
 						md.lazerToX = lazerToX;
-						md.lazerToY = Convert.ToSingle(destinationAttributes.GetNamedItem("lazerToY").Value);
+						md.lazerToY = Convert.ToSingle(destinationAttributes.GetNamedItem("lazerToY").Value, CultureInfo.InvariantCulture);
 					}
 
 					if (destinationAttributes.GetNamedItem("shoot") != null) {
@@ -275,8 +276,8 @@ public class WaveConfigMaker {
 
 					movementDestinations.Add (md);
 				} else  {
-					float x = Convert.ToSingle(destinationAttributes.GetNamedItem("x").Value);
-					float y = Convert.ToSingle(destinationAttributes.GetNamedItem("y").Value);
+					float x = Convert.ToSingle(destinationAttributes.GetNamedItem("x").Value, CultureInfo.InvariantCulture);
+					float y = Convert.ToSingle(destinationAttributes.GetNamedItem("y").Value, CultureInfo.InvariantCulture);
 
 					x = x + (xModifier * firstCounter * move);
 					y = y + (yModifier * firstCounter * move);
@@ -291,7 +292,7 @@ public class WaveConfigMaker {
 					float time = 0;
 
 					if(null != destinationAttributes.GetNamedItem("seconds")) {
-						time = Convert.ToSingle(destinationAttributes.GetNamedItem("seconds").Value);
+						time = Convert.ToSingle(destinationAttributes.GetNamedItem("seconds").Value, CultureInfo.InvariantCulture);
 					}
 
 					MovementDestination md = new MovementDestination(x, y, time);
@@ -307,9 +308,9 @@ public class WaveConfigMaker {
 
 						md.hasLazerCoordinates = true;
 
-						md.lazerToX = Convert.ToSingle(destinationAttributes.GetNamedItem("lazerToX").Value);
-						md.lazerToY = Convert.ToSingle(destinationAttributes.GetNamedItem("lazerToY").Value);
-						md.lazerTime = Convert.ToSingle(destinationAttributes.GetNamedItem("lazerTime").Value);
+						md.lazerToX = Convert.ToSingle(destinationAttributes.GetNamedItem("lazerToX").Value, CultureInfo.InvariantCulture);
+						md.lazerToY = Convert.ToSingle(destinationAttributes.GetNamedItem("lazerToY").Value, CultureInfo.InvariantCulture);
+						md.lazerTime = Convert.ToSingle(destinationAttributes.GetNamedItem("lazerTime").Value, CultureInfo.InvariantCulture);
 					}
 
 					movementDestinations.Add(md);

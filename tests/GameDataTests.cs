@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Fenrirex.BulletML;
 using UnityEngine;
@@ -77,11 +78,21 @@ public class GameDataTests
         Assert.Empty(Driver.Exceptions);
     }
 
-    [Fact]
-    public void TheDropTablesParseIntoAllFourteenTables()
+    // What the game reads on a device whose locale writes decimals with a comma.
+    public static T OnACommaLocale<T>(System.Func<T> read)
     {
-        ItemDropChanceConfig c = new ItemDropChanceConfig();
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try { return read(); }
+        finally { CultureInfo.CurrentCulture = culture; }
+    }
+
+    [Fact]
+    public void TheDropTablesParseIntoAllFourteenTablesWithTheirChancesOnACommaLocaleToo()
+    {
+        ItemDropChanceConfig c = OnACommaLocale(() => new ItemDropChanceConfig());
         Assert.All(new[] { c.ActiveLevel, c.ActiveBoss, c.PassiveLevel, c.PassiveBoss, c.HeartContainerLevel, c.HeartContainerBoss,
             c.HeartLevel, c.HeartBoss, c.HalfHeartLevel, c.HalfHeartBoss, c.ShieldLevel, c.ShieldBoss, c.CardLevel, c.CardBoss }, Assert.NotEmpty);
+        Assert.Equal(new[] { 0.3f, 0.05f }, new[] { c.ActiveLevel["1"], c.HeartContainerLevel["1"] });
     }
 }

@@ -341,7 +341,7 @@ public class GameFlowTests
     static string[] Names(WaveConfig wave) { return wave.EnemyConfigs.Select(e => e.name).ToArray(); }
 
     [Fact]
-    public void G1_EveryDailyRunPlaysTheSameSeededPlanOfEighteenLevelsEachBuiltFromItsLevelFiles()
+    public void G1_EveryDailyRunOfOneDayPlaysTheSameSeededPlanOfEighteenLevelsEachBuiltFromItsLevelFiles()
     {
         string plan;
         using (new Server())
@@ -356,6 +356,11 @@ public class GameFlowTests
             Assert.Equal(TileGenerator.Instance.tileDesigns[0], Game.levelConfig.TileDesign);
             StartDailyRun("amy");
             Assert.Equal(plan, Plan());
+            // Another day's seed, as the server gives it, plays another plan.
+            ApplicationModel.Seed = "1";
+            StartDailyRun("cy");
+            ApplicationModel.Seed = null;
+            Assert.NotEqual(plan, Plan());
         }
         StartNormalRun();
         Assert.NotEqual(plan, Plan());
@@ -398,7 +403,7 @@ public class GameFlowTests
             + "delayStart=\"1\" restartAtIndex=\"1\" missileEverySeconds=\"3\" missileHealth=\"2\"><moveTo x=\"0\" y=\"1\"/><moveTo standTime=\"1\" lazerToX=\"0\" lazerToY=\"-2\"/>"
             + "<moveTo x=\"1\" y=\"1\" seconds=\"2\" shoot=\"true\"/></enemy></enemies>"))
         {
-            WaveConfig wave = new MinionConfigMaker().GenerateWave(9002, 1, false);
+            WaveConfig wave = GameDataTests.OnACommaLocale(() => new MinionConfigMaker().GenerateWave(9002, 1, false));
             Assert.Equal(new[] { new Vector2(0, 1), new Vector2(0, 1.5f), new Vector2(1, 1), new Vector2(1, 1.5f) }, wave.EnemyConfigs.Select(e => new Vector2(e.movementDestinations[0].x, e.movementDestinations[0].y)));
             Assert.Equal(new[] { false, false, true, true }, wave.EnemyConfigs.Select(e => e.shootPattern != null));
             EnemyConfig girl = wave.EnemyConfigs[3];

@@ -156,6 +156,12 @@ public class MenuTests
         Assert.Equal(new[] { 1, 0 }, new[] { StrengthenData.Instance.GetAllIndex(0), StrengthenData.Instance.GetAllIndex(1) });
         Assert.Equal(new[] { 1.1f, 300f }, new[] { StaticData.attackDamage, StaticData.lifeBoold });
         Assert.Equal(500, StaticData.gold + StaticData.otherGold);
+        // Each skill damage level sets the skills to its own multiplier.
+        StaticData.gold = 7000;
+        Click("MenuScreenController.ShowInfoContainer");
+        Click("AttributeUP.SkillTackClick");
+        Click("AttributeUP.SkillTackClick");
+        Assert.Equal(new[] { 1.5f, 1.5f, 1.5f }, new[] { StaticData.allSkillDamage, StaticData.chainSkill, StaticData.movingSDlSkill });
         Assert.Empty(Driver.Exceptions);
     }
 
