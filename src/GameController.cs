@@ -488,8 +488,7 @@ public class GameController : MonoBehaviour {
 		}
 
 		if(ApplicationModel.CurrentGameMode == GameMode.DailyRun) {
-			// The day's seed from the server, or else the UTC date, so every player plays the same run on one day.
-			seed = int.Parse(ApplicationModel.Seed ?? DateTime.UtcNow.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture), System.Globalization.NumberStyles.HexNumber);
+			seed = int.Parse(ApplicationModel.Seed, System.Globalization.NumberStyles.HexNumber);
 			Debug.Log("REGEN LEVELS !");
 		} else {
 			seed = UnityEngine.Random.Range(1, int.MaxValue);

@@ -1188,7 +1188,7 @@ public class MenuScreenController : SceneController
     {
         Debug.Log("开始竞赛模式");        
         ApplicationModel.CurrentGameMode = GameMode.DailyRun;
-        Application.LoadLevelAsync(1);
+        StartCoroutine(GetDailySeed());
     }
 
     private void SetRandomLoadingText()

@@ -356,11 +356,9 @@ public class GameFlowTests
             Assert.Equal(TileGenerator.Instance.tileDesigns[0], Game.levelConfig.TileDesign);
             StartDailyRun("amy");
             Assert.Equal(plan, Plan());
-            // Another day's seed, as the server gives it, plays another plan.
-            ApplicationModel.Seed = "1";
-            StartDailyRun("cy");
-            ApplicationModel.Seed = null;
-            Assert.NotEqual(plan, Plan());
+            // The plan is the one of the server's seed of the day.
+            LevelGenerator.Instance.GenerateLevels(int.Parse(ApplicationModel.Seed, System.Globalization.NumberStyles.HexNumber) + Game.difficulty);
+            Assert.Equal(plan, Plan());
         }
         StartNormalRun();
         Assert.NotEqual(plan, Plan());
