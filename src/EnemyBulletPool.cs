@@ -86,8 +86,8 @@ public class EnemyBulletPool : MonoBehaviour {
 	private IEnumerator DestroyAfterTimeOut(BulletObject bullet, float duration) {
 		//wait for X seconds
 		yield return new WaitForSeconds(duration);
-		//if the bullet isn't already dead
-        if (bullet != null)
+		//if the bullet isn't already dead and its pooled object wasn't taken by another bullet
+        if (bullet.Parent.activeSelf && bullet.Parent.GetComponent<BulletScript>().Bullet == bullet)
         {
             bullet.Parent.Recycle();
         }

@@ -49,7 +49,7 @@ public class EnemyUtils {
         EnemyController nearestEnemy = null;
         List<EnemyController> aliveEnemies = GameController.Instance.AliveEnemies;
         for ( int i = 0; i < GameController.Instance.AliveEnemies.Count; i++ ) {
-            if (aliveEnemies[i].transform.position == position) {
+            if (!aliveEnemies[i] || aliveEnemies[i].transform.position == position) {
                 continue;
             }
             if (aliveEnemies[i].transform.position.x < -GameController.MaximumScreen.x
@@ -80,7 +80,7 @@ public class EnemyUtils {
         EnemyController nearestEnemy = null;
         List<EnemyController> aliveEnemies = GameController.Instance.AliveEnemies;
         for ( int i = 0; i < GameController.Instance.AliveEnemies.Count; i++ ) {
-            if (aliveEnemies[i] == enemy) {
+            if (!aliveEnemies[i] || aliveEnemies[i] == enemy) {
                 continue;
             }
             if (aliveEnemies[i].transform.position.x < -GameController.MaximumScreen.x
@@ -110,7 +110,7 @@ public class EnemyUtils {
         EnemyController nearestEnemy = null;
         List<EnemyController> aliveEnemies = GameController.Instance.AliveEnemies;
         for ( int i = 0; i < GameController.Instance.AliveEnemies.Count; i++ ) {
-            if (aliveEnemies[i] == enemy) {
+            if (!aliveEnemies[i] || aliveEnemies[i] == enemy) {
                 continue;
             }
             if (aliveEnemies[i].transform.position.x < -GameController.MaximumScreen.x

@@ -269,6 +269,8 @@ public class HeroHealth : Healthable
 
         BuildHearts();
         BuildShields();
+        RefreshShields();
+        RefreshHearts();
     }
 
     public void ConvertShieldsToHearts(float shields, float hearts)
@@ -286,6 +288,8 @@ public class HeroHealth : Healthable
 
         BuildHearts();
         BuildShields();
+        RefreshShields();
+        RefreshHearts();
     }
 
     public override void Hit(float damage)

@@ -21,10 +21,12 @@ public class SeekingProjectile : Projectile {
 			Target = EnemyUtils.FindNearestEnemy(transform.position);
 			
 		
-		Quaternion targetRotation = Quaternion.LookRotation (transform.position - Target.transform.position,Vector3.forward);
-		targetRotation.x = 0;
-		targetRotation.y = 0;
-		transform.rotation = targetRotation;
+		if(Target != null) {
+			Quaternion targetRotation = Quaternion.LookRotation (transform.position - Target.transform.position,Vector3.forward);
+			targetRotation.x = 0;
+			targetRotation.y = 0;
+			transform.rotation = targetRotation;
+		}
 			
 		transform.Translate(MoveSpeed * Time.deltaTime);
 	}

@@ -130,7 +130,8 @@ public class ShieldShadySet : MonoBehaviour
                 Destroy(shieldList[i]);
             }
 
-            StartCoroutine(WatingPause());
+            StopCoroutine("WatingPause");
+            StartCoroutine("WatingPause");
             Umeng.GA.Use("colorShield", 1, 0);
         }
 

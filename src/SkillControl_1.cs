@@ -82,7 +82,8 @@ public class SkillControl_1 : TimedItem
             button_1.GetComponent<ItemPickup>().itemIcon.sprite = image;
             button_1.GetComponent<ItemPickup>().itemName.text = I18N.Instance.Get("item_a17_name");
             button_1.GetComponent<ItemPickup>().itemText.text = I18N.Instance.Get("item_a17_text");
-            StartCoroutine(ChainLightningStop());
+            StopCoroutine("ChainLightningStop");
+            StartCoroutine("ChainLightningStop");
 
             GA.Use("useChain", 1, 0);
         }

@@ -83,7 +83,8 @@ public class SkillControl_2 : TimedItem
             #endregion
 
             disableTime = 4f;
-            StartCoroutine(Stop());
+            StopCoroutine("Stop");
+            StartCoroutine("Stop");
 
             //生成提示词
             GameObject button_1 = (GameObject)Instantiate(windows);

@@ -92,6 +92,8 @@ public class TauntSceneTestController : MonoBehaviour
 
 	public void HandleNextTauntSceneText()
 	{
+		if ( tauntTextCounter < TauntSceneUtil.Instance.Texts.Count - 1 )
+			tauntTextCounter++;
 		handleTauntSceneText();
     }
 }

@@ -8,7 +8,7 @@ using Xunit;
 public class EditorTests
 {
     [Fact]
-    public void T1_TheTauntTestSceneShowsTheEnemysPictureNameAndFirstLineAndItsButtonShowsTheLineAgain()
+    public void T1_TheTauntTestSceneShowsTheEnemysPictureNameAndFirstLineAndItsButtonShowsTheNextLines()
     {
         Player.StartFresh();
         Driver.LoadScene(Scenes.Named["TauntSceneTest"]);
@@ -19,9 +19,11 @@ public class EditorTests
         Assert.Equal(I18N.Instance.Get("taunscene.continues.default"), scene.buttonText.text);
         Driver.Step(30);
         Assert.Equal("lvl_1_active", scene.progressImage.sprite.name);
-        scene.speechBubbleText.text = "";
         Program.Click("TauntSceneTest.StartLevelPlaying", null);
-        Assert.Equal(I18N.Instance.Get("taunt.bodyguard.1.1"), scene.speechBubbleText.text);
+        Assert.Equal(I18N.Instance.Get("taunt.bodyguard.1.2"), scene.speechBubbleText.text);
+        Driver.Step(60);
+        Program.Click("TauntSceneTest.StartLevelPlaying", null);
+        Assert.Equal(I18N.Instance.Get("taunt.bodyguard.1.2"), scene.speechBubbleText.text);
         Assert.Equal(0f, Time.timeScale);
         Time.timeScale = 1f;
         Assert.Empty(Driver.Exceptions);

@@ -143,6 +143,28 @@ public class GameFlowTests
     }
 
     [Fact]
+    public void TheNearestEnemySearchesSkipADestroyedEnemyAndASeekingProjectileWithNoTargetFliesOn()
+    {
+        StartNormalRun();
+        EnemyController enemy = Game.AliveEnemies[0];
+        EnemyController gone = UnityEngine.Object.Instantiate(enemy);
+        gone.transform.position = new Vector3(0, 1);
+        UnityEngine.Object.DestroyImmediate(gone.gameObject);
+        Game.AliveEnemies.Clear();
+        Game.AliveEnemies.Add(gone);
+        var none = new System.Collections.Generic.List<EnemyController>();
+        Assert.Null(EnemyUtils.FindNearestEnemy(Vector3.zero, none));
+        Assert.Null(EnemyUtils.FindNearestEnemy(enemy, none));
+        Assert.Null(EnemyUtils.FindNearestEnemy(enemy));
+
+        SeekingProjectile seeker = new GameObject("Seeker").AddComponent<SeekingProjectile>();
+        seeker.MoveSpeed = new Vector3(0, 1);
+        Driver.Step(6);
+        Assert.True(seeker.transform.position.y > 0);
+        Assert.Empty(Driver.Exceptions);
+    }
+
+    [Fact]
     public void AnEnemyLosesEachHitsDamageMoreOnACriticalHitABossTwiceFromOtherShotsAndDiesOnce()
     {
         StartNormalRun("2", "2");

@@ -137,6 +137,22 @@ public class HeroTests
     }
 
     [Fact]
+    public void HeartsTurnedToShieldsAndBackKeepTheirPartlyFilledIcons()
+    {
+        HeroHealth health = Run.Start().HeroHealth;
+        health.Hit(1.5f);
+        health.ConvertHeartsToShields(1, 1);
+        Assert.Equal(new[] { 3f, 0.5f }, new[] { health.ShieldList.Count, health.ShieldList[2].fillAmount });
+        Driver.Step(61);
+        health.Hit(3);
+        health.ConvertHeartsToShields(1, 1);
+        Assert.Equal(new[] { 1f, 0.5f }, new[] { health.HeartList.Count, health.HeartList[0].fill });
+        health.ConvertShieldsToHearts(1, 1);
+        Assert.Equal(new[] { 1f, 0.5f }, new[] { health.HeartList[0].fill, health.HeartList[1].fill });
+        Assert.Empty(Driver.Exceptions);
+    }
+
+    [Fact]
     public void AGlorioleFakesTheFirstDeathAndBringsTheHeroBackWithAHeartAndAShieldButNotTheSecond()
     {
         HeroController hero = Run.Start();
@@ -182,6 +198,29 @@ public class HeroTests
         Assert.True(hero.GetComponent<HeroDie>().chainSkill.GetComponent<SkillControl_1>().shop.activeSelf);
         Player.Restart();
         Assert.Equal(new[] { 3, 10, 20 }, new[] { StaticData.chainNumber, StaticData.shieldNumber, StaticData.movingSdlNumber });
+        Assert.Empty(Driver.Exceptions);
+    }
+
+    [Fact]
+    public void ASkillUsedAgainAfterItsCooldownLastsItsFullTime()
+    {
+        HeroController hero = Run.Start();
+        // The skills harm no one, so the room stays and the hero goes on shooting.
+        StaticData.chainSkill = StaticData.movingSDlSkill = 0;
+        SkillControl_1 chain = hero.GetComponent<HeroDie>().chainSkill.GetComponent<SkillControl_1>();
+        SkillControl_2 sweep = hero.GetComponent<HeroDie>().movingSDLSkill.GetComponent<SkillControl_2>();
+        Program.Click("SkillControl_1.OnClick", null);
+        Program.Click("SkillControl_2.OnClick", null);
+        Program.Click("ShieldShadySet.OnClick_1", null);
+        Driver.Step(210);
+        Program.Click("SkillControl_1.OnClick", null);
+        Program.Click("SkillControl_2.OnClick", null);
+        Driver.Step(120);
+        Program.Click("ShieldShadySet.OnClick_1", null);
+        Driver.Step(60);
+        Assert.True(chain.isActive);
+        Assert.True(sweep.IsSpawned);
+        Assert.True(ShieldShadySet.isShieldShow);
         Assert.Empty(Driver.Exceptions);
     }
 
