@@ -102,6 +102,8 @@ public class HeroCloneController : MonoBehaviour
     {
         yield return new WaitForSeconds(0.7f);
         shellRigidbody.isKinematic = true;
+        shellRigidbody.velocity = Vector2.zero;
+        shellRigidbody.angularVelocity = 0;
         shellRigidbody.transform.SetParent(TileGenerator.Instance.GetActiveContainer());
     }
     private IEnumerator HandleShoot()

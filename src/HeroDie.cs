@@ -61,6 +61,7 @@ public class HeroDie : MonoBehaviour {
     {
         heroIsDead = true;
         reborn_1.SetActive(false);
+        CancelInvoke("GamePause");
         Time.timeScale = 1;//游戏逻辑时间继续运行
         StartCoroutine(HeroController.Instance.HeroHealth.StartGameOverLayOver());//启动“一段时间后开始Game Over”协助
         GameController.Instance.pauseBtn.gameObject.SetActive(false);

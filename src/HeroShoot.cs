@@ -129,6 +129,8 @@ public class HeroShoot : MonoBehaviour {
     {
         yield return new WaitForSeconds(0.7f);
         shellRigidbody.isKinematic = true;
+        shellRigidbody.velocity = Vector2.zero;
+        shellRigidbody.angularVelocity = 0;
         shellRigidbody.transform.SetParent(TileGenerator.Instance.GetActiveContainer());
     }
 

@@ -93,7 +93,7 @@ public class MinionSpriteChanger : HitIndicatorBase {
         // This always replaces the boss intro sprite just set; that sprite only shows after
         // setBossIntroAnimation.
         animationPointer    = walk;
-        // Without walk frames nothing is drawn until setWalkAnimation forces the flag on.
+        // Without walk frames nothing is drawn.
         if (walk.Length > 0) {
             isInitalized    = true;
         }
@@ -118,7 +118,7 @@ public class MinionSpriteChanger : HitIndicatorBase {
     }
 
     void LateUpdate() {
-        if (isInitalized && animationPointer != null) {
+        if (isInitalized && animationPointer != null && animationPointer.Length > 0) {
             // Clamps an out-of-range frame number to the last frame of the current array.
             if (currentNumber >= animationPointer.Length) {
                 currentNumber = animationPointer.Length - 1;

@@ -70,7 +70,7 @@ public class PassiveLightning : PassiveItem {
 					LineRenderers [j].SetPosition (vertexCount - 1, EnemyList [i].transform.position);
 				}
 			} else {
-				EnemyList.Remove (EnemyList [i]);
+				EnemyList.RemoveAt (i--);
 				for (int j = currentIndex * 2; j <= currentIndex * 2 + 1; j++) {
 					LineRenderers [j].SetVertexCount (0);
 				}

@@ -19,19 +19,19 @@ public class RefillMagnet : PassiveItem {
 							case "Heart":
 							case "HalfHeart":
 								if (refill.GetComponent<HeartMove> ().Looted) {
-									GameController.Instance.DroppedRefills.Remove (refill);
+									GameController.Instance.DroppedRefills.RemoveAt (i--);
 									continue;
 								}
 								break;
 							case "HeartContainer":
 								if (refill.GetComponent<HeartContainerMove> ().Looted) {
-									GameController.Instance.DroppedRefills.Remove (refill);
+									GameController.Instance.DroppedRefills.RemoveAt (i--);
 									continue;
 								}
 								break;
 							case "Shield":
 								if (refill.GetComponent<ShieldMove> ().Looted) {
-									GameController.Instance.DroppedRefills.Remove (refill);
+									GameController.Instance.DroppedRefills.RemoveAt (i--);
 									continue;
 								}
 								break;

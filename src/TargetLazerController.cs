@@ -127,6 +127,8 @@ public class TargetLazerController : MonoBehaviour {
 						lazerSprite.color = new Color(lazerSprite.color.r, lazerSprite.color.g, lazerSprite.color.b, Random.Range(0.8f, 1f));
 						lazerInner.color = new Color(lazerInner.color.r, lazerInner.color.g, lazerInner.color.b, Random.Range(0.6f, 1f));
 						lazerGlow.color = new Color(lazerGlow.color.r, lazerGlow.color.g, lazerGlow.color.b, Random.Range(0.8f, 1f));
+					} else {
+						lazerSprite.color = new Color(lazerSprite.color.r, lazerSprite.color.g, lazerSprite.color.b, 1);
 					}
 					nextBlink = Time.time + blinkRate;
 				}

@@ -232,7 +232,7 @@ public class TeslaPoint : MonoBehaviour
 			}
 			else
 			{
-				EnemyMapCircle.Remove(EnemyMapCircle[i]);
+				EnemyMapCircle.RemoveAt(i--);
 				for (int j = arrayIndex * 2; j <= arrayIndex * 2 + 1; j++)
 				{
 					EnemyLineRenderers[j].SetVertexCount(0);
