@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml;
@@ -77,7 +78,7 @@ public class LevelEditorObject : MonoBehaviour
                 }
                 enemy.Attributes.Append(CreateAttribute(doc, "type", type));
 
-                enemy.Attributes.Append(CreateAttribute(doc, "health", enemyList[j].health.ToString()));
+                enemy.Attributes.Append(CreateAttribute(doc, "health", enemyList[j].health.ToString(CultureInfo.InvariantCulture)));
                 enemy.Attributes.Append(CreateAttribute(doc, "repeatTimes", enemyList[j].repeatTimes.ToString()));
                 enemy.Attributes.Append(CreateAttribute(doc, "shootsAtPosition", enemyList[j].shootsAtPosition.ToString()));
                 enemy.Attributes.Append(CreateAttribute(doc, "respawnatstart", enemyList[j].respawnAtStart.ToString()));
@@ -87,17 +88,17 @@ public class LevelEditorObject : MonoBehaviour
 
                 if (enemyList[j].yModifier > 0f)
                 {
-                    enemy.Attributes.Append(CreateAttribute(doc, "yModifier", enemyList[j].yModifier.ToString()));
+                    enemy.Attributes.Append(CreateAttribute(doc, "yModifier", enemyList[j].yModifier.ToString(CultureInfo.InvariantCulture)));
                 }
 
                 if (enemyList[j].missileEverySeconds > 0f)
                 {
-                    enemy.Attributes.Append(CreateAttribute(doc, "missileEverySeconds", enemyList[j].missileEverySeconds.ToString()));
-                    enemy.Attributes.Append(CreateAttribute(doc, "missileHealth", enemyList[j].missileHealth.ToString()));
+                    enemy.Attributes.Append(CreateAttribute(doc, "missileEverySeconds", enemyList[j].missileEverySeconds.ToString(CultureInfo.InvariantCulture)));
+                    enemy.Attributes.Append(CreateAttribute(doc, "missileHealth", enemyList[j].missileHealth.ToString(CultureInfo.InvariantCulture)));
                     enemy.Attributes.Append(CreateAttribute(doc, "missileColour", enemyList[j].missileColor));
                 }
-                enemy.Attributes.Append(CreateAttribute(doc, "delayStart", enemyList[j].delayStart.ToString()));
-                enemy.Attributes.Append(CreateAttribute(doc, "shootDelay", enemyList[j].delayShoot.ToString()));
+                enemy.Attributes.Append(CreateAttribute(doc, "delayStart", enemyList[j].delayStart.ToString(CultureInfo.InvariantCulture)));
+                enemy.Attributes.Append(CreateAttribute(doc, "shootDelay", enemyList[j].delayShoot.ToString(CultureInfo.InvariantCulture)));
                 
                 enemy.Attributes.Append(CreateAttribute(doc, "shootPattern", enemyList[j].shootPattern));
                 if (enemyList[j].Enemy == EnemyType.BigDrone)
@@ -115,25 +116,25 @@ public class LevelEditorObject : MonoBehaviour
                 for (int k = 0; k < routesList.Length; k++)
                 {
                     var moveto = enemy.AppendChild(doc.CreateElement("moveTo"));
-                    moveto.Attributes.Append(CreateAttribute(doc, "x", routesList[k].transform.position.x.ToString()));
-                    moveto.Attributes.Append(CreateAttribute(doc, "y", routesList[k].transform.position.y.ToString()));
+                    moveto.Attributes.Append(CreateAttribute(doc, "x", routesList[k].transform.position.x.ToString(CultureInfo.InvariantCulture)));
+                    moveto.Attributes.Append(CreateAttribute(doc, "y", routesList[k].transform.position.y.ToString(CultureInfo.InvariantCulture)));
                     moveto.Attributes.Append(CreateAttribute(doc, "shoot", routesList[k].shoot.ToString()));
 
                     if (routesList[k].walkDuration > 0)
                     {
-                        moveto.Attributes.Append(CreateAttribute(doc, "seconds", routesList[k].walkDuration.ToString()));
+                        moveto.Attributes.Append(CreateAttribute(doc, "seconds", routesList[k].walkDuration.ToString(CultureInfo.InvariantCulture)));
                     }
 
                     if (routesList[k].standTime > 0)
                     {
                         XmlNode moveto2 = enemy.AppendChild(doc.CreateElement("moveTo"));
-                        moveto2.Attributes.Append(CreateAttribute(doc, "standTime", routesList[k].standTime.ToString()));
+                        moveto2.Attributes.Append(CreateAttribute(doc, "standTime", routesList[k].standTime.ToString(CultureInfo.InvariantCulture)));
                     
                     
                         if (routesList[k].lazer)
                         {
-                            moveto2.Attributes.Append(CreateAttribute(doc, "lazerToX", routesList[k].lazerTo.x.ToString()));
-                            moveto2.Attributes.Append(CreateAttribute(doc, "lazerToY", routesList[k].lazerTo.y.ToString()));
+                            moveto2.Attributes.Append(CreateAttribute(doc, "lazerToX", routesList[k].lazerTo.x.ToString(CultureInfo.InvariantCulture)));
+                            moveto2.Attributes.Append(CreateAttribute(doc, "lazerToY", routesList[k].lazerTo.y.ToString(CultureInfo.InvariantCulture)));
                         }
                         
                     }
@@ -187,7 +188,7 @@ public class LevelEditorObject : MonoBehaviour
             var enemyData = enemy.GetComponent<EnemyEditorObject>();
             enemyData.name = attributes.GetNamedItem("name").Value;
             enemyData.Enemy = GetEnemyType(attributes.GetNamedItem("name").Value);
-            enemyData.health = Convert.ToSingle(attributes.GetNamedItem("health").Value);
+            enemyData.health = Convert.ToSingle(attributes.GetNamedItem("health").Value, CultureInfo.InvariantCulture);
             if (attributes.GetNamedItem("repeatTimes") != null)
             {
                 enemyData.repeatTimes = Convert.ToInt32(attributes.GetNamedItem("repeatTimes").Value);
@@ -207,15 +208,15 @@ public class LevelEditorObject : MonoBehaviour
 
             if (attributes.GetNamedItem("yModifier") != null)
             {
-                enemyData.yModifier = Convert.ToSingle(attributes.GetNamedItem("yModifier").Value);
+                enemyData.yModifier = Convert.ToSingle(attributes.GetNamedItem("yModifier").Value, CultureInfo.InvariantCulture);
             }
 
             
 
             if (attributes.GetNamedItem("missileEverySeconds") != null)
             {
-                enemyData.missileEverySeconds = Convert.ToSingle(attributes.GetNamedItem("missileEverySeconds").Value);
-                enemyData.missileHealth = Convert.ToSingle(attributes.GetNamedItem("missileHealth").Value);
+                enemyData.missileEverySeconds = Convert.ToSingle(attributes.GetNamedItem("missileEverySeconds").Value, CultureInfo.InvariantCulture);
+                enemyData.missileHealth = Convert.ToSingle(attributes.GetNamedItem("missileHealth").Value, CultureInfo.InvariantCulture);
                 if (attributes.GetNamedItem("missileColour") != null)
                 {
                     enemyData.missileColor = attributes.GetNamedItem("missileColour").Value;
@@ -223,11 +224,11 @@ public class LevelEditorObject : MonoBehaviour
             }
             if (attributes.GetNamedItem("delayStart") != null)
             {
-                enemyData.delayStart = Convert.ToSingle(attributes.GetNamedItem("delayStart").Value);
+                enemyData.delayStart = Convert.ToSingle(attributes.GetNamedItem("delayStart").Value, CultureInfo.InvariantCulture);
             }
             if (attributes.GetNamedItem("shootDelay") != null)
             {
-                enemyData.delayShoot = Convert.ToSingle(attributes.GetNamedItem("shootDelay").Value);
+                enemyData.delayShoot = Convert.ToSingle(attributes.GetNamedItem("shootDelay").Value, CultureInfo.InvariantCulture);
             }
             if (attributes.GetNamedItem("shootPattern") != null)
             {
@@ -287,12 +288,12 @@ public class LevelEditorObject : MonoBehaviour
 
                 if (routeattributes.GetNamedItem("seconds") != null)
                 {
-                    routeData.walkDuration = Convert.ToSingle(routeattributes.GetNamedItem("seconds").Value);
+                    routeData.walkDuration = Convert.ToSingle(routeattributes.GetNamedItem("seconds").Value, CultureInfo.InvariantCulture);
                 }
 
                 
 
-                routeobject.transform.position = new Vector2(Convert.ToSingle(routeattributes.GetNamedItem("x").Value), Convert.ToSingle(routeattributes.GetNamedItem("y").Value));
+                routeobject.transform.position = new Vector2(Convert.ToSingle(routeattributes.GetNamedItem("x").Value, CultureInfo.InvariantCulture), Convert.ToSingle(routeattributes.GetNamedItem("y").Value, CultureInfo.InvariantCulture));
 
                 if (j + 1 < routes.Count)
                 {
@@ -300,11 +301,11 @@ public class LevelEditorObject : MonoBehaviour
                     XmlAttributeCollection routeattributes2 = route2.Attributes;
                     if (routeattributes2.GetNamedItem("standTime") != null)
                     {
-                        routeData.standTime = Convert.ToSingle(routeattributes2.GetNamedItem("standTime").Value);
+                        routeData.standTime = Convert.ToSingle(routeattributes2.GetNamedItem("standTime").Value, CultureInfo.InvariantCulture);
                         if (routeattributes2.GetNamedItem("lazerToX") != null)
                         {
                             routeData.lazer = true;
-                            routeData.lazerTo = new Vector2(Convert.ToSingle(routeattributes2.GetNamedItem("lazerToX").Value), Convert.ToSingle(routeattributes2.GetNamedItem("lazerToY").Value));
+                            routeData.lazerTo = new Vector2(Convert.ToSingle(routeattributes2.GetNamedItem("lazerToX").Value, CultureInfo.InvariantCulture), Convert.ToSingle(routeattributes2.GetNamedItem("lazerToY").Value, CultureInfo.InvariantCulture));
                         }
                         j = (j + 1);
                     }

@@ -30,7 +30,7 @@ public class EditorTests
     }
 
     [Fact]
-    public void T2_TheLevelEditorSavesItsWavesEnemiesAndWaypointsToALevelFileTheGameReadsAndLoadsItBack()
+    public void T2_TheLevelEditorSavesItsWavesEnemiesAndWaypointsToALevelFileTheGameReadsAndLoadsItBackOnACommaLocaleToo()
     {
         Player.StartFresh();
         Driver.LoadScene(Scenes.Named["LevelEditor"]);
@@ -54,14 +54,13 @@ public class EditorTests
         Environment.CurrentDirectory = AppContext.BaseDirectory;
         try
         {
-            editor.Save();
-            WaveConfig wave = new MinionConfigMaker().GenerateWave(9003, 1, false);
+            WaveConfig wave = GameDataTests.OnACommaLocale(() => { editor.Save(); return new MinionConfigMaker().GenerateWave(9003, 1, false); });
             Assert.Equal(new[] { "Popgirl 1 2", "RoboCube 2 3" }, wave.EnemyConfigs.Select(e => e.name + " " + e.subwave + " " + e.count4Subwave));
             MovementDestination[] path = wave.EnemyConfigs[1].movementDestinations.ToArray();
             Assert.Equal(new[] { 0, 1, 0.5f, 2, -2 }, new[] { path[0].y, path[1].y, path[1].speed, path[2].standTime, path[2].lazerToY });
 
             editor.FileToLoad = Resources.Load<TextAsset>("Levels/MinionRooms/easy/level9003");
-            editor.Load();
+            GameDataTests.OnACommaLocale(() => { editor.Load(); return editor; });
         }
         finally
         {
