@@ -776,7 +776,7 @@ public class MenuScreenController : SceneController
             {
                 if (cv.FoundCount > 0)
                 {
-                    newCard = (GameObject)Instantiate(cardPrefab);
+                    newCard = Instantiate(cardPrefab);
                     CardUIController controller = newCard.GetComponent<CardUIController>();
                     controller.menuController = this;
                     controller.CardView = cv;
@@ -784,7 +784,7 @@ public class MenuScreenController : SceneController
                 }
                 else
                 {
-                    newCard = (GameObject)Instantiate(unknownCardPrefab);
+                    newCard = Instantiate(unknownCardPrefab);
                 }
                 newCard.transform.SetParent(cardsTable.transform);
                 newCard.transform.localScale = new Vector2(1f, 1f);
@@ -929,7 +929,7 @@ public class MenuScreenController : SceneController
                 HighScoreRow scoreRowController;
                 for (int i = 0; i < scores.Count; i++)
                 {
-                    newScoreRow = (GameObject)Instantiate(highScoreRowPrefab);
+                    newScoreRow = Instantiate(highScoreRowPrefab);
                     scoreRowController = newScoreRow.GetComponent<HighScoreRow>();
                     scoreRowController.rankTxt.text = "" + currentScoreRow;
                     scoreRowController.aliasTxt.text = scores[i].Alias.ToUpper();
@@ -972,7 +972,7 @@ public class MenuScreenController : SceneController
 
         for (int i = 0; i < localHighScores.Count; i++)
         {
-            GameObject newScoreRow = (GameObject)Instantiate(highScoreRowPrefab);
+            GameObject newScoreRow = Instantiate(highScoreRowPrefab);
             HighScoreRow scoreRowController = newScoreRow.GetComponent<HighScoreRow>();
             scoreRowController.rankTxt.text = "" + currentScoreRow;
             scoreRowController.aliasTxt.text = ApplicationModel.UserInfo.Alias;

@@ -30,7 +30,7 @@ public class PauseSceneController : MonoBehaviour {
 	public void AddPassiveItem(ItemConfig config, Sprite sprite) {
 		PassiveItems.Add(new PassiveItemEntry(config, sprite));
 
-		GameObject row = (GameObject)Instantiate(passiveItemRowPrefab);
+		GameObject row = Instantiate(passiveItemRowPrefab);
 		row.transform.SetParent(passiveItemsContainer);
 		row.transform.localScale = Vector3.one;
 		FillRow(row.GetComponent<PauseItemContainer>(), config, sprite);
