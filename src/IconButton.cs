@@ -16,22 +16,22 @@ public class IconButton : Button
 		interactable = _interactable;
 		if (_interactable)
 		{
-			if ((bool)label)
+			if (label)
 			{
 				label.color = activeColor;
 			}
-			if ((bool)icon)
+			if (icon)
 			{
 				icon.color = activeColor;
 			}
 		}
 		else
 		{
-			if ((bool)label)
+			if (label)
 			{
 				label.color = inActiveColor;
 			}
-			if ((bool)icon)
+			if (icon)
 			{
 				icon.color = inActiveColor;
 			}

@@ -44,9 +44,9 @@ public class LoginController : MonoBehaviour {
 						Social.localUser.Authenticate (delegate(bool authenticateSuccess) {
 							if (authenticateSuccess) {
 								SaveSocialUserInfo (
-									((IUserProfile)Social.localUser).id,
+									Social.localUser.id,
 									GetRightLoginMode (),
-									((IUserProfile)Social.localUser).userName,
+									Social.localUser.userName,
 									delegate(BackendService.ErrorType error) {
 										if (error == BackendService.ErrorType.OK || error == BackendService.ErrorType.UserExists) {
 											Social.localUser.LoadFriends (delegate(bool friendsSuccess) {
@@ -81,14 +81,14 @@ public class LoginController : MonoBehaviour {
 
                         Social.localUser.Authenticate (delegate(bool authenticateSuccess) {
 							if (authenticateSuccess) {
-								if (userInfo.UserName != ((IUserProfile)Social.localUser).id) {
+								if (userInfo.UserName != Social.localUser.id) {
 
 									Debug.Log("Different User");
 
 									SaveSocialUserInfo(
-										((IUserProfile)Social.localUser).id,
+										Social.localUser.id,
 										GetRightLoginMode(),
-										((IUserProfile)Social.localUser).userName,
+										Social.localUser.userName,
 										delegate(BackendService.ErrorType callbackError) {
 											if (callbackError == BackendService.ErrorType.OK || callbackError == BackendService.ErrorType.UserExists) {
 												Social.localUser.LoadFriends(delegate(bool friendsSuccess) {
@@ -167,9 +167,9 @@ public class LoginController : MonoBehaviour {
             Social.localUser.Authenticate(delegate (bool authenticateSuccess) {
                 if (authenticateSuccess) {
 
-					Debug.Log("UserName: " + ((IUserProfile)Social.localUser).id + ", Mode: " + GetRightLoginMode());
+					Debug.Log("UserName: " + Social.localUser.id + ", Mode: " + GetRightLoginMode());
 
-					SwitchToSocialUser (((IUserProfile)Social.localUser).id, GetRightLoginMode (), ((IUserProfile)Social.localUser).userName, (callbackError) => {
+					SwitchToSocialUser (Social.localUser.id, GetRightLoginMode (), Social.localUser.userName, (callbackError) => {
 						Debug.Log("HandleShowAchievements -> Error: " + callbackError.ToString());
 
 						if (callbackError == BackendService.ErrorType.OK || callbackError == BackendService.ErrorType.UserExists) {
