@@ -150,7 +150,7 @@ public class CardsService
 	{
 		var url = BackendService.GetBaseDomain() + "/cards?userID=" + this.UserInfo.UserID;
 		var readRequest = (HttpWebRequest)WebRequest.Create(url);
-		readRequest.Timeout = 3000;
+		readRequest.Timeout = BackendService.Default_Timeout;
 		readRequest.Method = "GET";
 		var response = (HttpWebResponse)readRequest.GetResponse();
 

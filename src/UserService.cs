@@ -109,7 +109,7 @@ public class UserService
 	public bool CheckUserAvailability(string userName, string loginMode)
 	{
 		var readRequest = (HttpWebRequest) WebRequest.Create(BackendService.GetBaseDomain() + "/user?userName=" + Uri.EscapeDataString(userName) + "&loginMode=" + loginMode);
-		readRequest.Timeout = 3000;
+		readRequest.Timeout = BackendService.Default_Timeout;
 		readRequest.Method = "GET";
 		var response = (HttpWebResponse) readRequest.GetResponse();
 
