@@ -100,17 +100,17 @@ public class DeathScene : SceneController
 		scoreTextDesc.color = new Color(scoreTextDesc.color.r, scoreTextDesc.color.g, scoreTextDesc.color.b, 0f);
 		scoreTextBorder.color = new Color(scoreTextBorder.color.r, scoreTextBorder.color.g, scoreTextBorder.color.b, 0f);
 		if (StartGameBuyProps.isScore) {
-			minionsScore.text = GameController.Instance.MinionsKilled + " x " + (float)(100 * 1.3);
-			bossesScore.text = GameController.Instance.BossesKilled + " x " + (float)(10000 * 1.3);
-			passiveScore.text = GameController.Instance.PassiveCollected + " x " + (float)(500 * 1.3);
-			activeScore.text = GameController.Instance.ActiveCollected + " x " + (float)(1000 * 1.3);
-			bonusScore.text = GameController.Instance.LongestCombo + " x " + (float)(50 * 1.3);
+			minionsScore.text = GameController.Instance.MinionsKilled + " x " + (float)(GameController.pointsPerMinion * 1.3);
+			bossesScore.text = GameController.Instance.BossesKilled + " x " + (float)(GameController.pointsPerBoss * 1.3);
+			passiveScore.text = GameController.Instance.PassiveCollected + " x " + (float)(GameController.pointsPerPassive * 1.3);
+			activeScore.text = GameController.Instance.ActiveCollected + " x " + (float)(GameController.pointsPerActive * 1.3);
+			bonusScore.text = GameController.Instance.LongestCombo + " x " + (float)(GameController.bonusMultiplier * 1.3);
 		} else {
-			minionsScore.text = GameController.Instance.MinionsKilled + " x " + 100;
-			bossesScore.text = GameController.Instance.BossesKilled + " x " + 10000;
-			passiveScore.text = GameController.Instance.PassiveCollected + " x " + 500;
-			activeScore.text = GameController.Instance.ActiveCollected + " x " + 1000;
-			bonusScore.text = GameController.Instance.LongestCombo + " x " + 50;
+			minionsScore.text = GameController.Instance.MinionsKilled + " x " + GameController.pointsPerMinion;
+			bossesScore.text = GameController.Instance.BossesKilled + " x " + GameController.pointsPerBoss;
+			passiveScore.text = GameController.Instance.PassiveCollected + " x " + GameController.pointsPerPassive;
+			activeScore.text = GameController.Instance.ActiveCollected + " x " + GameController.pointsPerActive;
+			bonusScore.text = GameController.Instance.LongestCombo + " x " + GameController.bonusMultiplier;
 		}
 		totalScore.text = "0";
 	}
