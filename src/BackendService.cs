@@ -121,8 +121,7 @@ public class BackendService
 
 		using (StreamReader reader = new StreamReader(response.GetResponseStream()))
 		{
-			string result = reader.ReadToEnd();
-			return result;
+			return reader.ReadToEnd();
 		}
 	}
 

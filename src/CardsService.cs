@@ -118,8 +118,7 @@ public class CardsService
 					{
 						var serverVersion = GetServerVersion();
 
-						var merged = Merge(FoundCards, serverVersion);
-						FoundCards = merged;
+						FoundCards = Merge(FoundCards, serverVersion);
 
 						PushToLocal(FoundCards);
 						NextSync = UnityEngine.Time.unscaledTime + SyncRate;

@@ -623,8 +623,7 @@ public class MenuScreenController : SceneController
     {
         AchievementsService.Init(ApplicationModel.UserInfo);
         CardsService.Init(ApplicationModel.UserInfo, false);
-        bool save = ApplicationModel.RateApp.AppOpenend();
-        if (save)
+        if (ApplicationModel.RateApp.AppOpenend())
         {
             Debug.Log("Rate me popup time!!!");
         }
