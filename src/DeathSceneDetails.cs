@@ -33,11 +33,11 @@ public class DeathSceneUtil
 		TextAsset textAsset = Resources.Load("Config/DeathScenes/DeathScenes") as TextAsset;
 		XmlDocument xmlDocument = new XmlDocument();
 		xmlDocument.LoadXml(textAsset.text);
-		XmlNodeList elementsByTagName = xmlDocument.GetElementsByTagName("deathscene");
-		XmlNode deathSceneNode = elementsByTagName[UnityEngine.Random.Range(0, elementsByTagName.Count)];
+		XmlNodeList deathSceneNodes = xmlDocument.GetElementsByTagName("deathscene");
+		XmlNode deathSceneNode = deathSceneNodes[UnityEngine.Random.Range(0, deathSceneNodes.Count)];
 		DeathSceneDetails textDetails = GetTextDetails(deathSceneNode);
-		string value = deathSceneNode.Attributes.GetNamedItem("image").Value;
-		textDetails.Image = Resources.Load<Sprite>("Graphics/UI/DeathScenes/Memes/" + value);
+		string imageName = deathSceneNode.Attributes.GetNamedItem("image").Value;
+		textDetails.Image = Resources.Load<Sprite>("Graphics/UI/DeathScenes/Memes/" + imageName);
 		return textDetails;
 	}
 
@@ -49,13 +49,13 @@ public class DeathSceneUtil
 		{
 			if (childNodes[i].Name == "texts")
 			{
-				XmlNodeList childNodes2 = childNodes[i].ChildNodes;
-				for (int j = 0; j < childNodes2.Count; j++)
+				XmlNodeList textNodes = childNodes[i].ChildNodes;
+				for (int j = 0; j < textNodes.Count; j++)
 				{
-					if (childNodes2[j].Name == "text")
+					if (textNodes[j].Name == "text")
 					{
 						DeathSceneDetails deathSceneDetails = new DeathSceneDetails();
-						deathSceneDetails.Text = I18N.Instance.Get(childNodes2[j].InnerText);
+						deathSceneDetails.Text = I18N.Instance.Get(textNodes[j].InnerText);
 						list.Add(deathSceneDetails);
 					}
 				}
