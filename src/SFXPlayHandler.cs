@@ -13,17 +13,17 @@ public class SFXPlayHandler : MonoBehaviour {
         System.Random rand = new System.Random();
         // The upper bound of Next is exclusive, so the delay is 0.02 or 0.03 seconds.
         int countValue = rand.Next(2, 4);
-        float counterThingy = ((float)countValue) / 100;
+        float delay = ((float)countValue) / 100;
 
         if (GetComponent<AudioSource>() != null && GetComponent<AudioSource>().clip != null && GetComponent<AudioSource>().clip.name == "Enemy Normal") {
             if (Time.time > GameController.Instance.enemyShootAudioCounterTime) {
                 GameController.Instance.enemyShootAudioCounterTime = Time.time + audioRate;
                 GameController.Instance.enemyShootAudioCounter = 0;
-                Invoke("PlaySFX", counterThingy);
+                Invoke("PlaySFX", delay);
             }
         } else if(GetComponent<AudioSource>() != null && GetComponent<AudioSource>().clip) {
             if (!GetComponent<AudioSource>().isPlaying) {
-                Invoke("PlaySFX", counterThingy);
+                Invoke("PlaySFX", delay);
             }
         }
     }
