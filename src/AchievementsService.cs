@@ -388,14 +388,14 @@ public class AchievementsService
 		JSONArray bossArray = new JSONArray();
 		parent.Add("uniqueBosses", bossArray);
 
-		JSONClass petClass;
+		JSONClass bossClass;
 
 		foreach (KeyValuePair<string, int> bossKill in _playerStats.BossKills) 
 		{
-			petClass = new JSONClass();
-			petClass.Add("bossID", new JSONData(bossKill.Key));
-			petClass.Add("kills", new JSONData(bossKill.Value));
-			bossArray.Add("boss", petClass);
+			bossClass = new JSONClass();
+			bossClass.Add("bossID", new JSONData(bossKill.Key));
+			bossClass.Add("kills", new JSONData(bossKill.Value));
+			bossArray.Add("boss", bossClass);
 		}
 
 		JSONArray activeItemsArray = new JSONArray();
