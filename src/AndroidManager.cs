@@ -407,27 +407,27 @@ public class AndroidManager : MonoBehaviour
                         btnText[i].text = "满 级";
                     }
 
-                    for (int i = AttributeUP.index; i < 5; i++)
+                    for (int i = AttributeUP.weaponLevel; i < 5; i++)
                     {
                         weaponImage[i].SetActive(true);
                     }
 
-                    for (int i = AttributeUP.index_1; i < 5; i++)
+                    for (int i = AttributeUP.bloodLevel; i < 5; i++)
                     {
                         bloodImage[i].SetActive(true);
                     }
 
-                    for (int i = AttributeUP.index_2; i < 5; i++)
+                    for (int i = AttributeUP.skillColdLevel; i < 5; i++)
                     {
                         skillImage[i].SetActive(true);
                     }
 
-                    for (int i = AttributeUP.index_3; i < 5; i++)
+                    for (int i = AttributeUP.skillDamageLevel; i < 5; i++)
                     {
                         tackImage[i].SetActive(true);
                     }
 
-                    for (int i = AttributeUP.index_4; i < 5; i++)
+                    for (int i = AttributeUP.scoreLevel; i < 5; i++)
                     {
                         scoreImage[i].SetActive(true);
                     }

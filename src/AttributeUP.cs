@@ -36,11 +36,11 @@ public class AttributeUP : MonoBehaviour
 
     public Text introduce;
 
-    public static int  index;
-    public static int  index_1;
-    public static int  index_2;
-    public static int  index_3;
-    public static int  index_4;
+    public static int  weaponLevel;
+    public static int  bloodLevel;
+    public static int  skillColdLevel;
+    public static int  skillDamageLevel;
+    public static int  scoreLevel;
 
     public static bool IsInfoShow;
 
@@ -52,23 +52,23 @@ public class AttributeUP : MonoBehaviour
 
     // Use this for initialization
     void Start () {
-        index = StrengthenData.Instance.GetAllIndex(0);
-        allText[0].text = LevelUpData.Instance.GetWeaponsUpNeedGold(index) + "";
+        weaponLevel = StrengthenData.Instance.GetAllIndex(0);
+        allText[0].text = LevelUpData.Instance.GetWeaponsUpNeedGold(weaponLevel) + "";
 
-        index_1 = StrengthenData.Instance.GetAllIndex(1);
-        allText[1].text = LevelUpData.Instance.GetBloodUpNeedGold(index_1) + "";
+        bloodLevel = StrengthenData.Instance.GetAllIndex(1);
+        allText[1].text = LevelUpData.Instance.GetBloodUpNeedGold(bloodLevel) + "";
 
-        index_2 = StrengthenData.Instance.GetAllIndex(2);
-        allText[2].text = LevelUpData.Instance.GetTimeLoseNeedGold(index_2) + "";
+        skillColdLevel = StrengthenData.Instance.GetAllIndex(2);
+        allText[2].text = LevelUpData.Instance.GetTimeLoseNeedGold(skillColdLevel) + "";
 
-        index_3 = StrengthenData.Instance.GetAllIndex(3);
-        allText[3].text = LevelUpData.Instance.GetSkillUpNeedGold(index_3) + "";
+        skillDamageLevel = StrengthenData.Instance.GetAllIndex(3);
+        allText[3].text = LevelUpData.Instance.GetSkillUpNeedGold(skillDamageLevel) + "";
 
-        index_4 = StrengthenData.Instance.GetAllIndex(4);
-        allText[4].text = LevelUpData.Instance.GetScoreUpNeedGold(index_4) + "";
+        scoreLevel = StrengthenData.Instance.GetAllIndex(4);
+        allText[4].text = LevelUpData.Instance.GetScoreUpNeedGold(scoreLevel) + "";
 
         introduce = info.GetComponentInChildren<Text>();
-        float x = index + 1;
+        float x = weaponLevel + 1;
         if (x > 5)
         {
             introduce.text = "基础攻击增加到150%";
@@ -85,30 +85,30 @@ public class AttributeUP : MonoBehaviour
 	
 	// Update is called once per frame
 	void Update () {
-        SetActiveAllData(weaponImage, index, 0);
-        SetActiveAllData(bloodImage,index_1,1);
-        SetActiveAllData(skillImage, index_2, 2);
-        SetActiveAllData(tackImage, index_3, 3);
-        SetActiveAllData(scoreImage, index_4, 4);
+        SetActiveAllData(weaponImage, weaponLevel, 0);
+        SetActiveAllData(bloodImage,bloodLevel,1);
+        SetActiveAllData(skillImage, skillColdLevel, 2);
+        SetActiveAllData(tackImage, skillDamageLevel, 3);
+        SetActiveAllData(scoreImage, scoreLevel, 4);
 
-        if (index > 4 && index_1 > 4 && index_2 > 4 && index_3 > 4 && index_4 > 4)
+        if (weaponLevel > 4 && bloodLevel > 4 && skillColdLevel > 4 && skillDamageLevel > 4 && scoreLevel > 4)
         {
             oneClick.interactable = false;
         }
 
     }
 
-    void SetActiveAllData(GameObject[] array,int index,int num)
+    void SetActiveAllData(GameObject[] levelImages,int level,int track)
     {
-        index = StrengthenData.Instance.GetAllIndex(num);
-        if (index > 0)
+        level = StrengthenData.Instance.GetAllIndex(track);
+        if (level > 0)
         {
-            for (int i = 0; i < index; i++)
+            for (int i = 0; i < level; i++)
             {
-                array[i].SetActive(true);
-                if (index == 5)
+                levelImages[i].SetActive(true);
+                if (level == 5)
                 {
-                    button_1[num].interactable = false;
+                    button_1[track].interactable = false;
                 }
             }
         }
@@ -127,7 +127,7 @@ public class AttributeUP : MonoBehaviour
     /// </summary>
     public void WeaponsUpClick()
     {
-        int num = LevelUpData.Instance.GetWeaponsUpNeedGold(index);
+        int num = LevelUpData.Instance.GetWeaponsUpNeedGold(weaponLevel);
 
         if (StaticData.gold + StaticData.otherGold < num)
         {
@@ -140,27 +140,27 @@ public class AttributeUP : MonoBehaviour
 
         
 
-        if (index > 3)
+        if (weaponLevel > 3)
         {
-            index = 4;
+            weaponLevel = 4;
 
             button_1[0].interactable = false;
             btnText[0].text = "满 级";
         }
 
-        allText[0].text = LevelUpData.Instance.GetWeaponsUpNeedGold(index + 1) + "";
+        allText[0].text = LevelUpData.Instance.GetWeaponsUpNeedGold(weaponLevel + 1) + "";
 
-        weaponImage[index].SetActive(true);
+        weaponImage[weaponLevel].SetActive(true);
 
         ShowChangeImage(0);
 
-        StaticData.attackDamage = LevelUpData.Instance.GetHitAndScoreUp(index);
+        StaticData.attackDamage = LevelUpData.Instance.GetHitAndScoreUp(weaponLevel);
 
-        StrengthenData.Instance.SaveAttackData(LevelUpData.Instance.GetHitAndScoreUp(index));
+        StrengthenData.Instance.SaveAttackData(LevelUpData.Instance.GetHitAndScoreUp(weaponLevel));
 
-        index++;
+        weaponLevel++;
 
-        int nums = index + 1;
+        int nums = weaponLevel + 1;
 
         if (nums > 5)
         {
@@ -172,7 +172,7 @@ public class AttributeUP : MonoBehaviour
             introduce.text = "基础攻击增加到1" + nums + "0%";
         }
 
-        StrengthenData.Instance.SaveAllindex(0, index);
+        StrengthenData.Instance.SaveAllindex(0, weaponLevel);
 
         StaticData.gold -= num;
         StrengthenData.Instance.SaveGoldData(StaticData.gold + StaticData.otherGold);
@@ -196,7 +196,7 @@ public class AttributeUP : MonoBehaviour
         }
         else
         {
-            int nums = index + 1;
+            int nums = weaponLevel + 1;
 
             if (nums > 5)
             {
@@ -215,7 +215,7 @@ public class AttributeUP : MonoBehaviour
     /// </summary>
     public void BloodAddClick()
     {
-        int num = LevelUpData.Instance.GetBloodUpNeedGold(index_1);
+        int num = LevelUpData.Instance.GetBloodUpNeedGold(bloodLevel);
 
         if (StaticData.gold + StaticData.otherGold < num)
         {
@@ -229,23 +229,23 @@ public class AttributeUP : MonoBehaviour
 
        
 
-        if (index_1 > 3)
+        if (bloodLevel > 3)
         {
-            index_1 = 4;
+            bloodLevel = 4;
 
             button_1[1].interactable = false;
             btnText[1].text = "满 级";
         }
 
-        allText[1].text = LevelUpData.Instance.GetBloodUpNeedGold(index_1 + 1) + "";
+        allText[1].text = LevelUpData.Instance.GetBloodUpNeedGold(bloodLevel + 1) + "";
 
-        bloodImage[index_1].SetActive(true);
+        bloodImage[bloodLevel].SetActive(true);
 
         ShowChangeImage(1);
 
-        index_1++;
+        bloodLevel++;
 
-        StrengthenData.Instance.SaveAllindex(1, index_1);
+        StrengthenData.Instance.SaveAllindex(1, bloodLevel);
 
         StaticData.lifeBoold += 100;
 
@@ -305,7 +305,7 @@ public class AttributeUP : MonoBehaviour
     /// </summary>
     public void SkillColdClick()
     {
-        int num = LevelUpData.Instance.GetTimeLoseNeedGold(index_2);
+        int num = LevelUpData.Instance.GetTimeLoseNeedGold(skillColdLevel);
 
         if (StaticData.gold + StaticData.otherGold < num)
         {
@@ -316,21 +316,21 @@ public class AttributeUP : MonoBehaviour
 
         GetImage(2);
 
-        if (index_2 > 3)
+        if (skillColdLevel > 3)
         {
-            index_2 = 4;
+            skillColdLevel = 4;
 
             button_1[2].interactable = false;
             btnText[2].text = "满 级";
         }
 
-        allText[2].text = LevelUpData.Instance.GetTimeLoseNeedGold(index_2 + 1) + "";
+        allText[2].text = LevelUpData.Instance.GetTimeLoseNeedGold(skillColdLevel + 1) + "";
 
-        skillImage[index_2].SetActive(true);
+        skillImage[skillColdLevel].SetActive(true);
 
         ShowChangeImage(2);
 
-        index_2++;
+        skillColdLevel++;
 
         StaticData.allSkillColdTime = StaticData.allSkillColdTime + 0.5f;
 
@@ -351,7 +351,7 @@ public class AttributeUP : MonoBehaviour
 
         StrengthenData.Instance.SaveAllSkillTimeData(StaticData.allSkillColdTime);
 
-        StrengthenData.Instance.SaveAllindex(2, index_2);
+        StrengthenData.Instance.SaveAllindex(2, skillColdLevel);
 
         StaticData.otherGold -= num;
         StrengthenData.Instance.SaveGoldData(StaticData.gold + StaticData.otherGold);
@@ -394,7 +394,7 @@ public class AttributeUP : MonoBehaviour
     /// </summary>
     public void SkillTackClick()
     {
-        int num = LevelUpData.Instance.GetSkillUpNeedGold(index_3);
+        int num = LevelUpData.Instance.GetSkillUpNeedGold(skillDamageLevel);
 
         if (StaticData.gold + StaticData.otherGold < num)
         {
@@ -406,31 +406,31 @@ public class AttributeUP : MonoBehaviour
 
         GetImage(3);
 
-        if (index_3 > 3)
+        if (skillDamageLevel > 3)
         {
-            index_3 = 4;
+            skillDamageLevel = 4;
 
             button_1[3].interactable = false;
             btnText[3].text = "满 级";
         }
 
-        allText[3].text = LevelUpData.Instance.GetSkillUpNeedGold(index_3 + 1) + "";
+        allText[3].text = LevelUpData.Instance.GetSkillUpNeedGold(skillDamageLevel + 1) + "";
 
-        tackImage[index_3].SetActive(true);
+        tackImage[skillDamageLevel].SetActive(true);
 
         ShowChangeImage(3);
 
 
-        StaticData.allSkillDamage = LevelUpData.Instance.GetSkillUp(index_3);
+        StaticData.allSkillDamage = LevelUpData.Instance.GetSkillUp(skillDamageLevel);
 
-        StaticData.chainSkill = LevelUpData.Instance.GetSkillUp(index_3);
-        StaticData.movingSDlSkill = LevelUpData.Instance.GetSkillUp(index_3);
+        StaticData.chainSkill = LevelUpData.Instance.GetSkillUp(skillDamageLevel);
+        StaticData.movingSDlSkill = LevelUpData.Instance.GetSkillUp(skillDamageLevel);
 
         StrengthenData.Instance.SaveChainSkillData(StaticData.chainSkill);
         StrengthenData.Instance.SaveSkillData(StaticData.movingSDlSkill);
         StrengthenData.Instance.SaveAllDamageData(StaticData.allSkillDamage);
 
-        int s = index_3 + 1;
+        int s = skillDamageLevel + 1;
 
         if (s > 4)
         {
@@ -443,9 +443,9 @@ public class AttributeUP : MonoBehaviour
         }
 
 
-        index_3++;
+        skillDamageLevel++;
 
-        StrengthenData.Instance.SaveAllindex(3, index_3);
+        StrengthenData.Instance.SaveAllindex(3, skillDamageLevel);
 
         StaticData.gold -= num;
         StrengthenData.Instance.SaveGoldData(StaticData.gold + StaticData.otherGold);
@@ -466,7 +466,7 @@ public class AttributeUP : MonoBehaviour
         }
         else
         {
-            int s = index_3 + 1;
+            int s = skillDamageLevel + 1;
 
             if (s > 4)
             {
@@ -474,7 +474,7 @@ public class AttributeUP : MonoBehaviour
             }
             else
             {
-                introduce.text = "技能攻击力增加到" + ((int)(LevelUpData.Instance.GetSkillUp(index_3) * 100)) + "%";
+                introduce.text = "技能攻击力增加到" + ((int)(LevelUpData.Instance.GetSkillUp(skillDamageLevel) * 100)) + "%";
             }
         }
 
@@ -485,7 +485,7 @@ public class AttributeUP : MonoBehaviour
     /// </summary>
     public void TheScoreClick()
     {
-        int num = LevelUpData.Instance.GetScoreUpNeedGold(index_4);
+        int num = LevelUpData.Instance.GetScoreUpNeedGold(scoreLevel);
 
         if (StaticData.gold + StaticData.otherGold < num)
         {
@@ -496,27 +496,27 @@ public class AttributeUP : MonoBehaviour
 
         GetImage(4);
 
-        if (index_4 > 3)
+        if (scoreLevel > 3)
         {
-            index_4 = 4;
+            scoreLevel = 4;
             
             button_1[4].interactable = false;
             btnText[4].text = "满 级";
         }
 
-        allText[4].text = LevelUpData.Instance.GetScoreUpNeedGold(index_4 + 1) + "";
+        allText[4].text = LevelUpData.Instance.GetScoreUpNeedGold(scoreLevel + 1) + "";
 
-        scoreImage[index_4].SetActive(true);
+        scoreImage[scoreLevel].SetActive(true);
 
         ShowChangeImage(4);
 
-        StaticData.addScore = LevelUpData.Instance.GetHitAndScoreUp(index_4);
+        StaticData.addScore = LevelUpData.Instance.GetHitAndScoreUp(scoreLevel);
 
         StrengthenData.Instance.SaveAddScoreData(StaticData.addScore);
 
-        index_4++;
+        scoreLevel++;
 
-        int s = index_4 + 1;
+        int s = scoreLevel + 1;
 
         if (s > 5)
         {
@@ -528,7 +528,7 @@ public class AttributeUP : MonoBehaviour
             introduce.text = "得分加成增加到1" + s + "0%";
         }
 
-        StrengthenData.Instance.SaveAllindex(4, index_4);
+        StrengthenData.Instance.SaveAllindex(4, scoreLevel);
 
         StaticData.gold -= num;
         StrengthenData.Instance.SaveGoldData(StaticData.gold + StaticData.otherGold);
@@ -549,7 +549,7 @@ public class AttributeUP : MonoBehaviour
         }
         else
         {
-            int s = index_4 + 1;
+            int s = scoreLevel + 1;
 
             if (s > 5)
             {
@@ -567,27 +567,27 @@ public class AttributeUP : MonoBehaviour
 
     void CoinNotShow()
     {
-        if (index > 4)
+        if (weaponLevel > 4)
         {
             coinImage[0].SetActive(false);
             btnText[0].text = "满 级";
         }
-        if (index_1 > 4)
+        if (bloodLevel > 4)
         {
             coinImage[1].SetActive(false);
             btnText[1].text = "满 级";
         }
-        if (index_2 > 4)
+        if (skillColdLevel > 4)
         {
             coinImage[2].SetActive(false);
             btnText[2].text = "满 级";
         }
-        if (index_3 > 4)
+        if (skillDamageLevel > 4)
         {
             coinImage[3].SetActive(false);
             btnText[3].text = "满 级";
         }
-        if (index_4 > 4)
+        if (scoreLevel > 4)
         {
             coinImage[4].SetActive(false);
             btnText[4].text = "满 级";
