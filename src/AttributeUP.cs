@@ -127,9 +127,9 @@ public class AttributeUP : MonoBehaviour
     /// </summary>
     public void WeaponsUpClick()
     {
-        int num = LevelUpData.Instance.GetWeaponsUpNeedGold(weaponLevel);
+        int cost = LevelUpData.Instance.GetWeaponsUpNeedGold(weaponLevel);
 
-        if (StaticData.gold + StaticData.otherGold < num)
+        if (StaticData.gold + StaticData.otherGold < cost)
         {
             ShowTips();
             NotUseData(1, 1.5f);
@@ -174,10 +174,10 @@ public class AttributeUP : MonoBehaviour
 
         StrengthenData.Instance.SaveAllindex(0, weaponLevel);
 
-        StaticData.gold -= num;
+        StaticData.gold -= cost;
         StrengthenData.Instance.SaveGoldData(StaticData.gold + StaticData.otherGold);
 
-        GA.Buy("WeaponsUp", 1, num);
+        GA.Buy("WeaponsUp", 1, cost);
 
 
         NotUseData(1, 1.5f);
@@ -215,9 +215,9 @@ public class AttributeUP : MonoBehaviour
     /// </summary>
     public void BloodAddClick()
     {
-        int num = LevelUpData.Instance.GetBloodUpNeedGold(bloodLevel);
+        int cost = LevelUpData.Instance.GetBloodUpNeedGold(bloodLevel);
 
-        if (StaticData.gold + StaticData.otherGold < num)
+        if (StaticData.gold + StaticData.otherGold < cost)
         {
             ShowTips();
             OtherNotUseData(4, 9);
@@ -264,10 +264,10 @@ public class AttributeUP : MonoBehaviour
 
         StrengthenData.Instance.SaveBloodData(StaticData.lifeBoold);
 
-        StaticData.otherGold -= num;
+        StaticData.otherGold -= cost;
         StrengthenData.Instance.SaveGoldData(StaticData.gold + StaticData.otherGold);
 
-        GA.Buy("BloodLife", 1, num);
+        GA.Buy("BloodLife", 1, cost);
 
         OtherNotUseData(4, 9);
     }
@@ -305,9 +305,9 @@ public class AttributeUP : MonoBehaviour
     /// </summary>
     public void SkillColdClick()
     {
-        int num = LevelUpData.Instance.GetTimeLoseNeedGold(skillColdLevel);
+        int cost = LevelUpData.Instance.GetTimeLoseNeedGold(skillColdLevel);
 
-        if (StaticData.gold + StaticData.otherGold < num)
+        if (StaticData.gold + StaticData.otherGold < cost)
         {
             ShowTips();
            
@@ -353,10 +353,10 @@ public class AttributeUP : MonoBehaviour
 
         StrengthenData.Instance.SaveAllindex(2, skillColdLevel);
 
-        StaticData.otherGold -= num;
+        StaticData.otherGold -= cost;
         StrengthenData.Instance.SaveGoldData(StaticData.gold + StaticData.otherGold);
 
-        GA.Buy("skillCold", 1, num);
+        GA.Buy("skillCold", 1, cost);
     }
 
 
@@ -394,9 +394,9 @@ public class AttributeUP : MonoBehaviour
     /// </summary>
     public void SkillTackClick()
     {
-        int num = LevelUpData.Instance.GetSkillUpNeedGold(skillDamageLevel);
+        int cost = LevelUpData.Instance.GetSkillUpNeedGold(skillDamageLevel);
 
-        if (StaticData.gold + StaticData.otherGold < num)
+        if (StaticData.gold + StaticData.otherGold < cost)
         {
             ShowTips();
            
@@ -447,10 +447,10 @@ public class AttributeUP : MonoBehaviour
 
         StrengthenData.Instance.SaveAllindex(3, skillDamageLevel);
 
-        StaticData.gold -= num;
+        StaticData.gold -= cost;
         StrengthenData.Instance.SaveGoldData(StaticData.gold + StaticData.otherGold);
 
-        GA.Buy("skillTack", 1, num);
+        GA.Buy("skillTack", 1, cost);
     }
 
     /// <summary>
@@ -485,9 +485,9 @@ public class AttributeUP : MonoBehaviour
     /// </summary>
     public void TheScoreClick()
     {
-        int num = LevelUpData.Instance.GetScoreUpNeedGold(scoreLevel);
+        int cost = LevelUpData.Instance.GetScoreUpNeedGold(scoreLevel);
 
-        if (StaticData.gold + StaticData.otherGold < num)
+        if (StaticData.gold + StaticData.otherGold < cost)
         {
             ShowTips();
            
@@ -530,10 +530,10 @@ public class AttributeUP : MonoBehaviour
 
         StrengthenData.Instance.SaveAllindex(4, scoreLevel);
 
-        StaticData.gold -= num;
+        StaticData.gold -= cost;
         StrengthenData.Instance.SaveGoldData(StaticData.gold + StaticData.otherGold);
 
-        GA.Buy("scodeAdd", 1, num);
+        GA.Buy("scodeAdd", 1, cost);
     }
 
     /// <summary>
