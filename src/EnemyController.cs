@@ -680,7 +680,7 @@ public class EnemyController : Healthable
                 {
                     if(((Projectile)damage).Type == ProjectileType.Default)
                     {
-                        dummyIsProjectile = true;
+                        hitByDefaultProjectile = true;
                     }
 
                     Hit(damage.Damage, effectType, other.gameObject);
@@ -735,7 +735,7 @@ public class EnemyController : Healthable
     }
 
     private EffectType lastHitEffect;
-    private bool dummyIsProjectile;
+    private bool hitByDefaultProjectile;
 
     public override void Hit(float damage, EffectType effectType)
     {
@@ -744,11 +744,11 @@ public class EnemyController : Healthable
 
     public void Hit(float damage, EffectType effectType, GameObject bullet)
     {
-        if (IsBoss && !dummyIsProjectile)
+        if (IsBoss && !hitByDefaultProjectile)
         {
             damage *= 2;
         }
-        dummyIsProjectile = false;
+        hitByDefaultProjectile = false;
         if (IsDead)
             return;
 
