@@ -272,7 +272,7 @@ public class GameController : MonoBehaviour {
 	}
 
 	string level;
-	int level_1 = 1, level_2 = 1;
+	int labelWorld = 1, labelLevel = 1;
 	UserInfo LoadUserPrefs() {
 		return new UserInfo(PlayerPrefs.GetInt("UserIDV1"), PlayerPrefs.GetString("UserNameV1"),
 			UserInfo.LoginMode.GetByString(PlayerPrefs.GetString("LoginMode")), PlayerPrefs.GetString("Alias"), false);
@@ -290,7 +290,7 @@ public class GameController : MonoBehaviour {
 
 	// Use this for initialization
 	void Start() {
-		level = "level" + level_1 + "-" + level_2;
+		level = "level" + labelWorld + "-" + labelLevel;
 		Umeng.GA.StartLevel(level);
 
 		Time.timeScale = 1f;
@@ -626,12 +626,12 @@ public class GameController : MonoBehaviour {
 			Debug.Log("---------------------------------------BOSS结束时调用(下一关时)----------------------------------");
 			Umeng.GA.FinishLevel(level);
 
-			level_2++;
-			if(level_2 > 6) {
-				level_1++;
-				level_2 = 1;
+			labelLevel++;
+			if(labelLevel > 6) {
+				labelWorld++;
+				labelLevel = 1;
 			}
-			level = "level" + level_1 + "-" + level_2;
+			level = "level" + labelWorld + "-" + labelLevel;
 			Umeng.GA.StartLevel(level);
 
 			GenerateNextLevel();
@@ -1142,7 +1142,7 @@ public class GameController : MonoBehaviour {
 
 	void Update() {
 		if(HeroDie.heroIsDead) {
-			level = "level" + level_1 + "-" + level_2;
+			level = "level" + labelWorld + "-" + labelLevel;
 			Umeng.GA.FailLevel(level);
 			HeroDie.heroIsDead = false;
 		}
