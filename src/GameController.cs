@@ -344,18 +344,18 @@ public class GameController : MonoBehaviour {
 			generateRandomStartItems = ApplicationModel.DevInput.GenerateRandomLoot;
 			testBoss = ApplicationModel.DevInput.IsTestBoss;
 		} else if(ApplicationModel.DevInput.Difficulty != null && ApplicationModel.DevInput.Difficulty.Length > 0) {
-			int ddd = Convert.ToInt16(ApplicationModel.DevInput.Difficulty);
+			int devDifficulty = Convert.ToInt16(ApplicationModel.DevInput.Difficulty);
 			isBossFight = true;
-			if(ddd == 2) {
-				for(int i = 0; i < 6 * (ddd - 1); i++) {
-					levelConfig.GenerateLevelConfig(LevelGenerator.Instance.levels[i], i + 1, ddd - 1, forceLoadMinionFile, godMode, testBoss);
+			if(devDifficulty == 2) {
+				for(int i = 0; i < 6 * (devDifficulty - 1); i++) {
+					levelConfig.GenerateLevelConfig(LevelGenerator.Instance.levels[i], i + 1, devDifficulty - 1, forceLoadMinionFile, godMode, testBoss);
 					dropPastItems(i);
 				}
 				currentLevelNumber = 6;
 			}
-			if(ddd == 5) {
+			if(devDifficulty == 5) {
 				for(int i = 0; i < 5; i++) {
-					levelConfig.GenerateLevelConfig(LevelGenerator.Instance.levels[i], i + 1, ddd - 1, forceLoadMinionFile, godMode, testBoss);
+					levelConfig.GenerateLevelConfig(LevelGenerator.Instance.levels[i], i + 1, devDifficulty - 1, forceLoadMinionFile, godMode, testBoss);
 					dropPastItems(i);
 				}
 				currentLevelNumber = 5;
