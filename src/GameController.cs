@@ -383,15 +383,15 @@ public class GameController : MonoBehaviour {
 			go = ItemFactory.Instance.GetPassiveItem("p16");
 			go.transform.position = Vector2.zero;
 
-			GameObject obj_2 = ItemFactory.Instance.GetActiveItem("a14");
-			obj_2.transform.position = Vector2.zero;
+			GameObject activeItem = ItemFactory.Instance.GetActiveItem("a14");
+			activeItem.transform.position = Vector2.zero;
 		}
 
 		if(generateRandomStartItems) {
 			Vector2 dpos = new Vector3(-1f, 0);
 			int activeRandom = UnityEngine.Random.Range(1, 16);
-			GameObject eInstance = ItemFactory.Instance.GetActiveItem("a" + activeRandom);
-			eInstance.transform.position = dpos;
+			GameObject activeItem = ItemFactory.Instance.GetActiveItem("a" + activeRandom);
+			activeItem.transform.position = dpos;
 
 			List<int> possibleNumbers = new List<int>();
 			for(int i = 1; i <= 28; i++) {
@@ -401,10 +401,10 @@ public class GameController : MonoBehaviour {
 
 			int numPassives = UnityEngine.Random.Range(3, 6);
 			for(int i = 0; i < numPassives; i++) {
-				GameObject tmpInstance = ItemFactory.Instance.GetPassiveItem("p" + (possibleNumbers[i]));
+				GameObject passiveItem = ItemFactory.Instance.GetPassiveItem("p" + (possibleNumbers[i]));
 				dpos.x = -1 + i * .2f;
 				dpos.y = -1;
-				tmpInstance.transform.position = dpos;
+				passiveItem.transform.position = dpos;
 			}
 		}
 
@@ -447,20 +447,20 @@ public class GameController : MonoBehaviour {
 	private void RandomFood() {
 		if(StartGameBuyProps.isRandom) {
 			int random1 = UnityEngine.Random.Range(4, 12);
-			GameObject eInstance1 = ItemFactory.Instance.GetPassiveItem("p" + random1);
-			eInstance1.transform.position = new Vector2(-0.7f, -0.7f);
+			GameObject food1 = ItemFactory.Instance.GetPassiveItem("p" + random1);
+			food1.transform.position = new Vector2(-0.7f, -0.7f);
 
 			int random2 = UnityEngine.Random.Range(12, 21);
-			GameObject tmpInstance1 = ItemFactory.Instance.GetPassiveItem("p" + random2);
-			tmpInstance1.transform.position = new Vector2(0f, -0.7f);
+			GameObject food2 = ItemFactory.Instance.GetPassiveItem("p" + random2);
+			food2.transform.position = new Vector2(0f, -0.7f);
 
 			int random3 = UnityEngine.Random.Range(21, 29);
-			GameObject eInstance2 = ItemFactory.Instance.GetPassiveItem("p" + random3);
-			eInstance2.transform.position = new Vector2(0.7f, -0.7f);
+			GameObject food3 = ItemFactory.Instance.GetPassiveItem("p" + random3);
+			food3.transform.position = new Vector2(0.7f, -0.7f);
 
-			foodName = eInstance1.name;
-			foodName_1 = tmpInstance1.name;
-			foodName_2 = eInstance2.name;
+			foodName = food1.name;
+			foodName_1 = food2.name;
+			foodName_2 = food3.name;
 		}
 	}
 
