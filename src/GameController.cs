@@ -506,8 +506,7 @@ public class GameController : MonoBehaviour {
 	}
 
 	void dropPastItems(int levelNo) {
-		float yyy = 1f;
-		Vector2 dpos = new Vector2(-1f + levelNo * .3f, yyy);
+		Vector2 dpos = new Vector2(-1f + levelNo * .3f, 1f);
 
 		Level tmpLevel = LevelGenerator.Instance.levels[levelNo];
 		for(int k = 0; k < levelConfig.BossConfig.EnemyConfigs.Count; k++) {
