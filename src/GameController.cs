@@ -553,42 +553,42 @@ public class GameController : MonoBehaviour {
 
 		Level tmpLevel = LevelGenerator.Instance.levels[levelNo];
 
-		string seedMax = "\nCurrentLevel: " + (levelNo + 1) + "\nbossNo: " + tmpLevel.fileNumber + "\n";
+		string dropsText = "\nCurrentLevel: " + (levelNo + 1) + "\nbossNo: " + tmpLevel.fileNumber + "\n";
 		for(int k = 0; k < levelConfig.BossConfig.EnemyConfigs.Count; k++) {
 			EnemyConfig config = levelConfig.BossConfig.EnemyConfigs[k];
 
 			if(config.ItemsToDrop.Count > 0) {
 				for(int j = 0; j < config.ItemsToDrop.Count; j++) {
-					seedMax += "Drop: " + config.ItemsToDrop[j] + "\n";
+					dropsText += "Drop: " + config.ItemsToDrop[j] + "\n";
 				}
 			}
 			if(config.RefillsToDrop.Count > 0) {
 				for(int j = 0; j < config.RefillsToDrop.Count; j++) {
-					seedMax += "Drop: " + config.RefillsToDrop[j] + "\n";
+					dropsText += "Drop: " + config.RefillsToDrop[j] + "\n";
 				}
 			}
 		}
-		System.IO.File.AppendAllText("ShuffledLevels.txt", seedMax);
+		System.IO.File.AppendAllText("ShuffledLevels.txt", dropsText);
 
 		for(int j = 0; j < tmpLevel.waves.Count; j++) {
-			Wave tmpWa = tmpLevel.waves[j];
+			Wave wave = tmpLevel.waves[j];
 			WaveConfig wConfig = levelConfig.WaveConfigs[j];
-			seedMax = ((j + 1) + " roomNo: " + tmpWa.fileNumber) + "\n";
+			dropsText = ((j + 1) + " roomNo: " + wave.fileNumber) + "\n";
 			for(int k = 0; k < wConfig.EnemyConfigs.Count; k++) {
 				EnemyConfig config = wConfig.EnemyConfigs[k];
 
 				if(config.ItemsToDrop.Count > 0) {
 					for(int l = 0; l < config.ItemsToDrop.Count; l++) {
-						seedMax += "Drop: " + config.ItemsToDrop[l] + "\n";
+						dropsText += "Drop: " + config.ItemsToDrop[l] + "\n";
 					}
 				}
 				if(config.RefillsToDrop.Count > 0) {
 					for(int l = 0; l < config.RefillsToDrop.Count; l++) {
-						seedMax += "Drop: " + config.RefillsToDrop[l] + "\n";
+						dropsText += "Drop: " + config.RefillsToDrop[l] + "\n";
 					}
 				}
 			}
-			System.IO.File.AppendAllText("ShuffledLevels.txt", seedMax);
+			System.IO.File.AppendAllText("ShuffledLevels.txt", dropsText);
 		}
 	}
 
