@@ -1422,8 +1422,7 @@ public class GameController : MonoBehaviour {
 	#region SCORE_CALCULATION
 
 	public int GetTotalScore() {
-		int total = GetMinionsScore() + GetBossScore() + GetPassiveScore() + GetActiveScore() + GetBonusScore();
-		return total;
+		return GetMinionsScore() + GetBossScore() + GetPassiveScore() + GetActiveScore() + GetBonusScore();
 	}
 
 	public int GetMinionsScore() {
