@@ -961,7 +961,7 @@ public class GameController : MonoBehaviour {
 			Invoke("HandleNextRoom", 1f);
 		}
 
-		if(TotalEnemiesKilled % pointsPerMinion == 0) {
+		if(TotalEnemiesKilled % 100 == 0) {
 			DisplayActionText("RAMPAGE" + Environment.NewLine + " " + TotalEnemiesKilled + " KILLS");
 		}
 		RefreshHighScoreTxt();
