@@ -25,16 +25,16 @@ public class MinionSpawner : EnemySpawner {
     public void IntroduceBoss(WaveConfig bossConfig) {
         // Only the first config is used; it is treated as the boss.
         EnemyConfig e = bossConfig.EnemyConfigs[0];
-        GameObject enemyPrefab = GameController.Instance.GetEnemyPrefabByName(e.type).Spawn();
-        EnemyController enemyController = enemyPrefab.GetComponent<EnemyController>();
+        GameObject enemy = GameController.Instance.GetEnemyPrefabByName(e.type).Spawn();
+        EnemyController enemyController = enemy.GetComponent<EnemyController>();
         enemyController.enemyConfig           = e;
         enemyController.bossIntroduction      = true;
 
         enemyController.initialize(e.health, e.name, true, true);
         enemyController.Reset(true);
-        enemyPrefab.transform.SetParent(TileGenerator.Instance.GetInactiveContainer());
+        enemy.transform.SetParent(TileGenerator.Instance.GetInactiveContainer());
         // Local position inside the inactive container, not a world position.
-        enemyPrefab.transform.localPosition = new Vector3(0, 1.2f, 0);
+        enemy.transform.localPosition = new Vector3(0, 1.2f, 0);
     }
 
     public int SpawnMinions(WaveConfig waveConfig, int currentSubwave, int difficulty) {
@@ -48,16 +48,16 @@ public class MinionSpawner : EnemySpawner {
                 spawnedCount++;
             }
             if (e.subwave == currentSubwave) {
-                GameObject enemyPrefab = GameController.Instance.GetEnemyPrefabByName(e.type).Spawn();
+                GameObject enemy = GameController.Instance.GetEnemyPrefabByName(e.type).Spawn();
                 // Starts at the first movement destination, so every config needs at least one.
-                enemyPrefab.transform.position = new Vector3(e.movementDestinations[0].x, e.movementDestinations[0].y, 0);
-                enemyPrefab.transform.rotation = Quaternion.Euler(Vector2.zero);
-                EnemyController enemyController = enemyPrefab.GetComponent<EnemyController>();
-                enemyPrefab.GetComponentInChildren<SpriteRenderer>().sortingLayerName = "Characters";
+                enemy.transform.position = new Vector3(e.movementDestinations[0].x, e.movementDestinations[0].y, 0);
+                enemy.transform.rotation = Quaternion.Euler(Vector2.zero);
+                EnemyController enemyController = enemy.GetComponent<EnemyController>();
+                enemy.GetComponentInChildren<SpriteRenderer>().sortingLayerName = "Characters";
                 enemyController.enemyConfig           = e;
 
                 if (e.shootPattern != null) {
-                    BulletSourceScript source = enemyPrefab.GetComponent<BulletSourceScript>();
+                    BulletSourceScript source = enemy.GetComponent<BulletSourceScript>();
                     source.xmlFile = e.shootPattern;
                     // The new xmlFile must be read before Reset so the source runs the new
                     // pattern.
