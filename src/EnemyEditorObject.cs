@@ -40,9 +40,9 @@ public class EnemyEditorObject : MonoBehaviour {
 			sprite = filter(allMinionPngs, "" + Enemy + "-walk_1");
 		}
 		
-		GameObject enemy = Instantiate(wayPointGo, new Vector2 (0,0), Quaternion.identity) as GameObject;
-		enemy.GetComponent<SpriteRenderer>().sprite= sprite;
-		enemy.transform.SetParent(this.transform);
+		GameObject wayPoint = Instantiate(wayPointGo, new Vector2 (0,0), Quaternion.identity) as GameObject;
+		wayPoint.GetComponent<SpriteRenderer>().sprite= sprite;
+		wayPoint.transform.SetParent(this.transform);
 	}
 
 	Sprite filter(Sprite[] allMinionPngs, string filter){
