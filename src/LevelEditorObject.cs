@@ -167,7 +167,7 @@ public class LevelEditorObject : MonoBehaviour
         var doc = new XmlDocument();
         doc.LoadXml(FileToLoad.text);
 
-        GameObject Enemy = Resources.Load<GameObject>("LevelEditor/Enemy");
+        GameObject enemyPrefab = Resources.Load<GameObject>("LevelEditor/Enemy");
         GameObject waypoint = Resources.Load<GameObject>("LevelEditor/WayPoint");
 
         XmlNodeList enemies = doc.GetElementsByTagName("enemy");
@@ -176,7 +176,7 @@ public class LevelEditorObject : MonoBehaviour
             XmlNode thisenemy = enemies[i];
             XmlAttributeCollection attributes = thisenemy.Attributes;
 
-            GameObject enemy = GameObject.Instantiate(Enemy);
+            GameObject enemy = GameObject.Instantiate(enemyPrefab);
 
             int wave = 1;
             if (attributes.GetNamedItem("subwave") != null)

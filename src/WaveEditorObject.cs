@@ -13,8 +13,8 @@ public class WaveEditorObject : MonoBehaviour
 
         this.Enemy = enemyType;
 
-        GameObject Enemy = Resources.Load<GameObject>("LevelEditor/Enemy");
-        Enemy.name = this.Enemy.ToString();
+        GameObject enemyPrefab = Resources.Load<GameObject>("LevelEditor/Enemy");
+        enemyPrefab.name = this.Enemy.ToString();
         GameObject waypoint = Resources.Load<GameObject>("LevelEditor/WayPoint");
 
         var allMinionPngs = Resources.LoadAll<Sprite>("Minions/characters");
@@ -37,7 +37,7 @@ public class WaveEditorObject : MonoBehaviour
         }
         Debug.Log("Sprite: " + sprite);
 
-        var thisEnemy = Instantiate(Enemy, new Vector2(0, 0), Quaternion.identity) as GameObject;
+        var thisEnemy = Instantiate(enemyPrefab, new Vector2(0, 0), Quaternion.identity) as GameObject;
         thisEnemy.transform.SetParent(this.transform);
 
         var enemyData = thisEnemy.GetComponent<EnemyEditorObject>();
