@@ -127,14 +127,14 @@ public class LevelEditorObject : MonoBehaviour
 
                     if (routesList[k].standTime > 0)
                     {
-                        XmlNode moveto2 = enemy.AppendChild(doc.CreateElement("moveTo"));
-                        moveto2.Attributes.Append(CreateAttribute(doc, "standTime", routesList[k].standTime.ToString(CultureInfo.InvariantCulture)));
+                        XmlNode standMoveTo = enemy.AppendChild(doc.CreateElement("moveTo"));
+                        standMoveTo.Attributes.Append(CreateAttribute(doc, "standTime", routesList[k].standTime.ToString(CultureInfo.InvariantCulture)));
                     
                     
                         if (routesList[k].lazer)
                         {
-                            moveto2.Attributes.Append(CreateAttribute(doc, "lazerToX", routesList[k].lazerTo.x.ToString(CultureInfo.InvariantCulture)));
-                            moveto2.Attributes.Append(CreateAttribute(doc, "lazerToY", routesList[k].lazerTo.y.ToString(CultureInfo.InvariantCulture)));
+                            standMoveTo.Attributes.Append(CreateAttribute(doc, "lazerToX", routesList[k].lazerTo.x.ToString(CultureInfo.InvariantCulture)));
+                            standMoveTo.Attributes.Append(CreateAttribute(doc, "lazerToY", routesList[k].lazerTo.y.ToString(CultureInfo.InvariantCulture)));
                         }
                         
                     }
@@ -297,15 +297,15 @@ public class LevelEditorObject : MonoBehaviour
 
                 if (j + 1 < routes.Count)
                 {
-                    XmlNode route2 = routes[j + 1];
-                    XmlAttributeCollection routeattributes2 = route2.Attributes;
-                    if (routeattributes2.GetNamedItem("standTime") != null)
+                    XmlNode nextRoute = routes[j + 1];
+                    XmlAttributeCollection nextRouteAttributes = nextRoute.Attributes;
+                    if (nextRouteAttributes.GetNamedItem("standTime") != null)
                     {
-                        routeData.standTime = Convert.ToSingle(routeattributes2.GetNamedItem("standTime").Value, CultureInfo.InvariantCulture);
-                        if (routeattributes2.GetNamedItem("lazerToX") != null)
+                        routeData.standTime = Convert.ToSingle(nextRouteAttributes.GetNamedItem("standTime").Value, CultureInfo.InvariantCulture);
+                        if (nextRouteAttributes.GetNamedItem("lazerToX") != null)
                         {
                             routeData.lazer = true;
-                            routeData.lazerTo = new Vector2(Convert.ToSingle(routeattributes2.GetNamedItem("lazerToX").Value, CultureInfo.InvariantCulture), Convert.ToSingle(routeattributes2.GetNamedItem("lazerToY").Value, CultureInfo.InvariantCulture));
+                            routeData.lazerTo = new Vector2(Convert.ToSingle(nextRouteAttributes.GetNamedItem("lazerToX").Value, CultureInfo.InvariantCulture), Convert.ToSingle(nextRouteAttributes.GetNamedItem("lazerToY").Value, CultureInfo.InvariantCulture));
                         }
                         j = (j + 1);
                     }
