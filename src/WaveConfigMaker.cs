@@ -39,11 +39,11 @@ public class WaveConfigMaker {
 
 		List<EnemyConfig> enemies = new List<EnemyConfig>();
 
-		foreach (XmlNode enemyNode in enemiesNodes) {
-			XmlNodeList enemyNodeList = enemyNode.ChildNodes;
+		foreach (XmlNode enemiesNode in enemiesNodes) {
+			XmlNodeList enemyNodeList = enemiesNode.ChildNodes;
 
-			foreach (XmlLinkedNode enemyNode2 in enemyNodeList) {
-				XmlAttributeCollection enemyAttributes = enemyNode2.Attributes;
+			foreach (XmlLinkedNode enemyNode in enemyNodeList) {
+				XmlAttributeCollection enemyAttributes = enemyNode.Attributes;
 
 				// Comment and text children are XmlLinkedNodes too but have no attributes, so they
 				// are skipped here.
@@ -103,7 +103,7 @@ public class WaveConfigMaker {
 				// its positions can be offset.
 				for(int i = 0; i < firstRepeatTimes; i++) {
 					for(int j = 0; j < secondRepeatTimes; j++) {
-						enemies.Add(createEnemyMovement(enemyNode2, enemyAttributes, i, firstXModifier, firstYModifier, j, secondXModifier, secondYModifier, godMode));
+						enemies.Add(createEnemyMovement(enemyNode, enemyAttributes, i, firstXModifier, firstYModifier, j, secondXModifier, secondYModifier, godMode));
 					}
 				}
 			}
@@ -117,7 +117,7 @@ public class WaveConfigMaker {
 	/// null and the Value read throws. Numbers go through Convert.ToInt16 or ToSingle and booleans
 	/// through Convert.ToBoolean, which throw on text they cannot parse.
 	/// </summary>
-	private EnemyConfig createEnemyMovement(XmlLinkedNode enemyAttributeNode, XmlAttributeCollection enemyAttributes, int firstCounter, float xModifier, float yModifier, int secondCounter, float secondXModifier, float secondYModifier, bool godMode) {
+	private EnemyConfig createEnemyMovement(XmlLinkedNode enemyNode, XmlAttributeCollection enemyAttributes, int firstCounter, float xModifier, float yModifier, int secondCounter, float secondXModifier, float secondYModifier, bool godMode) {
 		EnemyConfig enemyConfig = new EnemyConfig(Convert.ToInt16(enemyAttributes.GetNamedItem("id").Value));
 
 		string type = "MinionBase";
@@ -217,7 +217,7 @@ public class WaveConfigMaker {
 
 		List<MovementDestination> movementDestinations = new List<MovementDestination>();
 
-		XmlNodeList enemyNodeList = enemyAttributeNode.ChildNodes;
+		XmlNodeList enemyNodeList = enemyNode.ChildNodes;
 
         int moveCounter = 0;
 
