@@ -189,25 +189,25 @@ public class LevelConfig
         }
     }
 
-    private void AddItemsToBoss(int fileNumber)
+    private void AddItemsToBoss(int currentLevelNumber)
     {
         List<GameObject> items = new List<GameObject>();
-        if (addOnlyByPercantage(fileNumber, 50))
+        if (addOnlyByPercantage(currentLevelNumber, 50))
         {
             items = ItemFactory.Instance.GetActiveItemsForBoss();
         }
-        if (addOnlyByPercantage(fileNumber, 15))
+        if (addOnlyByPercantage(currentLevelNumber, 15))
         {
             items.AddRange(ItemFactory.Instance.GetPassiveItemsForBoss());
         }
 
         List<GameObject> refills = ItemFactory.Instance.GetHeartContainersForBoss();
-        if (addOnlyByPercantage(fileNumber, 50))
+        if (addOnlyByPercantage(currentLevelNumber, 50))
         {
             refills.AddRange(ItemFactory.Instance.GetHeartsForBoss());
         }
         refills.AddRange(ItemFactory.Instance.GetShieldsForBoss());
-        if (addOnlyByPercantage(fileNumber, 50))
+        if (addOnlyByPercantage(currentLevelNumber, 50))
         {
             refills.AddRange(ItemFactory.Instance.GetHalfHeartsForBoss());
         }
