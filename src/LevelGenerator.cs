@@ -157,12 +157,12 @@ public class LevelGenerator
         for (int i = 0; i < levels.Count; i++)
         {
             Level currentLevel = levels[i];
-            int currentLevelNo = 0;
+            int roomNo = 0;
             for (int k = 0; k < currentLevel.waves.Count; k++)
             {
                 if (i == 0 || i == 1) //easy level Number
                 {
-                    currentLevelNo = 0 + easyRoomNumbers[easyRoomListNo];
+                    roomNo = 0 + easyRoomNumbers[easyRoomListNo];
                     easyRoomListNo++;
                 }
                 else
@@ -175,7 +175,7 @@ public class LevelGenerator
                             mediumRoomListNo = 0;
                         }
 
-                        currentLevelNo = 300 + mediumRoomNumbers[mediumRoomListNo];
+                        roomNo = 300 + mediumRoomNumbers[mediumRoomListNo];
                         mediumRoomListNo++;
                     }
                 }
@@ -185,7 +185,7 @@ public class LevelGenerator
                 if (i != 5 && i != 11 && i != 17 && i != 23)
                 {
                     Wave currentWave = currentLevel.waves[k];
-                    currentWave.fileNumber = currentLevelNo;
+                    currentWave.fileNumber = roomNo;
                 }
             }
         }
