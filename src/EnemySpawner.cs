@@ -20,7 +20,7 @@ public class EnemySpawner {
             // Each bullet element needs a label attribute; without one, GetNamedItem returns null
             // and the Value read throws.
             bulletPrefabEntry = bulletManager.GetBulletPrefabFromBank(bulletNode.Attributes.GetNamedItem("label").Value);
-            ((GameObject)bulletPrefabEntry.prefab).CreatePool(20);
+            bulletPrefabEntry.prefab.CreatePool(20);
         }
     }
 }
