@@ -8,7 +8,6 @@ public class FixRotation : MonoBehaviour {
 
     // Update is called once per frame
     void LateUpdate () {
-        Quaternion q = Quaternion.identity;
-        this.transform.rotation = q;
+        this.transform.rotation = Quaternion.identity;
     }
 }
