@@ -272,7 +272,7 @@ public class GameController : MonoBehaviour {
 	}
 
 	string level;
-	int level_1 = 1, level_2 = 1;
+	int labelWorld = 1, labelLevel = 1;
 	UserInfo LoadUserPrefs() {
 		return new UserInfo(PlayerPrefs.GetInt("UserIDV1"), PlayerPrefs.GetString("UserNameV1"),
 			UserInfo.LoginMode.GetByString(PlayerPrefs.GetString("LoginMode")), PlayerPrefs.GetString("Alias"), false);
@@ -290,7 +290,7 @@ public class GameController : MonoBehaviour {
 
 	// Use this for initialization
 	void Start() {
-		level = "level" + level_1 + "-" + level_2;
+		level = "level" + labelWorld + "-" + labelLevel;
 		Umeng.GA.StartLevel(level);
 
 		Time.timeScale = 1f;
@@ -344,18 +344,18 @@ public class GameController : MonoBehaviour {
 			generateRandomStartItems = ApplicationModel.DevInput.GenerateRandomLoot;
 			testBoss = ApplicationModel.DevInput.IsTestBoss;
 		} else if(ApplicationModel.DevInput.Difficulty != null && ApplicationModel.DevInput.Difficulty.Length > 0) {
-			int ddd = Convert.ToInt16(ApplicationModel.DevInput.Difficulty);
+			int devDifficulty = Convert.ToInt16(ApplicationModel.DevInput.Difficulty);
 			isBossFight = true;
-			if(ddd == 2) {
-				for(int i = 0; i < 6 * (ddd - 1); i++) {
-					levelConfig.GenerateLevelConfig(LevelGenerator.Instance.levels[i], i + 1, ddd - 1, forceLoadMinionFile, godMode, testBoss);
+			if(devDifficulty == 2) {
+				for(int i = 0; i < 6 * (devDifficulty - 1); i++) {
+					levelConfig.GenerateLevelConfig(LevelGenerator.Instance.levels[i], i + 1, devDifficulty - 1, forceLoadMinionFile, godMode, testBoss);
 					dropPastItems(i);
 				}
 				currentLevelNumber = 6;
 			}
-			if(ddd == 5) {
+			if(devDifficulty == 5) {
 				for(int i = 0; i < 5; i++) {
-					levelConfig.GenerateLevelConfig(LevelGenerator.Instance.levels[i], i + 1, ddd - 1, forceLoadMinionFile, godMode, testBoss);
+					levelConfig.GenerateLevelConfig(LevelGenerator.Instance.levels[i], i + 1, devDifficulty - 1, forceLoadMinionFile, godMode, testBoss);
 					dropPastItems(i);
 				}
 				currentLevelNumber = 5;
@@ -383,15 +383,15 @@ public class GameController : MonoBehaviour {
 			go = ItemFactory.Instance.GetPassiveItem("p16");
 			go.transform.position = Vector2.zero;
 
-			GameObject obj_2 = ItemFactory.Instance.GetActiveItem("a14");
-			obj_2.transform.position = Vector2.zero;
+			GameObject activeItem = ItemFactory.Instance.GetActiveItem("a14");
+			activeItem.transform.position = Vector2.zero;
 		}
 
 		if(generateRandomStartItems) {
 			Vector2 dpos = new Vector3(-1f, 0);
 			int activeRandom = UnityEngine.Random.Range(1, 16);
-			GameObject eInstance = ItemFactory.Instance.GetActiveItem("a" + activeRandom);
-			eInstance.transform.position = dpos;
+			GameObject activeItem = ItemFactory.Instance.GetActiveItem("a" + activeRandom);
+			activeItem.transform.position = dpos;
 
 			List<int> possibleNumbers = new List<int>();
 			for(int i = 1; i <= 28; i++) {
@@ -401,10 +401,10 @@ public class GameController : MonoBehaviour {
 
 			int numPassives = UnityEngine.Random.Range(3, 6);
 			for(int i = 0; i < numPassives; i++) {
-				GameObject tmpInstance = ItemFactory.Instance.GetPassiveItem("p" + (possibleNumbers[i]));
+				GameObject passiveItem = ItemFactory.Instance.GetPassiveItem("p" + (possibleNumbers[i]));
 				dpos.x = -1 + i * .2f;
 				dpos.y = -1;
-				tmpInstance.transform.position = dpos;
+				passiveItem.transform.position = dpos;
 			}
 		}
 
@@ -447,20 +447,20 @@ public class GameController : MonoBehaviour {
 	private void RandomFood() {
 		if(StartGameBuyProps.isRandom) {
 			int random1 = UnityEngine.Random.Range(4, 12);
-			GameObject eInstance1 = ItemFactory.Instance.GetPassiveItem("p" + random1);
-			eInstance1.transform.position = new Vector2(-0.7f, -0.7f);
+			GameObject food1 = ItemFactory.Instance.GetPassiveItem("p" + random1);
+			food1.transform.position = new Vector2(-0.7f, -0.7f);
 
 			int random2 = UnityEngine.Random.Range(12, 21);
-			GameObject tmpInstance1 = ItemFactory.Instance.GetPassiveItem("p" + random2);
-			tmpInstance1.transform.position = new Vector2(0f, -0.7f);
+			GameObject food2 = ItemFactory.Instance.GetPassiveItem("p" + random2);
+			food2.transform.position = new Vector2(0f, -0.7f);
 
 			int random3 = UnityEngine.Random.Range(21, 29);
-			GameObject eInstance2 = ItemFactory.Instance.GetPassiveItem("p" + random3);
-			eInstance2.transform.position = new Vector2(0.7f, -0.7f);
+			GameObject food3 = ItemFactory.Instance.GetPassiveItem("p" + random3);
+			food3.transform.position = new Vector2(0.7f, -0.7f);
 
-			foodName = eInstance1.name;
-			foodName_1 = tmpInstance1.name;
-			foodName_2 = eInstance2.name;
+			foodName = food1.name;
+			foodName_1 = food2.name;
+			foodName_2 = food3.name;
 		}
 	}
 
@@ -506,8 +506,7 @@ public class GameController : MonoBehaviour {
 	}
 
 	void dropPastItems(int levelNo) {
-		float yyy = 1f;
-		Vector2 dpos = new Vector2(-1f + levelNo * .3f, yyy);
+		Vector2 dpos = new Vector2(-1f + levelNo * .3f, 1f);
 
 		Level tmpLevel = LevelGenerator.Instance.levels[levelNo];
 		for(int k = 0; k < levelConfig.BossConfig.EnemyConfigs.Count; k++) {
@@ -554,42 +553,42 @@ public class GameController : MonoBehaviour {
 
 		Level tmpLevel = LevelGenerator.Instance.levels[levelNo];
 
-		string seedMax = "\nCurrentLevel: " + (levelNo + 1) + "\nbossNo: " + tmpLevel.fileNumber + "\n";
+		string dropsText = "\nCurrentLevel: " + (levelNo + 1) + "\nbossNo: " + tmpLevel.fileNumber + "\n";
 		for(int k = 0; k < levelConfig.BossConfig.EnemyConfigs.Count; k++) {
 			EnemyConfig config = levelConfig.BossConfig.EnemyConfigs[k];
 
 			if(config.ItemsToDrop.Count > 0) {
 				for(int j = 0; j < config.ItemsToDrop.Count; j++) {
-					seedMax += "Drop: " + config.ItemsToDrop[j] + "\n";
+					dropsText += "Drop: " + config.ItemsToDrop[j] + "\n";
 				}
 			}
 			if(config.RefillsToDrop.Count > 0) {
 				for(int j = 0; j < config.RefillsToDrop.Count; j++) {
-					seedMax += "Drop: " + config.RefillsToDrop[j] + "\n";
+					dropsText += "Drop: " + config.RefillsToDrop[j] + "\n";
 				}
 			}
 		}
-		System.IO.File.AppendAllText("ShuffledLevels.txt", seedMax);
+		System.IO.File.AppendAllText("ShuffledLevels.txt", dropsText);
 
 		for(int j = 0; j < tmpLevel.waves.Count; j++) {
-			Wave tmpWa = tmpLevel.waves[j];
+			Wave wave = tmpLevel.waves[j];
 			WaveConfig wConfig = levelConfig.WaveConfigs[j];
-			seedMax = ((j + 1) + " roomNo: " + tmpWa.fileNumber) + "\n";
+			dropsText = ((j + 1) + " roomNo: " + wave.fileNumber) + "\n";
 			for(int k = 0; k < wConfig.EnemyConfigs.Count; k++) {
 				EnemyConfig config = wConfig.EnemyConfigs[k];
 
 				if(config.ItemsToDrop.Count > 0) {
 					for(int l = 0; l < config.ItemsToDrop.Count; l++) {
-						seedMax += "Drop: " + config.ItemsToDrop[l] + "\n";
+						dropsText += "Drop: " + config.ItemsToDrop[l] + "\n";
 					}
 				}
 				if(config.RefillsToDrop.Count > 0) {
 					for(int l = 0; l < config.RefillsToDrop.Count; l++) {
-						seedMax += "Drop: " + config.RefillsToDrop[l] + "\n";
+						dropsText += "Drop: " + config.RefillsToDrop[l] + "\n";
 					}
 				}
 			}
-			System.IO.File.AppendAllText("ShuffledLevels.txt", seedMax);
+			System.IO.File.AppendAllText("ShuffledLevels.txt", dropsText);
 		}
 	}
 
@@ -626,12 +625,12 @@ public class GameController : MonoBehaviour {
 			Debug.Log("---------------------------------------BOSS结束时调用(下一关时)----------------------------------");
 			Umeng.GA.FinishLevel(level);
 
-			level_2++;
-			if(level_2 > 6) {
-				level_1++;
-				level_2 = 1;
+			labelLevel++;
+			if(labelLevel > 6) {
+				labelWorld++;
+				labelLevel = 1;
 			}
-			level = "level" + level_1 + "-" + level_2;
+			level = "level" + labelWorld + "-" + labelLevel;
 			Umeng.GA.StartLevel(level);
 
 			GenerateNextLevel();
@@ -962,7 +961,7 @@ public class GameController : MonoBehaviour {
 			Invoke("HandleNextRoom", 1f);
 		}
 
-		if(TotalEnemiesKilled % pointsPerMinion == 0) {
+		if(TotalEnemiesKilled % 100 == 0) {
 			DisplayActionText("RAMPAGE" + Environment.NewLine + " " + TotalEnemiesKilled + " KILLS");
 		}
 		RefreshHighScoreTxt();
@@ -1142,7 +1141,7 @@ public class GameController : MonoBehaviour {
 
 	void Update() {
 		if(HeroDie.heroIsDead) {
-			level = "level" + level_1 + "-" + level_2;
+			level = "level" + labelWorld + "-" + labelLevel;
 			Umeng.GA.FailLevel(level);
 			HeroDie.heroIsDead = false;
 		}
@@ -1423,8 +1422,7 @@ public class GameController : MonoBehaviour {
 	#region SCORE_CALCULATION
 
 	public int GetTotalScore() {
-		int total = GetMinionsScore() + GetBossScore() + GetPassiveScore() + GetActiveScore() + GetBonusScore();
-		return total;
+		return GetMinionsScore() + GetBossScore() + GetPassiveScore() + GetActiveScore() + GetBonusScore();
 	}
 
 	public int GetMinionsScore() {
