@@ -1,6 +1,6 @@
 /*
  * Fires the hero's active item when two releases of the first touch fall within 0.3 seconds, but
- * only in the Game phase.
+ * only in the Playing phase.
  */
 using UnityEngine;
 
@@ -31,7 +31,7 @@ public class HeroActiveItem : MonoBehaviour
             }
         }
 
-        if (isDoubleTap && GameController.Instance.CurrentGamePhase == GamePhase.Game)
+        if (isDoubleTap && GameController.Instance.CurrentGamePhase == GamePhase.Playing)
         {
             HeroController.Instance.TriggerActiveItem();
         }

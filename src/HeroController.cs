@@ -193,7 +193,7 @@ public class HeroController : HitIndicatorBase
 
     public void TriggerActiveItem()
     {
-        if ( HeroHealth.IsDead || GameController.Instance.CurrentGamePhase != GamePhase.FightPhase || LootedActiveItem == null ) return;
+        if ( HeroHealth.IsDead || GameController.Instance.CurrentGamePhase != GamePhase.Playing || LootedActiveItem == null ) return;
         if (LootedActiveItem.IsTriggerable())
         {
             Debug.Log("----------------------------教学使用大招----------------------------------");
@@ -219,14 +219,14 @@ public class HeroController : HitIndicatorBase
         if (HeroHealth.IsDead)
             return;
 
-        if (GameController.Instance.CurrentGamePhase == GamePhase.FightPhase || GameController.Instance.CurrentGamePhase == GamePhase.PreTauntScene || GameController.Instance.CurrentGamePhase == GamePhase.PostTauntScene)
+        if (GameController.Instance.CurrentGamePhase == GamePhase.Playing || GameController.Instance.CurrentGamePhase == GamePhase.PreTauntScene || GameController.Instance.CurrentGamePhase == GamePhase.PostTauntScene)
             HandleMovement();
     }
     private void Update()
     {
         HandleTriggerActiveItem();
 
-        if (IsPendingActiveItemHint && GameController.Instance.CurrentGamePhase == GamePhase.FightPhase && !GameController.Instance.IsPostBossPhase)
+        if (IsPendingActiveItemHint && GameController.Instance.CurrentGamePhase == GamePhase.Playing && !GameController.Instance.IsPostBossPhase)
         {
             Instance.ShowSpeechBubble(GeneralConfig.Config.GetActiveItemHintTxt(), 0, 5f,false);
             IsPendingActiveItemHint = false;
@@ -236,7 +236,7 @@ public class HeroController : HitIndicatorBase
     {
         bool IsTriggered = false;
 
-        if (GameController.Instance.CurrentGamePhase == GamePhase.FightPhase)
+        if (GameController.Instance.CurrentGamePhase == GamePhase.Playing)
         {
             if ((Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Ended) || Input.GetMouseButtonUp(0))
             {

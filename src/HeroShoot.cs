@@ -1,6 +1,6 @@
 /*
  * Drives the hero's automatic fire. Start sets the first level and launches HandleShoot, an
- * endless coroutine that fires a volley whenever the game is in the Alive phase, the hero lives,
+ * endless coroutine that fires a volley whenever the game is in the Playing phase, the hero lives,
  * IsDefaultShooting is set and the static shoot flag is Start, then waits ShootRate seconds.
  * IncreaseShootLevel turns a level into a bullet prefab, a BulletCount and a spread or parallel
  * layout. HandleShootInternal lays out the volley from those values, and GetProjectile spawns and
@@ -261,7 +261,7 @@ public class HeroShoot : MonoBehaviour {
         while (true)
         {
 
-            if (GameController.Instance.CurrentGamePhase == GamePhase.Alive && !HeroController.Instance.HeroHealth.IsDead && IsDefaultShooting && shoot == GameShooting.Start)
+            if (GameController.Instance.CurrentGamePhase == GamePhase.Playing && !HeroController.Instance.HeroHealth.IsDead && IsDefaultShooting && shoot == GameShooting.Start)
             {
                 audioSource.pitch = UnityEngine.Random.Range(0.9f, 1.1f);
                 audioSource.PlayOneShot(audioShoot);

@@ -18,7 +18,7 @@ public class MulticolorSinusShot : TimedItem
 		base.Update();
 		if (isActive)
 		{
-			if (GameController.Instance.CurrentGamePhase == GamePhase.HappyPoolParty
+			if (GameController.Instance.CurrentGamePhase == GamePhase.Playing
 				&& !HeroController.Instance.HeroHealth.IsDead && Time.time > nextShot)
 			{
 				bulletGO = bulletPrefab1.Spawn(HeroController.Instance.HeroShoot.lazerSpawn.position, Quaternion.identity);
