@@ -156,8 +156,7 @@ public class GameController : MonoBehaviour {
 	#region PROPERTIES
 
 	public static GameController Instance { get; private set; }
-	public enum GamePhase { Playing, Pause, DeathScene, TauntScene, PreTauntScene, PostTauntScene, FinalBossOutro,
-		FightPhase = Playing, Alive = Playing, Game = Playing, HappyPoolParty = Playing }
+	public enum GamePhase { Playing, Pause, DeathScene, TauntScene, PreTauntScene, PostTauntScene, FinalBossOutro }
 	public GamePhase CurrentGamePhase { get; set; }
 
 	public int EnemiesKilled { get; private set; }
