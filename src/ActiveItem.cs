@@ -35,7 +35,7 @@ public abstract class ActiveItem : Item
         SoundEffectsHandler.Instance.audioSource.loop = loopSoundEffect;
         SoundEffectsHandler.Instance.audioSource.clip = soundEffect;
         // ItemConfig must be an ActiveItemConfig, or the cast throws.
-        HeroController.Instance.CoolDown.BaseAmount = ((ActiveItemConfig)this.ItemConfig).Cooldown;
+        HeroController.Instance.CoolDown.BaseAmount = this.ItemConfig.Cooldown;
     }
 
     public bool Trigger()

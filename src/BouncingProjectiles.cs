@@ -29,7 +29,7 @@ public class BouncingProjectiles : OneTimeActiveItem
             GameObject instance = bullet1Prefab.Spawn(HeroController.Instance.HeroShoot.lazerSpawn.position, Quaternion.Euler(0f, 0f, angle));
             Projectile projectile = instance.GetComponent<Projectile>();
             projectile.MoveSpeed = movement;
-            projectile.Damage = ((ActiveItemConfig)ItemConfig).Damage;
+            projectile.Damage = ItemConfig.Damage;
             projectile.IsBouncing = true;
             projectile.MaxBounces = 3;
             projectile.CurrentBounces = 0;

@@ -42,11 +42,11 @@ public abstract class OneTimeActiveItem : ActiveItem {
 	
 		base.ReplaceOther(lastTrigger);
 		
-		if(LastTrigger + ((ActiveItemConfig)ItemConfig).Duration < Time.time && Time.time < LastTrigger + ((ActiveItemConfig)ItemConfig).Duration + HeroController.Instance.CoolDown.Amount)
+		if(LastTrigger + ItemConfig.Duration < Time.time && Time.time < LastTrigger + ItemConfig.Duration + HeroController.Instance.CoolDown.Amount)
 		{
 			InitCoolDown();
 		}
-		else if(LastTrigger + ((ActiveItemConfig)ItemConfig).Duration < Time.time && Time.time > LastTrigger + ((ActiveItemConfig)ItemConfig).Duration + HeroController.Instance.CoolDown.Amount)
+		else if(LastTrigger + ItemConfig.Duration < Time.time && Time.time > LastTrigger + ItemConfig.Duration + HeroController.Instance.CoolDown.Amount)
 		{
 			InitInActive();
 		}

@@ -30,20 +30,20 @@ public abstract class TimedItem : ActiveItem {
 	public virtual void Update(){
 		if(IsLooted && LastTrigger > 0)
 		{
-			if( Time.time < LastTrigger + ((ActiveItemConfig)ItemConfig).Duration){
+			if( Time.time < LastTrigger + ItemConfig.Duration){
 			
 				if( !isActive ){
 					InitActive();
 				}
 				HeroController.Instance.activeItemUI.fillAmount = 1-GetActivePercent();
 			}
-			else if(  LastTrigger + ((ActiveItemConfig)ItemConfig).Duration < Time.time && Time.time < LastTrigger + ((ActiveItemConfig)ItemConfig).Duration + HeroController.Instance.CoolDown.Amount){
+			else if(  LastTrigger + ItemConfig.Duration < Time.time && Time.time < LastTrigger + ItemConfig.Duration + HeroController.Instance.CoolDown.Amount){
 				if( !isInCooldown){
 					InitCoolDown();
 				}
 				HeroController.Instance.activeItemUI.fillAmount = GetColldownPercent();
 			
-			} else if(  LastTrigger + ((ActiveItemConfig)ItemConfig).Duration < Time.time && Time.time > LastTrigger + ((ActiveItemConfig)ItemConfig).Duration + HeroController.Instance.CoolDown.Amount){
+			} else if(  LastTrigger + ItemConfig.Duration < Time.time && Time.time > LastTrigger + ItemConfig.Duration + HeroController.Instance.CoolDown.Amount){
 				if( isInCooldown)
 					InitInActive();
 			
@@ -58,17 +58,17 @@ public abstract class TimedItem : ActiveItem {
 		
 		base.ReplaceOther(lastTrigger);
 		
-		if(Time.time < LastTrigger + ((ActiveItemConfig)ItemConfig).Duration)
+		if(Time.time < LastTrigger + ItemConfig.Duration)
 		{
-			LastTrigger = Time.time - ((ActiveItemConfig)ItemConfig).Duration;
+			LastTrigger = Time.time - ItemConfig.Duration;
 			InitCoolDown();
 		}
 		
-		else if(LastTrigger + ((ActiveItemConfig)ItemConfig).Duration < Time.time && Time.time < LastTrigger + ((ActiveItemConfig)ItemConfig).Duration + HeroController.Instance.CoolDown.Amount)
+		else if(LastTrigger + ItemConfig.Duration < Time.time && Time.time < LastTrigger + ItemConfig.Duration + HeroController.Instance.CoolDown.Amount)
 		{
 			InitCoolDown();
 		}
-		else if(LastTrigger + ((ActiveItemConfig)ItemConfig).Duration < Time.time && Time.time > LastTrigger + ((ActiveItemConfig)ItemConfig).Duration + HeroController.Instance.CoolDown.Amount)
+		else if(LastTrigger + ItemConfig.Duration < Time.time && Time.time > LastTrigger + ItemConfig.Duration + HeroController.Instance.CoolDown.Amount)
 		{
 			InitInActive();
 		}
@@ -110,13 +110,13 @@ public abstract class TimedItem : ActiveItem {
 	
 	public float GetActivePercent(){
 		return isActive
-			? (Time.time - LastTrigger)/((ActiveItemConfig)ItemConfig).Duration
+			? (Time.time - LastTrigger)/ItemConfig.Duration
 			: 1;
 	}
 	
 	public float GetColldownPercent(){
 		return isInCooldown 
-			? (Time.time - (LastTrigger + ((ActiveItemConfig)ItemConfig).Duration)) / HeroController.Instance.CoolDown.Amount
+			? (Time.time - (LastTrigger + ItemConfig.Duration)) / HeroController.Instance.CoolDown.Amount
 			: 0;
 	}
 	
