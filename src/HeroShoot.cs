@@ -103,7 +103,7 @@ public class HeroShoot : MonoBehaviour {
         if (movement.x != 0)
         {
             //The angle between the two points in radian
-            float AngleRad = Mathf.Atan2((float)movement.y, (float)movement.x);
+            float AngleRad = Mathf.Atan2(movement.y, movement.x);
             //Convert radians back into degree
             float AngleDegree = (AngleRad * 180) / Mathf.PI;
             // Turns the sprite along its velocity: atan2 gives the heading, and 90° is taken off

@@ -32,7 +32,7 @@ public class PassiveItemMove : MonoBehaviour {
 		Sprite pass_sprite = GetComponentInChildren<SpriteRenderer>().sprite;
 		
 
-		GameObject empty = (GameObject) Instantiate(HeroController.Instance.passiveItemPrefab);
+		GameObject empty = Instantiate(HeroController.Instance.passiveItemPrefab);
 		empty.GetComponent<Image>().sprite = pass_sprite;
 		empty.transform.parent = HeroController.Instance.passiveItemsContainer.transform;
 		empty.transform.localScale = Vector3.one;
@@ -42,7 +42,7 @@ public class PassiveItemMove : MonoBehaviour {
 		
 		transform.position = new Vector3(-100,-100,0);
 		
-		GameObject newnew = (GameObject) Instantiate(HeroController.Instance.passiveItemPrefab);
+		GameObject newnew = Instantiate(HeroController.Instance.passiveItemPrefab);
 		newnew.GetComponent<Image>().enabled = false;
 		newnew.transform.SetParent(HeroController.Instance.passiveItemsContainer.transform);
 		HeroController.Instance.NewPassiveItemPlaceHolder = newnew;

@@ -63,7 +63,7 @@ public class PassiveLightning : PassiveItem {
 					LineRenderers [j].SetPosition (0, HeroController.Instance.HeroShoot.lazerSpawn.position);
 					Vector3 pos = HeroController.Instance.HeroShoot.lazerSpawn.position;
 					for (int k = 1; k < vertexCount - 1; k++) {
-						Vector3 intermediaryPosition = Vector3.Lerp (HeroController.Instance.HeroShoot.lazerSpawn.position, EnemyList [i].transform.position, (float)k / (float)vertexCount);
+						Vector3 intermediaryPosition = Vector3.Lerp (HeroController.Instance.HeroShoot.lazerSpawn.position, EnemyList [i].transform.position, (float)k / vertexCount);
 						pos = new Vector3 (intermediaryPosition.x + Random.Range (-0.06f, 0.06f), intermediaryPosition.y + Random.Range (-0.06f, 0.06f));
 						LineRenderers [j].SetPosition (k, pos);
 					}

@@ -116,14 +116,14 @@ public class ShieldShadySet : MonoBehaviour
         }
         else
         {
-            GameObject _window = Instantiate(windows) as GameObject;
+            GameObject _window = Instantiate(windows);
             _window.GetComponent<ItemPickup>().itemIcon.sprite = image;
             _window.GetComponent<ItemPickup>().itemName.text = I18N.Instance.Get("item_a18_name");
             _window.GetComponent<ItemPickup>().itemText.text = I18N.Instance.Get("item_a18_text");
             StrengthenData.Instance.SaveShieldNumData(StaticData.shieldNumber);
             isShieldBuild = true;
             isShieldShow = true;
-            shieldList.Add(Instantiate(_shield) as GameObject);
+            shieldList.Add(Instantiate(_shield));
             myShield = shieldList[shieldList.Count - 1];
             for (int i = 0; i < shieldList.Count - 1; i++)
             {

@@ -78,7 +78,7 @@ public class SkillControl_1 : TimedItem
             #endregion
 
             //生成提示词
-            GameObject button_1 = (GameObject)Instantiate(windows);
+            GameObject button_1 = Instantiate(windows);
             button_1.GetComponent<ItemPickup>().itemIcon.sprite = image;
             button_1.GetComponent<ItemPickup>().itemName.text = I18N.Instance.Get("item_a17_name");
             button_1.GetComponent<ItemPickup>().itemText.text = I18N.Instance.Get("item_a17_text");

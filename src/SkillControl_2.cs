@@ -87,7 +87,7 @@ public class SkillControl_2 : TimedItem
             StartCoroutine("Stop");
 
             //生成提示词
-            GameObject button_1 = (GameObject)Instantiate(windows);
+            GameObject button_1 = Instantiate(windows);
             button_1.GetComponent<ItemPickup>().itemIcon.sprite = image;
             button_1.GetComponent<ItemPickup>().itemName.text = I18N.Instance.Get("item_a19_name");
             button_1.GetComponent<ItemPickup>().itemText.text = I18N.Instance.Get("item_a19_text");
@@ -301,7 +301,7 @@ public class SkillControl_2 : TimedItem
         {
             for (int i = 0; i < 6; i++)
             {
-                GameObject laserOverlayGO = ObjectPoolExtensions.Spawn(overlayPrefab) as GameObject;
+                GameObject laserOverlayGO = ObjectPoolExtensions.Spawn(overlayPrefab);
                 RainbowLazerOverlay lazerOverlay = laserOverlayGO.GetComponent<RainbowLazerOverlay>();
 
                 lazerOverlay.Reset();
