@@ -193,9 +193,8 @@ public class HeroLoot : MonoBehaviour
 
                     other.gameObject.transform.position = new Vector3(-100, -100);
 
-                    Sprite sprite = itemPickupSprite;
-                    HeroController.Instance.activeItemGreyUI.sprite = sprite;
-                    HeroController.Instance.activeItemUI.sprite = sprite;
+                    HeroController.Instance.activeItemGreyUI.sprite = itemPickupSprite;
+                    HeroController.Instance.activeItemUI.sprite = itemPickupSprite;
 
                     HeroController.Instance.activeItemGreyUI.color = new Color(
                         HeroController.Instance.activeItemGreyUI.color.r,

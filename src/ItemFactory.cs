@@ -231,9 +231,7 @@ public class ItemFactory {
 	}
 
 	private GameObject BuildActiveItem (int index) {
-		ActiveItemConfig activeItemConfig = this.activeItems [index];
-
-		return BuildActiveItem (activeItemConfig);
+		return BuildActiveItem (this.activeItems [index]);
 	}
 
 	/// <summary>
@@ -348,9 +346,7 @@ public class ItemFactory {
 	}
 
 	private GameObject BuildHeartContainer () {
-		GameObject item = Object.Instantiate (Resources.Load ("Items/HeartContainer"), new Vector3 (-10, -10), Quaternion.identity) as GameObject;
-
-		return item;
+		return Object.Instantiate (Resources.Load ("Items/HeartContainer"), new Vector3 (-10, -10), Quaternion.identity) as GameObject;
 	}
 
 	/// <summary>
@@ -407,9 +403,7 @@ public class ItemFactory {
 	}
 
 	private GameObject BuildHeart () {
-		GameObject item = Object.Instantiate (Resources.Load ("Items/Heart"), new Vector3 (-10, -10), Quaternion.identity) as GameObject;
-
-		return item;
+		return Object.Instantiate (Resources.Load ("Items/Heart"), new Vector3 (-10, -10), Quaternion.identity) as GameObject;
 	}
 
 	public List<GameObject> GetHalfHeartsForLevel () {
@@ -441,9 +435,7 @@ public class ItemFactory {
 	}
 
 	private GameObject BuildHalfHeart () {
-		GameObject item = Object.Instantiate (Resources.Load ("Items/HalfHeart"), new Vector3 (-10, -10), Quaternion.identity) as GameObject;
-
-		return item;
+		return Object.Instantiate (Resources.Load ("Items/HalfHeart"), new Vector3 (-10, -10), Quaternion.identity) as GameObject;
 	}
 
 	public List<GameObject> GetShieldsForLevel () {
@@ -475,8 +467,6 @@ public class ItemFactory {
 	}
 
 	private GameObject BuildShield () {
-		GameObject item = Object.Instantiate (Resources.Load ("Items/Shield"), new Vector3 (-10, -10), Quaternion.identity) as GameObject;
-
-		return item;
+		return Object.Instantiate (Resources.Load ("Items/Shield"), new Vector3 (-10, -10), Quaternion.identity) as GameObject;
 	}
 }
