@@ -14,12 +14,12 @@ public class ShieldShadySet : MonoBehaviour
     public GameObject windows;
     public Sprite image; 
 
-    private float time;//cd1
+    private float cooldownTime;//cd1
     private Image shady;
-    private Text num;
+    private Text countText;
     private Button btn;
 
-    private float time_1;
+    private float cooldownElapsed;
 
     bool isClick;
 
@@ -43,13 +43,13 @@ public class ShieldShadySet : MonoBehaviour
     void Start()
     {
         shady = transform.Find("shady").GetComponent<Image>();
-        num = transform.Find("number").GetComponent<Text>();
+        countText = transform.Find("number").GetComponent<Text>();
         btn = gameObject.GetComponent<Button>();
 
 
         shieldList = new List<GameObject>();
 
-        time = 5;
+        cooldownTime = 5;
     }
 
     // Update is called once per frame
@@ -61,11 +61,11 @@ public class ShieldShadySet : MonoBehaviour
        
         if (StaticData.shieldNumber < 8)
         {
-            num.text = "0";
+            countText.text = "0";
         }
         else
         {
-            num.text = (StaticData.shieldNumber - 8) + "";
+            countText.text = (StaticData.shieldNumber - 8) + "";
         }
         
 
@@ -104,10 +104,10 @@ public class ShieldShadySet : MonoBehaviour
         isClick = true;
 
         StaticData.shieldNumber -= 1;
-        num.text = (StaticData.shieldNumber - 8) + "";
+        countText.text = (StaticData.shieldNumber - 8) + "";
         if (StaticData.shieldNumber < 8)
         {
-            num.text = "0";
+            countText.text = "0";
             shop.SetActive(true);
             PauseUI.SetActive(false);
             Time.timeScale = 0;
@@ -162,11 +162,11 @@ public class ShieldShadySet : MonoBehaviour
         else if (isClick)
         {
             btn.interactable = false;
-            time_1 += Time.deltaTime;
-            shady.fillAmount = (time - time_1) / time;
-            if (time_1 > time)
+            cooldownElapsed += Time.deltaTime;
+            shady.fillAmount = (cooldownTime - cooldownElapsed) / cooldownTime;
+            if (cooldownElapsed > cooldownTime)
             {
-                time_1 = 0;
+                cooldownElapsed = 0;
                 isClick = false;
                 btn.interactable = true;
             }

@@ -14,10 +14,10 @@ public class SkillControl_1 : TimedItem
     public GameObject windows;
     public Sprite image;
     private Image shady;
-    private Text num;
+    private Text countText;
     private Button btn;
-    private float time = 3f;
-    private float time_1 = 0f;
+    private float cooldownTime = 3f;
+    private float cooldownElapsed = 0f;
     private bool isClick = false;
 
     public Sprite[] btnSprite;
@@ -43,7 +43,7 @@ public class SkillControl_1 : TimedItem
     void Start()
     {
         shady = transform.Find("Image_1").GetComponent<Image>();
-        num = transform.Find("Text_1").GetComponent<Text>();
+        countText = transform.Find("Text_1").GetComponent<Text>();
         btn = this.gameObject.GetComponent<Button>();
 
         Prepare();
@@ -55,11 +55,11 @@ public class SkillControl_1 : TimedItem
         isClick = true;
 
         StaticData.chainNumber = StaticData.chainNumber - 1;
-        num.text = (StaticData.chainNumber - 3).ToString();
+        countText.text = (StaticData.chainNumber - 3).ToString();
 
         if (StaticData.chainNumber < 3)
         {
-            num.text = "0";
+            countText.text = "0";
 
             //技能不可用
             StrengthenData.Instance.SaveChainNumData(3);
@@ -78,10 +78,10 @@ public class SkillControl_1 : TimedItem
             #endregion
 
             //生成提示词
-            GameObject button_1 = Instantiate(windows);
-            button_1.GetComponent<ItemPickup>().itemIcon.sprite = image;
-            button_1.GetComponent<ItemPickup>().itemName.text = I18N.Instance.Get("item_a17_name");
-            button_1.GetComponent<ItemPickup>().itemText.text = I18N.Instance.Get("item_a17_text");
+            GameObject popup = Instantiate(windows);
+            popup.GetComponent<ItemPickup>().itemIcon.sprite = image;
+            popup.GetComponent<ItemPickup>().itemName.text = I18N.Instance.Get("item_a17_name");
+            popup.GetComponent<ItemPickup>().itemText.text = I18N.Instance.Get("item_a17_text");
             StopCoroutine("ChainLightningStop");
             StartCoroutine("ChainLightningStop");
 
@@ -114,12 +114,12 @@ public class SkillControl_1 : TimedItem
         else if (isClick == true)
         {
             btn.interactable = false;
-            time_1 += Time.deltaTime;
-            shady.fillAmount = (time - time_1) / time;
+            cooldownElapsed += Time.deltaTime;
+            shady.fillAmount = (cooldownTime - cooldownElapsed) / cooldownTime;
 
-            if (time_1 > time)
+            if (cooldownElapsed > cooldownTime)
             {
-                time_1 = 0;
+                cooldownElapsed = 0;
                 isClick = false;
                 btn.interactable = true;
             }
@@ -208,11 +208,11 @@ public class SkillControl_1 : TimedItem
 
         if (StaticData.chainNumber < 3)
         {
-            num.text = "0";
+            countText.text = "0";
         }
         else
         {
-            num.text = (StaticData.chainNumber - 3).ToString();
+            countText.text = (StaticData.chainNumber - 3).ToString();
         }
 
         if (HeroShoot.shoot == GameShooting.Stop)

@@ -13,10 +13,10 @@ public class SkillControl_2 : TimedItem
     public GameObject windows;
     public Sprite image;
     private Image shady;
-    private Text num;
+    private Text countText;
     private Button btn;
-    private float time = 3;
-    private float time_1 = 0;
+    private float cooldownTime = 3;
+    private float cooldownElapsed = 0;
     private bool isClick = false;
 
     public Sprite[] btnSprite;
@@ -49,7 +49,7 @@ public class SkillControl_2 : TimedItem
     void Start()
     {
         shady = transform.Find("skiilshady").GetComponent<Image>();
-        num = transform.Find("textnum").GetComponent<Text>();
+        countText = transform.Find("textnum").GetComponent<Text>();
         btn = this.gameObject.GetComponent<Button>();
 
         Prepare();
@@ -61,10 +61,10 @@ public class SkillControl_2 : TimedItem
     {
         isClick = true;
         StaticData.movingSdlNumber = StaticData.movingSdlNumber - 1;
-        num.text = (StaticData.movingSdlNumber - 18).ToString();
+        countText.text = (StaticData.movingSdlNumber - 18).ToString();
         if (StaticData.movingSdlNumber < 18)
         {
-            num.text = "0";
+            countText.text = "0";
             disableTime = -1;
             shop.SetActive(true);
             Debug.Log(shop);
@@ -87,10 +87,10 @@ public class SkillControl_2 : TimedItem
             StartCoroutine("Stop");
 
             //生成提示词
-            GameObject button_1 = Instantiate(windows);
-            button_1.GetComponent<ItemPickup>().itemIcon.sprite = image;
-            button_1.GetComponent<ItemPickup>().itemName.text = I18N.Instance.Get("item_a19_name");
-            button_1.GetComponent<ItemPickup>().itemText.text = I18N.Instance.Get("item_a19_text");
+            GameObject popup = Instantiate(windows);
+            popup.GetComponent<ItemPickup>().itemIcon.sprite = image;
+            popup.GetComponent<ItemPickup>().itemName.text = I18N.Instance.Get("item_a19_name");
+            popup.GetComponent<ItemPickup>().itemText.text = I18N.Instance.Get("item_a19_text");
 
             GA.Use("movingSdl", 1, 0);
         }
@@ -107,12 +107,12 @@ public class SkillControl_2 : TimedItem
         else if (isClick == true)
         {
             btn.interactable = false;
-            time_1 += Time.deltaTime;
-            shady.fillAmount = (time - time_1) / time;
+            cooldownElapsed += Time.deltaTime;
+            shady.fillAmount = (cooldownTime - cooldownElapsed) / cooldownTime;
 
-            if (time_1 > time)
+            if (cooldownElapsed > cooldownTime)
             {
-                time_1 = 0;
+                cooldownElapsed = 0;
                 isClick = false;
                 btn.interactable = true;
             }
@@ -234,11 +234,11 @@ public class SkillControl_2 : TimedItem
 
         if (StaticData.movingSdlNumber < 18)
         {
-            num.text = "0";
+            countText.text = "0";
         }
         else
         {
-            num.text = (StaticData.movingSdlNumber - 18).ToString();
+            countText.text = (StaticData.movingSdlNumber - 18).ToString();
         }
 
         FrameCycleAnimation();
