@@ -58,7 +58,7 @@ public class MovingSRL : TimedItem
 		GameObject startGO, laserGO, lightGO;
 		Vector2 scale = new Vector2(0.5f, 0.5f);
 		float offsetBottom = -0.2f;
-		float minY = GameController.MaximumScreen.y;
+		float topY = GameController.MaximumScreen.y;
 		Vector2 laserPos;
 		Vector2 startPos;
 		float laserRotation;
@@ -68,12 +68,12 @@ public class MovingSRL : TimedItem
 			if (i % 2 == 0)
 			{
 				laserRotation = 90;
-				laserPos = new Vector3(GameController.MaximumScreen.x, minY - i * distance + offsetBottom);
+				laserPos = new Vector3(GameController.MaximumScreen.x, topY - i * distance + offsetBottom);
 			}
 			else
 			{
 				laserRotation = -90;
-				laserPos = new Vector3(-GameController.MaximumScreen.x, minY - i * distance + offsetBottom);
+				laserPos = new Vector3(-GameController.MaximumScreen.x, topY - i * distance + offsetBottom);
 			}
 
 			laserGO = Instantiate(laserPrefab,

@@ -170,49 +170,49 @@ public class SkillControl_2 : TimedItem
     {
         ObjectPoolExtensions.CreatePool(overlayPrefab, 30);
 
-        float dis = GameController.MaximumScreen.y * 2 * 0.66f / 6;
-        GameObject star, lazer, ligth;
-        Vector2 sca = new Vector2(0.5f, 0.5f);
-        float fitHeight = -0.2f;
-        float scHight = GameController.MaximumScreen.y;
+        float distance = GameController.MaximumScreen.y * 2 * 0.66f / 6;
+        GameObject startGO, laserGO, lightGO;
+        Vector2 scale = new Vector2(0.5f, 0.5f);
+        float offsetBottom = -0.2f;
+        float topY = GameController.MaximumScreen.y;
 
         for (int i = 0; i < 6; i++)
         {
-            Vector2 vector;
-            float ang;
+            Vector2 laserPos;
+            float laserRotation;
             if (i % 2 == 0)
             {
-                ang = 90f;
-                vector = new Vector3(GameController.MaximumScreen.x, scHight - i * dis + fitHeight);
+                laserRotation = 90f;
+                laserPos = new Vector3(GameController.MaximumScreen.x, topY - i * distance + offsetBottom);
             }
             else
             {
-                ang = -90f;
-                vector = new Vector3(-GameController.MaximumScreen.x, scHight - i * dis + fitHeight);
+                laserRotation = -90f;
+                laserPos = new Vector3(-GameController.MaximumScreen.x, topY - i * distance + offsetBottom);
             }
 
-            lazer = Instantiate(laserPrefab, vector, Quaternion.Euler(0, 0, ang)) as GameObject;
-            lazer.transform.localScale = sca;
-            lazer.SetActive(false);
-            ligth = Instantiate(lightPrefab, vector, (Quaternion.Euler(0, 0, ang))) as GameObject;
-            ligth.SetActive(false);
-            ligth.transform.localScale = sca;
-            Vector2 start;
+            laserGO = Instantiate(laserPrefab, laserPos, Quaternion.Euler(0, 0, laserRotation)) as GameObject;
+            laserGO.transform.localScale = scale;
+            laserGO.SetActive(false);
+            lightGO = Instantiate(lightPrefab, laserPos, (Quaternion.Euler(0, 0, laserRotation))) as GameObject;
+            lightGO.SetActive(false);
+            lightGO.transform.localScale = scale;
+            Vector2 startPos;
             if (i % 2 == 0)
             {
-                start = new Vector2(GameController.MaximumScreen.x, vector.y);
+                startPos = new Vector2(GameController.MaximumScreen.x, laserPos.y);
             }
             else
             {
-                start = new Vector2(-GameController.MaximumScreen.x, vector.y);
+                startPos = new Vector2(-GameController.MaximumScreen.x, laserPos.y);
             }
 
-            star = Instantiate(startPrefab, start, Quaternion.identity) as GameObject;
-            star.SetActive(false);
+            startGO = Instantiate(startPrefab, startPos, Quaternion.identity) as GameObject;
+            startGO.SetActive(false);
 
-            Starts.Add(star);
-            Lights.Add(ligth);
-            Lasers.Add(lazer);
+            Starts.Add(startGO);
+            Lights.Add(lightGO);
+            Lasers.Add(laserGO);
         }
     }
 
