@@ -27,25 +27,24 @@ public class PassiveItemMove : MonoBehaviour {
 	public void MoveComplete(){
 		Destroy(HeroController.Instance.NewPassiveItemPlaceHolder);
 		
-		Item item = GetComponent<Item>();
-		PassiveItem pass = (PassiveItem)item;
-		Sprite pass_sprite = GetComponentInChildren<SpriteRenderer>().sprite;
+		PassiveItem passiveItem = (PassiveItem)GetComponent<Item>();
+		Sprite itemSprite = GetComponentInChildren<SpriteRenderer>().sprite;
 		
 
-		GameObject empty = Instantiate(HeroController.Instance.passiveItemPrefab);
-		empty.GetComponent<Image>().sprite = pass_sprite;
-		empty.transform.parent = HeroController.Instance.passiveItemsContainer.transform;
-		empty.transform.localScale = Vector3.one;
+		GameObject itemIcon = Instantiate(HeroController.Instance.passiveItemPrefab);
+		itemIcon.GetComponent<Image>().sprite = itemSprite;
+		itemIcon.transform.parent = HeroController.Instance.passiveItemsContainer.transform;
+		itemIcon.transform.localScale = Vector3.one;
 
-		HeroController.Instance.PassiveItems.Add(pass);
-		GameController.Instance.pauseSceneController.AddPassiveItem(pass.ItemConfig, pass_sprite);
+		HeroController.Instance.PassiveItems.Add(passiveItem);
+		GameController.Instance.pauseSceneController.AddPassiveItem(passiveItem.ItemConfig, itemSprite);
 		
 		transform.position = new Vector3(-100,-100,0);
 		
-		GameObject newnew = Instantiate(HeroController.Instance.passiveItemPrefab);
-		newnew.GetComponent<Image>().enabled = false;
-		newnew.transform.SetParent(HeroController.Instance.passiveItemsContainer.transform);
-		HeroController.Instance.NewPassiveItemPlaceHolder = newnew;
+		GameObject newPlaceholder = Instantiate(HeroController.Instance.passiveItemPrefab);
+		newPlaceholder.GetComponent<Image>().enabled = false;
+		newPlaceholder.transform.SetParent(HeroController.Instance.passiveItemsContainer.transform);
+		HeroController.Instance.NewPassiveItemPlaceHolder = newPlaceholder;
 		
 		enabled=false;
 	}
