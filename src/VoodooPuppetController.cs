@@ -18,8 +18,8 @@ public class VoodooPuppetController : Wingman {
 	private float spacing = 0.1f;
 	private float nextShot;
 	private Vector2 size;
-	private float x, tmpX;
-	private int tmpIndex;
+	private float x, slotOffsetX;
+	private int slotIndex;
 	private float y;
 
 	void Awake () {
@@ -34,9 +34,9 @@ public class VoodooPuppetController : Wingman {
 	}
 
 	/// <summary>
-	/// The horizontal slot is centred on the hero's lazerSpawn: tmpIndex runs from -(count-1) to
+	/// The horizontal slot is centred on the hero's lazerSpawn: slotIndex runs from -(count-1) to
 	/// count-1 in steps of 2. For example, with count 3 the values are -2, 0 and 2, and with count
-	/// 2 they are -1 and 1. The offset is tmpIndex*(spacing/2 + width/2). A lone wingman sits 0.2
+	/// 2 they are -1 and 1. The offset is slotIndex*(spacing/2 + width/2). A lone wingman sits 0.2
 	/// to the left instead. The step size is twice the distance times the delta time, so the puppet
 	/// closes quickly when far away and slows as it nears. The even and odd branches use the same
 	/// formula.
@@ -46,13 +46,13 @@ public class VoodooPuppetController : Wingman {
 		if (count == 1) {
 			x = Mathf.MoveTowards(transform.position.x, HeroController.Instance.HeroShoot.lazerSpawn.position.x - 0.2f, Vector2.Distance(transform.position, HeroController.Instance.HeroShoot.lazerSpawn.position) * Time.deltaTime * 2f);
 		} else if (HeroController.Instance.WingmanList.Count % 2 == 0) {
-			tmpIndex = (count - 1) * -1 + Index * 2;
-			tmpX = tmpIndex * (spacing / 2f) + tmpIndex * (size.x / 2f);
-			x = Mathf.MoveTowards(transform.position.x, HeroController.Instance.HeroShoot.lazerSpawn.position.x + tmpX, Vector2.Distance(transform.position, HeroController.Instance.HeroShoot.lazerSpawn.position) * Time.deltaTime * 2f);
+			slotIndex = (count - 1) * -1 + Index * 2;
+			slotOffsetX = slotIndex * (spacing / 2f) + slotIndex * (size.x / 2f);
+			x = Mathf.MoveTowards(transform.position.x, HeroController.Instance.HeroShoot.lazerSpawn.position.x + slotOffsetX, Vector2.Distance(transform.position, HeroController.Instance.HeroShoot.lazerSpawn.position) * Time.deltaTime * 2f);
 		} else {
-			tmpIndex = (count - 1) * -1 + Index * 2;
-			tmpX = tmpIndex * (spacing / 2f) + tmpIndex * (size.x / 2f);
-			x = Mathf.MoveTowards(transform.position.x, HeroController.Instance.HeroShoot.lazerSpawn.position.x + tmpX, Vector2.Distance(transform.position, HeroController.Instance.HeroShoot.lazerSpawn.position) * Time.deltaTime * 2f);
+			slotIndex = (count - 1) * -1 + Index * 2;
+			slotOffsetX = slotIndex * (spacing / 2f) + slotIndex * (size.x / 2f);
+			x = Mathf.MoveTowards(transform.position.x, HeroController.Instance.HeroShoot.lazerSpawn.position.x + slotOffsetX, Vector2.Distance(transform.position, HeroController.Instance.HeroShoot.lazerSpawn.position) * Time.deltaTime * 2f);
 		}
 		// The vertical position is not eased: it snaps to 0.4 above the hero every step.
 		y = HeroController.Instance.transform.position.y + 0.4f;
