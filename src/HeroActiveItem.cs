@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class HeroActiveItem : MonoBehaviour
 {
-    private float doubleTapDuration = 0;
+    private float lastTapTime = 0;
 
     void Update()
     {
@@ -23,11 +23,11 @@ public class HeroActiveItem : MonoBehaviour
             {
                 // Each release stores its time, so releases at 5.0 and 5.2 give 5.2 < 5.3, which
                 // counts as a double tap.
-                if (Time.time < doubleTapDuration + 0.3f)
+                if (Time.time < lastTapTime + 0.3f)
                 {
                     isDoubleTap = true;
                 }
-                doubleTapDuration = Time.time;
+                lastTapTime = Time.time;
             }
         }
 

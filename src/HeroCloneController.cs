@@ -76,8 +76,8 @@ public class HeroCloneController : MonoBehaviour
 
     private GameObject GetProjectile(Vector3 position, Vector3 movement)
     {
-        var obj = heroController.HeroShoot.lazerPrefab.Spawn(position, Quaternion.identity);
-        var projectile = obj.GetComponent<Projectile>();
+        var projectileGO = heroController.HeroShoot.lazerPrefab.Spawn(position, Quaternion.identity);
+        var projectile = projectileGO.GetComponent<Projectile>();
         projectile.Reset();
         projectile.MoveSpeed = movement;
         projectile.Damage = heroController.Damage.Amount;
@@ -89,9 +89,9 @@ public class HeroCloneController : MonoBehaviour
         if (movement.x != 0)
         {
             float angle = Mathf.Atan2(movement.y, movement.x) * Mathf.Rad2Deg;
-            obj.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, angle - 90));
+            projectileGO.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, angle - 90));
         }
-        return obj;
+        return projectileGO;
     }
 
     /// <summary>

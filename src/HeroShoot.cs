@@ -90,8 +90,8 @@ public class HeroShoot : MonoBehaviour {
     /// </summary>
     private GameObject GetProjectile(Vector3 position, Vector3 movement, GameObject prefab, float damage)
     {
-        GameObject gameObject = prefab.Spawn(position, Quaternion.identity);
-        Projectile projectile = gameObject.GetComponent<Projectile>();
+        GameObject projectileGO = prefab.Spawn(position, Quaternion.identity);
+        Projectile projectile = projectileGO.GetComponent<Projectile>();
         projectile.Reset();
         projectile.MoveSpeed = movement;
         projectile.Damage = damage;
@@ -110,15 +110,15 @@ public class HeroShoot : MonoBehaviour {
             // because an unrotated bullet faces up. For (-0.4, 10) the heading is about 92.3°, so
             // z ≈ 2.3°, a slight tilt to the left. With x = 0 the result would be 0, so straight
             // shots skip this.
-            gameObject.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, AngleDegree - 90));
+            projectileGO.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, AngleDegree - 90));
         }
 
         // Adds a random tilt of up to ±1° to every shot, straight ones included, on top of the
         // current rotation.
-        gameObject.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, gameObject.transform.rotation.eulerAngles.z + Random.Range(-1f, 1f)));
+        projectileGO.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, projectileGO.transform.rotation.eulerAngles.z + Random.Range(-1f, 1f)));
 
 
-        return gameObject;
+        return projectileGO;
     }
 
     /// <summary>

@@ -42,8 +42,8 @@ public class RevengeNova : OnHitItem {
 			}
 
 			for (int j = 0; j < projectiles; j++) {
-				GameObject rocketGO = projectilePrefab.Spawn (position, Quaternion.Euler (0, 0, angle));
-				Projectile projectile = rocketGO.GetComponent<Projectile> ();
+				GameObject projectileGO = projectilePrefab.Spawn (position, Quaternion.Euler (0, 0, angle));
+				Projectile projectile = projectileGO.GetComponent<Projectile> ();
 				projectile.MoveSpeed = new Vector2 (0, projectileSpeed);
 				projectile.Damage = damage;
 				angle += 360F / projectiles;

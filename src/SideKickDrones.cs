@@ -27,13 +27,13 @@ public class SideKickDrones : PassiveItem {
     public override void Looted () {
 		base.Looted ();
 
-		GameObject gameObject = dronePrefab.Spawn ();
-		DroneController1 = gameObject.GetComponent<SideKickDroneController> ();
+		GameObject droneGO = dronePrefab.Spawn ();
+		DroneController1 = droneGO.GetComponent<SideKickDroneController> ();
 		DroneController1.Index = 0;
 		DroneController1.Init (5F);
 
-		gameObject = dronePrefab.Spawn ();
-		DroneController2 = gameObject.GetComponent<SideKickDroneController> ();
+		droneGO = dronePrefab.Spawn ();
+		DroneController2 = droneGO.GetComponent<SideKickDroneController> ();
 		DroneController2.Index = 1;
 		DroneController2.Init (5F);
 

@@ -179,13 +179,13 @@ public class SkillControl_1 : TimedItem
         Transform origin = HeroController.Instance.transform;
         for (int i = 0; i < chainLength; i++)
         {
-            EnemyController t = EnemyUtils.FindNearestEnemy(origin.position, Targets);
-            if (t == null)
+            EnemyController target = EnemyUtils.FindNearestEnemy(origin.position, Targets);
+            if (target == null)
             {
                 break;
             }
-            Targets.Add(t);
-            origin = t.transform;
+            Targets.Add(target);
+            origin = target.transform;
             LightningBolts[i].Activate();
         }
 

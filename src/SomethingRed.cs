@@ -53,16 +53,16 @@ public class SomethingRed : PassiveItem {
 	private IEnumerator Shoot () {
 		if (GameController.Instance.CurrentGamePhase == GamePhase.Playing) {
 			for (int j = 0; j < HeroController.Instance.CloneList.Count + 1; j++) {
-				Transform position;
+				Transform spawnPoint;
 				if (j < HeroController.Instance.CloneList.Count) {
 					if (!HeroController.Instance.ClonesDoPassiveItems)
 						continue;
-					position = HeroController.Instance.CloneList [j].transform;
+					spawnPoint = HeroController.Instance.CloneList [j].transform;
 				} else {
-					position = HeroController.Instance.HeroShoot.lazerSpawn;
+					spawnPoint = HeroController.Instance.HeroShoot.lazerSpawn;
 				}
 				for (int i = 0; i < angles.Length; i++) {
-					GameObject bullet = bulletPrefab.Spawn (position.position, Quaternion.Euler (0, 0, angles [i]));
+					GameObject bullet = bulletPrefab.Spawn (spawnPoint.position, Quaternion.Euler (0, 0, angles [i]));
 
 					// Play sound
 					HeroController.Instance.PlaySomethingRedAudio ();
