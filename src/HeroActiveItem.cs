@@ -1,12 +1,12 @@
 /*
  * Fires the hero's active item when two releases of the first touch fall within 0.3 seconds, but
- * only in the Game phase.
+ * only in the Playing phase.
  */
 using UnityEngine;
 
 public class HeroActiveItem : MonoBehaviour
 {
-    private float doubleTapDuration = 0;
+    private float lastTapTime = 0;
 
     void Update()
     {
@@ -23,15 +23,15 @@ public class HeroActiveItem : MonoBehaviour
             {
                 // Each release stores its time, so releases at 5.0 and 5.2 give 5.2 < 5.3, which
                 // counts as a double tap.
-                if (Time.time < doubleTapDuration + 0.3f)
+                if (Time.time < lastTapTime + 0.3f)
                 {
                     isDoubleTap = true;
                 }
-                doubleTapDuration = Time.time;
+                lastTapTime = Time.time;
             }
         }
 
-        if (isDoubleTap && GameController.Instance.CurrentGamePhase == GamePhase.Game)
+        if (isDoubleTap && GameController.Instance.CurrentGamePhase == GamePhase.Playing)
         {
             HeroController.Instance.TriggerActiveItem();
         }

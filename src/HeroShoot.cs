@@ -1,6 +1,6 @@
 /*
  * Drives the hero's automatic fire. Start sets the first level and launches HandleShoot, an
- * endless coroutine that fires a volley whenever the game is in the Alive phase, the hero lives,
+ * endless coroutine that fires a volley whenever the game is in the Playing phase, the hero lives,
  * IsDefaultShooting is set and the static shoot flag is Start, then waits ShootRate seconds.
  * IncreaseShootLevel turns a level into a bullet prefab, a BulletCount and a spread or parallel
  * layout. HandleShootInternal lays out the volley from those values, and GetProjectile spawns and
@@ -90,8 +90,8 @@ public class HeroShoot : MonoBehaviour {
     /// </summary>
     private GameObject GetProjectile(Vector3 position, Vector3 movement, GameObject prefab, float damage)
     {
-        GameObject gameObject = prefab.Spawn(position, Quaternion.identity);
-        Projectile projectile = gameObject.GetComponent<Projectile>();
+        GameObject projectileGO = prefab.Spawn(position, Quaternion.identity);
+        Projectile projectile = projectileGO.GetComponent<Projectile>();
         projectile.Reset();
         projectile.MoveSpeed = movement;
         projectile.Damage = damage;
@@ -103,22 +103,22 @@ public class HeroShoot : MonoBehaviour {
         if (movement.x != 0)
         {
             //The angle between the two points in radian
-            float AngleRad = Mathf.Atan2((float)movement.y, (float)movement.x);
+            float AngleRad = Mathf.Atan2(movement.y, movement.x);
             //Convert radians back into degree
             float AngleDegree = (AngleRad * 180) / Mathf.PI;
             // Turns the sprite along its velocity: atan2 gives the heading, and 90° is taken off
             // because an unrotated bullet faces up. For (-0.4, 10) the heading is about 92.3°, so
             // z ≈ 2.3°, a slight tilt to the left. With x = 0 the result would be 0, so straight
             // shots skip this.
-            gameObject.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, AngleDegree - 90));
+            projectileGO.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, AngleDegree - 90));
         }
 
         // Adds a random tilt of up to ±1° to every shot, straight ones included, on top of the
         // current rotation.
-        gameObject.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, gameObject.transform.rotation.eulerAngles.z + Random.Range(-1f, 1f)));
+        projectileGO.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, projectileGO.transform.rotation.eulerAngles.z + Random.Range(-1f, 1f)));
 
 
-        return gameObject;
+        return projectileGO;
     }
 
     /// <summary>
@@ -261,7 +261,7 @@ public class HeroShoot : MonoBehaviour {
         while (true)
         {
 
-            if (GameController.Instance.CurrentGamePhase == GamePhase.Alive && !HeroController.Instance.HeroHealth.IsDead && IsDefaultShooting && shoot == GameShooting.Start)
+            if (GameController.Instance.CurrentGamePhase == GamePhase.Playing && !HeroController.Instance.HeroHealth.IsDead && IsDefaultShooting && shoot == GameShooting.Start)
             {
                 audioSource.pitch = UnityEngine.Random.Range(0.9f, 1.1f);
                 audioSource.PlayOneShot(audioShoot);

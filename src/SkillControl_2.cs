@@ -13,10 +13,10 @@ public class SkillControl_2 : TimedItem
     public GameObject windows;
     public Sprite image;
     private Image shady;
-    private Text num;
+    private Text countText;
     private Button btn;
-    private float time = 3;
-    private float time_1 = 0;
+    private float cooldownTime = 3;
+    private float cooldownElapsed = 0;
     private bool isClick = false;
 
     public Sprite[] btnSprite;
@@ -49,7 +49,7 @@ public class SkillControl_2 : TimedItem
     void Start()
     {
         shady = transform.Find("skiilshady").GetComponent<Image>();
-        num = transform.Find("textnum").GetComponent<Text>();
+        countText = transform.Find("textnum").GetComponent<Text>();
         btn = this.gameObject.GetComponent<Button>();
 
         Prepare();
@@ -61,10 +61,10 @@ public class SkillControl_2 : TimedItem
     {
         isClick = true;
         StaticData.movingSdlNumber = StaticData.movingSdlNumber - 1;
-        num.text = (StaticData.movingSdlNumber - 18).ToString();
+        countText.text = (StaticData.movingSdlNumber - 18).ToString();
         if (StaticData.movingSdlNumber < 18)
         {
-            num.text = "0";
+            countText.text = "0";
             disableTime = -1;
             shop.SetActive(true);
             Debug.Log(shop);
@@ -87,10 +87,10 @@ public class SkillControl_2 : TimedItem
             StartCoroutine("Stop");
 
             //生成提示词
-            GameObject button_1 = (GameObject)Instantiate(windows);
-            button_1.GetComponent<ItemPickup>().itemIcon.sprite = image;
-            button_1.GetComponent<ItemPickup>().itemName.text = I18N.Instance.Get("item_a19_name");
-            button_1.GetComponent<ItemPickup>().itemText.text = I18N.Instance.Get("item_a19_text");
+            GameObject popup = Instantiate(windows);
+            popup.GetComponent<ItemPickup>().itemIcon.sprite = image;
+            popup.GetComponent<ItemPickup>().itemName.text = I18N.Instance.Get("item_a19_name");
+            popup.GetComponent<ItemPickup>().itemText.text = I18N.Instance.Get("item_a19_text");
 
             GA.Use("movingSdl", 1, 0);
         }
@@ -107,12 +107,12 @@ public class SkillControl_2 : TimedItem
         else if (isClick == true)
         {
             btn.interactable = false;
-            time_1 += Time.deltaTime;
-            shady.fillAmount = (time - time_1) / time;
+            cooldownElapsed += Time.deltaTime;
+            shady.fillAmount = (cooldownTime - cooldownElapsed) / cooldownTime;
 
-            if (time_1 > time)
+            if (cooldownElapsed > cooldownTime)
             {
-                time_1 = 0;
+                cooldownElapsed = 0;
                 isClick = false;
                 btn.interactable = true;
             }
@@ -170,49 +170,49 @@ public class SkillControl_2 : TimedItem
     {
         ObjectPoolExtensions.CreatePool(overlayPrefab, 30);
 
-        float dis = GameController.MaximumScreen.y * 2 * 0.66f / 6;
-        GameObject star, lazer, ligth;
-        Vector2 sca = new Vector2(0.5f, 0.5f);
-        float fitHeight = -0.2f;
-        float scHight = GameController.MaximumScreen.y;
+        float distance = GameController.MaximumScreen.y * 2 * 0.66f / 6;
+        GameObject startGO, laserGO, lightGO;
+        Vector2 scale = new Vector2(0.5f, 0.5f);
+        float offsetBottom = -0.2f;
+        float topY = GameController.MaximumScreen.y;
 
         for (int i = 0; i < 6; i++)
         {
-            Vector2 vector;
-            float ang;
+            Vector2 laserPos;
+            float laserRotation;
             if (i % 2 == 0)
             {
-                ang = 90f;
-                vector = new Vector3(GameController.MaximumScreen.x, scHight - i * dis + fitHeight);
+                laserRotation = 90f;
+                laserPos = new Vector3(GameController.MaximumScreen.x, topY - i * distance + offsetBottom);
             }
             else
             {
-                ang = -90f;
-                vector = new Vector3(-GameController.MaximumScreen.x, scHight - i * dis + fitHeight);
+                laserRotation = -90f;
+                laserPos = new Vector3(-GameController.MaximumScreen.x, topY - i * distance + offsetBottom);
             }
 
-            lazer = Instantiate(laserPrefab, vector, Quaternion.Euler(0, 0, ang)) as GameObject;
-            lazer.transform.localScale = sca;
-            lazer.SetActive(false);
-            ligth = Instantiate(lightPrefab, vector, (Quaternion.Euler(0, 0, ang))) as GameObject;
-            ligth.SetActive(false);
-            ligth.transform.localScale = sca;
-            Vector2 start;
+            laserGO = Instantiate(laserPrefab, laserPos, Quaternion.Euler(0, 0, laserRotation)) as GameObject;
+            laserGO.transform.localScale = scale;
+            laserGO.SetActive(false);
+            lightGO = Instantiate(lightPrefab, laserPos, (Quaternion.Euler(0, 0, laserRotation))) as GameObject;
+            lightGO.SetActive(false);
+            lightGO.transform.localScale = scale;
+            Vector2 startPos;
             if (i % 2 == 0)
             {
-                start = new Vector2(GameController.MaximumScreen.x, vector.y);
+                startPos = new Vector2(GameController.MaximumScreen.x, laserPos.y);
             }
             else
             {
-                start = new Vector2(-GameController.MaximumScreen.x, vector.y);
+                startPos = new Vector2(-GameController.MaximumScreen.x, laserPos.y);
             }
 
-            star = Instantiate(startPrefab, start, Quaternion.identity) as GameObject;
-            star.SetActive(false);
+            startGO = Instantiate(startPrefab, startPos, Quaternion.identity) as GameObject;
+            startGO.SetActive(false);
 
-            Starts.Add(star);
-            Lights.Add(ligth);
-            Lasers.Add(lazer);
+            Starts.Add(startGO);
+            Lights.Add(lightGO);
+            Lasers.Add(laserGO);
         }
     }
 
@@ -234,11 +234,11 @@ public class SkillControl_2 : TimedItem
 
         if (StaticData.movingSdlNumber < 18)
         {
-            num.text = "0";
+            countText.text = "0";
         }
         else
         {
-            num.text = (StaticData.movingSdlNumber - 18).ToString();
+            countText.text = (StaticData.movingSdlNumber - 18).ToString();
         }
 
         FrameCycleAnimation();
@@ -301,7 +301,7 @@ public class SkillControl_2 : TimedItem
         {
             for (int i = 0; i < 6; i++)
             {
-                GameObject laserOverlayGO = ObjectPoolExtensions.Spawn(overlayPrefab) as GameObject;
+                GameObject laserOverlayGO = ObjectPoolExtensions.Spawn(overlayPrefab);
                 RainbowLazerOverlay lazerOverlay = laserOverlayGO.GetComponent<RainbowLazerOverlay>();
 
                 lazerOverlay.Reset();
