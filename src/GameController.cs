@@ -960,7 +960,7 @@ public class GameController : MonoBehaviour {
 			Invoke("HandleNextRoom", 1f);
 		}
 
-		if(TotalEnemiesKilled % 100 == 0) {
+		if(TotalEnemiesKilled % pointsPerMinion == 0) {
 			DisplayActionText("RAMPAGE" + Environment.NewLine + " " + TotalEnemiesKilled + " KILLS");
 		}
 		RefreshHighScoreTxt();
